@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+using C2Serializer;
+
+namespace C2Config
+{
+    /// <summary>
+    /// Settings of one data pipe. Equality and copying are member by member; the five enum values
+    /// with no setter change only through Init or op_Assign.
+    /// </summary>
+    public class TC2PlpParams
+    {
+        bool enabled = false;
+        bool hem = false;
+        tIssy issy = 0;
+        int issyBufs = 0;
+        int issyOutputDelay = 0;
+        bool npd = false;
+        int plpId = 0;
+        bool bundled = false;
+        tPlpType type = 0;
+        int groupId = 0;
+        tFecType fecType = 0;
+        tPlpModulation modulation = 0;
+        tPlpCodeRate codeRate = 0;
+        bool psiReproc = false;
+        int hdrCntr = 0;
+        int tsId = 0;
+        int onwId = 0;
+        bool ccm = false;
+        TPlpSource plpSource;
+        List<TAcmHeader> acmHeaders;
+
+
+        public bool Enabled
+        {
+            // U1 marshals the bool as a single byte across the interop boundary; the other bool
+            // properties do the same.
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.enabled; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.enabled = value; }
+        }
+
+        public bool Hem
+        {
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.hem; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.hem = value; }
+        }
+
+        public tIssy Issy
+        {
+            get { return this.issy; }
+        }
+
+        public int IssyBufs
+        {
+            get { return this.issyBufs; }
+            set { this.issyBufs = value; }
+        }
+
+        public int IssyOutputDelay
+        {
+            get { return this.issyOutputDelay; }
+            set { this.issyOutputDelay = value; }
+        }
+
+        public bool Npd
+        {
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.npd; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.npd = value; }
+        }
+
+        public int PlpId
+        {
+            get { return this.plpId; }
+            set { this.plpId = value; }
+        }
+
+        public bool Bundled
+        {
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.bundled; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.bundled = value; }
+        }
+
+        public tPlpType Type
+        {
+            get { return this.type; }
+        }
+
+        public int GroupId
+        {
+            get { return this.groupId; }
+            set { this.groupId = value; }
+        }
+
+        public tFecType FecType
+        {
+            get { return this.fecType; }
+        }
+
+        public tPlpModulation Modulation
+        {
+            get { return this.modulation; }
+        }
+        
+        public tPlpCodeRate CodeRate
+        {
+            get { return this.codeRate; }
+        }
+
+        public bool PsiReproc
+        {
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.psiReproc; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.psiReproc = value; }
+        }
+
+        public int HdrCntr
+        {
+            get { return this.hdrCntr; }
+            set { this.hdrCntr = value; }
+        }
+
+        public int TsId
+        {
+            get { return this.tsId; }
+            set { this.tsId = value; }
+        }
+
+        public int OnwId
+        {
+            get { return this.onwId; }
+            set { this.onwId = value; }
+        }
+
+        public bool Ccm
+        {
+            [return: MarshalAsAttribute(UnmanagedType.U1)]
+            get { return this.ccm; }
+            [param: MarshalAsAttribute(UnmanagedType.U1)]
+            set { this.ccm = value; }
+        }
+
+        public TPlpSource PlpSource
+        {
+            get { return this.plpSource; }
+            set { this.plpSource = value; }
+        }
+
+        public List<TAcmHeader> AcmHeaders
+        {
+            get { return this.acmHeaders; }
+            set { this.acmHeaders = value; }
+        }
+
+        /// <summary>
+        /// Compares every field and then the headers in list order, so the same headers in another
+        /// order are unequal. A null config, or a null header list on either side, throws
+        /// NullReferenceException.
+        /// </summary>
+        [return: MarshalAsAttribute(UnmanagedType.U1)]
+        public bool Equals(TC2PlpParams config)
+        {
+            if (this.enabled != config.enabled)
+                return false;
+
+            if (this.hem != config.hem)
+                return false;
+
+            if (this.issy != config.issy)
+                return false;
+
+            if (this.issyBufs != config.issyBufs)
+                return false;
+
+            if (this.issyOutputDelay != config.issyOutputDelay)
+                return false;
+
+            if (this.npd != config.npd)
+                return false;
+
+            if (this.plpId != config.plpId)
+                return false;
+
+            if (this.bundled != config.bundled)
+                return false;
+
+            if (this.type != config.type)
+                return false;
+
+            if (this.groupId != config.groupId)
+                return false;
+
+            if (this.fecType != config.fecType)
+                return false;
+
+            if (this.modulation != config.modulation)
+                return false;
+
+            if (this.codeRate != config.codeRate)
+                return false;
+
+            if (this.psiReproc != config.psiReproc)
+                return false;
+
+            if (this.hdrCntr != config.hdrCntr)
+                return false;
+
+            if (this.tsId != config.tsId)
+                return false;
+
+            if (this.onwId != config.onwId)
+                return false;
+
+            if (this.ccm != config.ccm)
+                return false;
+
+            // The source's own Equals decides this, so two sources count as equal only by its
+            // rules.
+            if (!this.plpSource.Equals(config.plpSource))
+                return false;
+
+            if (this.acmHeaders.Count != config.acmHeaders.Count)
+                return false;
+
+            for (int i = 0; i < config.acmHeaders.Count; i++)
+            {
+                if (!this.acmHeaders[i].Equals(config.acmHeaders[i]))
+                    return false;
+            }
+
+            return true;
+        }
+
+        public TC2PlpParams(int id)
+        {
+            Init(id);
+        }
+
+        /// <summary>
+        /// Sets every field, so SetDefault also discards a previous state, including any ACM
+        /// headers. The enum casts stand as given.
+        /// </summary>
+        void Init(int id)
+        {
+            this.enabled = true;
+            this.hem = true;
+            this.issy = (tIssy)0;
+            this.issyBufs = 0;
+            this.issyOutputDelay = 0;
+            this.npd = false;
+            this.plpId = id;
+            this.bundled = false;
+            this.type = (tPlpType)2;
+            this.groupId = 0;
+            this.fecType = (tFecType)(1);
+            this.modulation = (tPlpModulation)(3);
+            this.codeRate = (tPlpCodeRate)(2);
+            this.hdrCntr = 0;
+            this.psiReproc = true;
+            this.tsId = 0;
+            this.onwId = 0;
+            this.ccm = true;
+            // The source seed depends on the pipe id: id 3 gives 4096 + 3 = 4099, so pipes with
+            // different ids get different seeds.
+            this.plpSource = new TPlpInPrbs((4096 + id), 0, 0, 0);
+            this.acmHeaders = new List<TAcmHeader>();
+        }
+
+        public void SetDefault(int id)
+        {
+            Init(id);
+        }
+
+        public TC2PlpParams op_Assign(TC2PlpParams
+          @params)
+        {
+            // Needed because the header list is cleared below; copying an object onto itself would
+            // otherwise empty the list it is reading from.
+            if (this == @params)
+                return this;
+
+            this.enabled = @params.enabled;
+            this.hem = @params.hem;
+            this.issy = @params.issy;
+            this.issyBufs = @params.issyBufs;
+            this.issyOutputDelay = @params.issyOutputDelay;
+            this.npd = @params.npd;
+            this.plpId = @params.plpId;
+            this.bundled = @params.bundled;
+            this.type = @params.type;
+            this.groupId = @params.groupId;
+            this.fecType = @params.fecType;
+            this.modulation = @params.modulation;
+            this.codeRate = @params.codeRate;
+            this.psiReproc = @params.psiReproc;
+            this.hdrCntr = @params.hdrCntr;
+            this.tsId = @params.tsId;
+            this.onwId = @params.onwId;
+            this.ccm = @params.ccm;
+            // Cloned so the two objects do not share one source instance.
+            this.plpSource = @params.plpSource.MyClone();
+
+            // The list instance is kept and refilled, so code holding a reference to AcmHeaders
+            // sees the copied headers.
+            this.acmHeaders.Clear();
+
+            for (int i = 0; i < @params.acmHeaders.Count; i++)
+            {
+                TAcmHeader item = @params.acmHeaders[i];
+                // Each header is copied into a new object so later edits to one side do not reach
+                // the other.
+                TAcmHeader TAcmHeaderClass = new TAcmHeader();
+                TAcmHeaderClass.op_Assign(item);
+                this.acmHeaders.Add(TAcmHeaderClass);
+            }
+
+            return this;
+        }
+
+        /// <summary>
+        /// Only the enable flag is taken from the update; every other field keeps its current
+        /// value.
+        /// </summary>
+        public void FromXmlParams(ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates extPlp)
+        {
+            this.enabled = extPlp.enable;
+        }
+
+        /// <summary>
+        /// Writes only the enable flag, matching what FromXmlParams reads from the same update
+        /// type.
+        /// </summary>
+        public ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates ToXmlParams2()
+        {
+            ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates _plp = new ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates ();
+
+            _plp.enable = this.enabled;
+
+            return _plp;
+        }
+    }
+}

@@ -1,0 +1,595 @@
+namespace C2Config {
+    using System;
+    using System.Collections;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// DVB-C2 modulation parameters.
+    /// </summary>
+    public class TDvbC2Params {
+        /// <summary>
+        /// Read-only here, as are GuardItv, L1TiMode and C2Version; they change only through Init,
+        /// op_Assign or FromXmlParams.
+        /// </summary>
+        public tBandwidth Bandwidth {
+            get { return bandwidth; }
+        }
+
+        public int NwId {
+            get { return nwId; }
+            set { nwId = value; }
+        }
+
+        public int C2SystemId {
+            get { return c2SystemId; }
+            set { c2SystemId = value; }
+        }
+
+        public int StartFreq {
+            get { return startFreq; }
+            set { startFreq = value; }
+        }
+
+        public int L1P2ChangeCtr {
+            get { return l1P2ChangeCtr; }
+            set { l1P2ChangeCtr = value; }
+        }
+
+        public int C2Bandwidth {
+            get { return c2Bandwidth; }
+            set { c2Bandwidth = value; }
+        }
+
+        public tGuardItv GuardItv {
+            get { return guardItv; }
+        }
+
+        public int NumBundledCh {
+            get { return numBundledCh; }
+            set { numBundledCh = value; }
+        }
+
+        public bool ResvdTone {
+            // Marshalled as a one-byte boolean instead of the default four-byte Win32 BOOL, so the
+            // value matches a single-byte field across the interop boundary.
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return resvdTone; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { resvdTone = value; }
+        }
+
+        public bool NotchTestEnable {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return notchTestEnable; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { notchTestEnable = value; }
+        }
+
+        public int TimeWindowLength {
+            get { return timeWindowLength; }
+            set { timeWindowLength = value; }
+        }
+
+        public tL1TiMode L1TiMode {
+            get { return l1TiMode; }
+        }
+
+        public int OutpFreqOffset {
+            get { return outpFreqOffset; }
+            set { outpFreqOffset = value; }
+        }
+
+        public int OutpBandwidth {
+            get { return outpBandwidth; }
+            set { outpBandwidth = value; }
+        }
+
+        public tC2Version C2Version {
+            get { return c2Version; }
+        }
+
+        public bool Ews {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return ews; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { ews = value; }
+        }
+
+        /// <summary>
+        /// The setter stores the caller's list itself, so later changes to that list are seen here.
+        /// The same holds for DSlices and L1ParUpdates.
+        /// </summary>
+        public ArrayList Notches {
+            get { return notches; }
+            set { notches = value; }
+        }
+
+        public ArrayList DSlices {
+            get { return dSlices; }
+            set { dSlices = value; }
+        }
+
+        public ArrayList L1ParUpdates {
+            get { return l1ParUpdates; }
+            set { l1ParUpdates = value; }
+        }
+
+        public TPaprParams PaprConfig {
+            get { return paprConfig; }
+            set { paprConfig = value; }
+        }
+
+        /// <summary>
+        /// Deep-copies another instance into this one and returns this. Data slices and L1 updates
+        /// are rebuilt as new objects through their own op_Assign, so editing the copy's lists
+        /// leaves the source's lists untouched.
+        /// </summary>
+        [SpecialName]
+        public TDvbC2Params op_Assign(TDvbC2Params @params) {
+            // Guards self-assignment: without it the lists below would be replaced by new empty
+            // ones before being read, and the object would lose its notches, slices and updates.
+            if ((object) this == (object) @params) {
+                return this;
+            }
+            bandwidth = @params.bandwidth;
+            nwId = @params.nwId;
+            c2SystemId = @params.c2SystemId;
+            startFreq = @params.startFreq;
+            l1P2ChangeCtr = @params.l1P2ChangeCtr;
+            c2Bandwidth = @params.c2Bandwidth;
+            guardItv = @params.guardItv;
+            resvdTone = @params.resvdTone;
+            notchTestEnable = @params.notchTestEnable;
+            timeWindowLength = @params.timeWindowLength;
+            l1TiMode = @params.l1TiMode;
+            outpFreqOffset = @params.outpFreqOffset;
+            outpBandwidth = @params.outpBandwidth;
+            c2Version = @params.c2Version;
+            ews = @params.ews;
+            // Each notch becomes a new object holding the source's Start and Width, so the two
+            // lists never share notch instances.
+            notches = new ArrayList();
+            for (int notchIndex = 0; notchIndex < @params.notches.Count; notchIndex++) {
+                TC2Notch item = new TC2Notch();
+                var notch = (TC2Notch) @params.notches[notchIndex];
+                if ((object) item != (object) notch) {
+                    item.Start = notch.Start;
+                    item.Width = notch.Width;
+                }
+                notches.Add(item);
+            }
+            dSlices = new ArrayList();
+            for (int sliceIndex = 0; sliceIndex < @params.dSlices.Count; sliceIndex++) {
+                TC2DSlice value = new TC2DSlice(0);
+                value.op_Assign((TC2DSlice) @params.dSlices[sliceIndex]);
+                dSlices.Add(value);
+            }
+            l1ParUpdates = new ArrayList();
+            for (int updateIndex = 0; updateIndex < @params.l1ParUpdates.Count; updateIndex++) {
+                TC2L1Update value2 = new TC2L1Update();
+                value2.op_Assign((TC2L1Update) @params.l1ParUpdates[updateIndex]);
+                l1ParUpdates.Add(value2);
+            }
+            // The PAPR settings are assigned, not rebuilt through op_Assign like the lists above.
+            paprConfig = @params.paprConfig;
+            return this;
+        }
+
+        /// <summary>
+        /// Equality check for TDvbC2Params parameters
+        /// </summary>
+        /// <param name="config">TDvbC2Params parameters to compare against.</param>
+        /// <returns>Flag indicating that the global modulation params are equal.</returns>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Equals(TDvbC2Params config) {
+            bool result;
+            if (bandwidth != config.bandwidth) {
+                result = false;
+            } else if (nwId != config.nwId) {
+                result = false;
+            } else if (c2SystemId != config.c2SystemId) {
+                result = false;
+            } else if (startFreq != config.startFreq) {
+                result = false;
+            } else if (l1P2ChangeCtr != config.l1P2ChangeCtr) {
+                result = false;
+            } else if (c2Bandwidth != config.c2Bandwidth) {
+                result = false;
+            } else if (guardItv != config.guardItv) {
+                result = false;
+            } else if (resvdTone != config.resvdTone) {
+                result = false;
+            } else if (notchTestEnable != config.notchTestEnable) {
+                result = false;
+            } else if (timeWindowLength != config.timeWindowLength) {
+                result = false;
+            } else if (l1TiMode != config.l1TiMode) {
+                result = false;
+            } else if (outpFreqOffset != config.outpFreqOffset) {
+                result = false;
+            } else if (outpBandwidth != config.outpBandwidth) {
+                result = false;
+            } else if (c2Version != config.c2Version) {
+                result = false;
+            } else if (ews != config.ews) {
+                result = false;
+            } else if (notches.Count != config.notches.Count) {
+                result = false;
+            } else {
+                for (int i = 0; i < config.notches.Count; i = unchecked(i + 1)) {
+                    var notch = (TC2Notch) notches[i];
+                    var otherNotch = (TC2Notch) config.notches[i];
+                    if (notch.Start != otherNotch.Start || notch.Width != otherNotch.Width) {
+                        result = false;
+                        return result;
+                    }
+                }
+                if (dSlices.Count != config.dSlices.Count) {
+                    result = false;
+                } else {
+                    for (int i2 = 0; i2 < config.dSlices.Count; i2 = unchecked(i2 + 1)) {
+                        if (!((TC2DSlice) dSlices[i2]).Equals((TC2DSlice) config.dSlices[i2])) {
+                            result = false;
+                            return result;
+                        }
+                    }
+                    if (l1ParUpdates.Count != config.l1ParUpdates.Count) {
+                        result = false;
+                    } else {
+                        for (int j = 0; j < config.l1ParUpdates.Count; j = unchecked(j + 1)) {
+                            if (!((TC2L1Update) l1ParUpdates[j]).Equals((TC2L1Update) config.l1ParUpdates[j])) {
+                                result = false;
+                                return result;
+                            }
+                        }
+                        // Reached only when every scalar field and every list element matched; the
+                        // PAPR settings decide the final result.
+                        TPaprParams aPaprParams = config.paprConfig;
+                        result = paprConfig.Equals(aPaprParams);
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A new instance holds Init defaults and has no data slices, so GetNumPlps returns 0 until
+        /// slices are added or SetDefault is called.
+        /// </summary>
+        public TDvbC2Params() {
+            Init();
+        }
+
+        /// <summary>
+        /// Resets every field to its default and replaces all three lists with new empty ones;
+        /// objects that held the old lists keep them.
+        /// </summary>
+        public void Init() {
+            bandwidth = tBandwidth.BW_8MHZ;
+            nwId = 0;
+            c2SystemId = 0;
+            startFreq = 217824;
+            l1P2ChangeCtr = 0;
+            c2Bandwidth = 284;
+            guardItv = tGuardItv.GI_1204;
+            resvdTone = false;
+            notchTestEnable = false;
+            timeWindowLength = 0;
+            l1TiMode = tL1TiMode.NO_TI;
+            outpFreqOffset = 0;
+            outpBandwidth = 0;
+            c2Version = tC2Version.C2_VERSION_1_3_1;
+            ews = false;
+            notches = new ArrayList();
+            dSlices = new ArrayList();
+            l1ParUpdates = new ArrayList(0);
+            paprConfig = new TPaprParams();
+        }
+
+        /// <summary>
+        /// Unlike Init, leaves exactly one default data slice, so a freshly defaulted signal
+        /// carries the PLPs of that slice.
+        /// </summary>
+        public void SetDefault() {
+            Init();
+            TC2DSlice aC2DSlice = new TC2DSlice(0);
+            aC2DSlice.SetDefault(0, 0);
+            dSlices.Add(aC2DSlice);
+        }
+
+        /// <summary>
+        /// Totals the PLPs across all data slices. With skipEmptyDSlices, a slice whose OffsetLeft
+        /// equals OffsetRight counts as empty and adds nothing. Example: slices with 2, 0 and 3
+        /// PLPs give 5.
+        /// </summary>
+        public int GetNumPlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+            int num = 0;
+            int i = 0;
+            while (i < dSlices.Count) {
+                var aC2DSlice = (TC2DSlice) dSlices[i];
+                if (!skipEmptyDSlices || aC2DSlice.OffsetLeft != aC2DSlice.OffsetRight) {
+                    num = unchecked(aC2DSlice.Plps.Count + num);
+                }
+                unchecked {
+                    i++;
+                }
+            }
+            return num;
+        }
+
+        public int GetNumPlps() {
+            return GetNumPlps(false);
+        }
+
+        /// <summary>
+        /// Returns the TC2PlpParams at the specified index.
+        /// This is a convenience function to help cope with the new structure and hide some of
+        /// the complexity. Specifically, the PLP info is now located in the TC2DSlice and
+        /// you can have multiple TC2DSlices. This function helps by providing a single list
+        /// of TC2PlpParams.
+        /// </summary>
+        /// <param name="i">Index to TC2PlpParams on single (virtual list)</param>
+        /// <returns>A reference to the PLP params. Null if there is no such index in the list</returns>
+        public TC2PlpParams GetPlp(int i, [MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+            // Treats the PLPs of all slices as one flat list in slice order. Example: slices with
+            // 2 and 3 PLPs, i = 3: the first slice is passed and i drops to 1, giving the second
+            // PLP of the second slice. An index past the end returns null. i must not be negative.
+            TC2PlpParams result = null;
+            var num = 0;
+            while (num < dSlices.Count) {
+                var aC2DSlice = (TC2DSlice) dSlices[num];
+                // Skipped slices consume no indices, so the same i can name a different PLP
+                // depending on skipEmptyDSlices. Callers must pass the same flag here and to
+                // GetNumPlps.
+                if (!skipEmptyDSlices || aC2DSlice.OffsetLeft != aC2DSlice.OffsetRight) {
+                    if (i < aC2DSlice.Plps.Count) {
+                        result = (TC2PlpParams) aC2DSlice.Plps[i];
+                        break;
+                    }
+                    unchecked {
+                        i -= aC2DSlice.Plps.Count;
+                    }
+                }
+                unchecked {
+                    num++;
+                }
+            }
+            return result;
+        }
+
+        public TC2PlpParams GetPlp(int i) {
+            return GetPlp(i, false);
+        }
+
+        /// <summary>
+        /// Get all PLP params as an array.
+        /// This is a convenience function to help cope with the new structure and hide some of
+        /// the complexity. Specifically, the PLP info is now located in the TC2DSlice and
+        /// you can have multiple TC2DSlices. This function helps by providing a single list
+        /// of TC2PlpParams.
+        /// </summary>
+        /// <returns>An array of TC2PlpParams. Empty if there are no TC2PlpParams objects</returns>
+        public TC2PlpParams[] GetPlps() {
+            // Each GetPlp call rescans the slices from the start, so the cost grows with the
+            // number of slices times the number of PLPs.
+            var numPlps = GetNumPlps(false);
+            var array = new TC2PlpParams[numPlps];
+            var i = 0;
+            while (i < numPlps) {
+                var plp = GetPlp(i, false);
+                array[i] = plp;
+                unchecked {
+                    i++;
+                }
+            }
+            return array;
+        }
+
+        /// <summary>
+        /// Returns a list of all unique PLPs
+        /// This is a convenience function to help cope with the new structure and hide more
+        /// the complexity. Specifically, the PLP info is now located in the TC2DSlice and
+        /// you can have multiple TC2DSlices. This function helps by providing a single list
+        /// of TC2PlpParams. However, it give you a list of unique TC2PlpParams only.
+        /// </summary>
+        /// <returns>A list of TC2PlpParams all of which have unique PlpID elements</returns>
+        public TC2PlpParams[] GetUniquePlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+            // The array is sized for the largest possible result and trimmed at the end. Because
+            // the count uses the same flag as GetPlp, every index below numPlps returns a PLP,
+            // never null.
+            var numPlps = GetNumPlps(skipEmptyDSlices);
+            var array2 = new TC2PlpParams[numPlps];
+            var num = 0;
+            var i = 0;
+            while (i < numPlps) {
+                var plp = GetPlp(i, skipEmptyDSlices);
+                // Only the exact TPlpNoData type is dropped; a type derived from it fails this
+                // check and is kept.
+                var flag = !(plp.PlpSource.GetType() == typeof(TPlpNoData));
+                if (flag) {
+                    var duplicate = false;
+                    var j = 0;
+                    while (j < num) {
+                        // The first PLP seen with a given PlpId wins; later ones with the same id
+                        // are dropped even if their other settings differ. Example: ids 1, 2, 1
+                        // with id 2 having no data yield one entry, the first id 1.
+                        var flag2 = plp.PlpId == array2[j].PlpId;
+                        if (flag2) {
+                            duplicate = true;
+                            break;
+                        }
+                        unchecked {
+                            j++;
+                        }
+                    }
+                    if (!duplicate) {
+                        array2[num] = plp;
+                        unchecked {
+                            num++;
+                        }
+                    }
+                }
+                unchecked {
+                    i++;
+                }
+            }
+            // Shrinks the array to the number kept; with no qualifying PLPs the result is an empty
+            // array.
+            Array.Resize(ref array2, num);
+            return array2;
+        }
+
+        public TC2PlpParams[] GetUniquePlps() {
+            return GetUniquePlps(false);
+        }
+
+        /// <summary>
+        /// Returns a count of all unique PLPs
+        /// </summary>
+        /// <param name="skipEmptyDSlices">Whether data slices with equal left and right offsets are ignored</param>
+        /// <returns>A count of the number of PLPs</returns>
+        public int GetNumUniquePlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+            // Repeats the filtering of GetUniquePlps and returns only the count. The two must
+            // change together or the count will not match that array's length.
+            var numPlps = GetNumPlps(skipEmptyDSlices);
+            var array = new TC2PlpParams[numPlps];
+            var num = 0;
+            var i = 0;
+            while (i < numPlps) {
+                var plp = GetPlp(i, skipEmptyDSlices);
+                var flag = !(plp.PlpSource.GetType() == typeof(TPlpNoData));
+                if (flag) {
+                    var duplicate = false;
+                    var j = 0;
+                    while (j < num) {
+                        var flag2 = plp.PlpId == array[j].PlpId;
+                        if (flag2) {
+                            duplicate = true;
+                            break;
+                        }
+                        unchecked {
+                            j++;
+                        }
+                    }
+                    if (!duplicate) {
+                        array[num] = plp;
+                        unchecked {
+                            num++;
+                        }
+                    }
+                }
+                unchecked {
+                    i++;
+                }
+            }
+            return num;
+        }
+
+        public int GetNumUniquePlps() {
+            return GetNumUniquePlps(false);
+        }
+
+        /// <summary>
+        /// Loads the settings from XML-derived parameters. Fields guarded by a Specified flag are
+        /// optional: when the flag is false the current value is kept, not reset to its default.
+        /// Call Init first to get defaults for those fields.
+        /// </summary>
+        public void FromXmlParams(ModulationParametersDvbC2 extParams) {
+            bandwidth = extParams.General.bandwidth;
+            nwId = extParams.General.nw_id;
+            c2SystemId = extParams.General.c2_system_id;
+            startFreq = extParams.General.start_frequency;
+            var flag = extParams.General.l1_part2_change_counterSpecified;
+            // The unchecked block only turns off overflow checking for the index increments inside
+            // it.
+            unchecked {
+                if (flag) {
+                    l1P2ChangeCtr = extParams.General.l1_part2_change_counter;
+                }
+                c2Bandwidth = extParams.General.c2_bandwidth;
+                guardItv = extParams.General.guard_interval;
+                resvdTone = extParams.General.reserved_tone;
+                flag = extParams.General.notch_test_enableSpecified;
+                if (flag) {
+                    notchTestEnable = extParams.General.notch_test_enable;
+                }
+                flag = extParams.General.time_window_lengthSpecified;
+                if (flag) {
+                    timeWindowLength = extParams.General.time_window_length;
+                }
+                l1TiMode = extParams.General.l1_ti_mode;
+                flag = extParams.General.outp_freq_offsetSpecified;
+                if (flag) {
+                    outpFreqOffset = extParams.General.outp_freq_offset;
+                }
+                flag = extParams.General.outp_bandwidthSpecified;
+                if (flag) {
+                    outpBandwidth = extParams.General.outp_bandwidth;
+                }
+                flag = extParams.General.c2_versionSpecified;
+                if (flag) {
+                    c2Version = extParams.General.c2_version;
+                }
+                flag = extParams.General.early_warning_systemSpecified;
+                if (flag) {
+                    ews = extParams.General.early_warning_system;
+                }
+                // Notches, data slices and L1 updates are fully replaced, in the order they appear
+                // in the input; entries already held are discarded.
+                notches = new ArrayList();
+                var i = 0;
+                while (i < extParams.Notch.Count) {
+                    TC2Notch value = new TC2Notch();
+                    value.FromXmlParams(extParams.Notch[i]);
+                    notches.Add(value);
+                    i++;
+                }
+                dSlices = new ArrayList();
+                var num = 0;
+                while (num < extParams.DSlice.Count) {
+                    TC2DSlice value2 = new TC2DSlice(0);
+                    value2.FromXmlParams(extParams.DSlice[num]);
+                    dSlices.Add(value2);
+                    ++num;
+                }
+                l1ParUpdates = new ArrayList();
+                var num2 = 0;
+                while (num2 < extParams.L1ParUpdates.Count) {
+                    TC2L1Update value3 = new TC2L1Update();
+                    value3.FromXmlParams(extParams.L1ParUpdates[num2]);
+                    l1ParUpdates.Add(value3);
+                    ++num2;
+                }
+                // The new PAPR object is assigned before it is filled, so if its FromXmlParams
+                // throws, this object keeps a partly loaded PAPR configuration along with the
+                // fields already copied above.
+                var value4 = new TPaprParams();
+                paprConfig = value4;
+                value4.FromXmlParams(extParams._Papr);
+            }
+        }
+
+        // Fields
+        private tBandwidth bandwidth;
+        private int nwId;
+        private int c2SystemId;
+        private int startFreq;
+        private int l1P2ChangeCtr;
+        private int c2Bandwidth;
+        private tGuardItv guardItv;
+        private int numBundledCh;
+        private bool resvdTone;
+        private bool notchTestEnable;
+        private int timeWindowLength;
+        private tL1TiMode l1TiMode;
+        private int outpFreqOffset;
+        private int outpBandwidth;
+        private tC2Version c2Version;
+        private bool ews;
+        private ArrayList notches;
+        private ArrayList dSlices;
+        private ArrayList l1ParUpdates;
+        private TPaprParams paprConfig;
+    }
+} // end of root namespace

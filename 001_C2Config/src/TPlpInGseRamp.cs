@@ -1,0 +1,56 @@
+namespace C2Config {
+	using System.Runtime.InteropServices;
+
+	public class TPlpInGseRamp : TPlpSource {
+		private int m_PduSize;
+		private int m_PlpTsRate;
+
+		public int PduSize {
+			get { return m_PduSize; }
+			set { m_PduSize = value; }
+		}
+
+		public virtual int PlpTsRate {
+			get { return m_PlpTsRate; }
+			set { m_PlpTsRate = value; }
+		}
+
+		public TPlpInGseRamp(int pduSize, int rate) {
+			this.m_PduSize = pduSize;
+			this.PlpTsRate = rate;
+		}
+
+		/// <summary>
+		/// Both fields are value types, so the clone is independent of this object.
+		/// </summary>
+		public virtual TPlpSource MyClone() {
+			int pduSize = this.m_PduSize;
+			int rate = this.PlpTsRate;
+			return ((TPlpSource) new TPlpInGseRamp(pduSize, rate));
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool Equals(TPlpSource config) {
+			// Exact type match only; any other source type compares unequal.
+			if (config.GetType() != typeof(TPlpInGseRamp)) {
+				return false;
+			}
+			TPlpInGseRamp inGseRamp = (TPlpInGseRamp) config;
+			if (m_PduSize != inGseRamp.m_PduSize) {
+				return false;
+			}
+			return (this.PlpTsRate == inGseRamp.PlpTsRate);
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		public TPlpInGseRamp op_Assign(TPlpInGseRamp prbs) {
+			// Returns at once on self-assignment; otherwise both fields are copied by value.
+			if (((TPlpInGseRamp) this) == prbs) {
+				return this;
+			}
+			m_PduSize = prbs.m_PduSize;
+			PlpTsRate = prbs.PlpTsRate;
+			return this;
+		}
+	}
+}
