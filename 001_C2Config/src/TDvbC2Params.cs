@@ -266,20 +266,20 @@ namespace C2Config {
         /// objects that held the old lists keep them.
         /// </summary>
         public void Init() {
-            bandwidth = tBandwidth.BW_8MHZ;
+            bandwidth = tBandwidth.bw_8;
             nwId = 0;
             c2SystemId = 0;
             startFreq = 217824;
             l1P2ChangeCtr = 0;
             c2Bandwidth = 284;
-            guardItv = tGuardItv.GI_1204;
+            guardItv = tGuardItv.gi_1_64;
             resvdTone = false;
             notchTestEnable = false;
             timeWindowLength = 0;
-            l1TiMode = tL1TiMode.NO_TI;
+            l1TiMode = tL1TiMode.none;
             outpFreqOffset = 0;
             outpBandwidth = 0;
-            c2Version = tC2Version.C2_VERSION_1_3_1;
+            c2Version = tC2Version.v1_3_1;
             ews = false;
             notches = new ArrayList();
             dSlices = new ArrayList();

@@ -111,7 +111,7 @@ namespace C2Config {
 			m_Basename = "";
 			m_AppendFiles = false;
 			m_NumFrames = 1;
-			m_IqFormat = tIqFormat.BASIC;
+			m_IqFormat = tIqFormat.iq_float32_bin;
 			// An empty array rather than null, so Equals and op_Assign can read Length without a
 			// null check.
 			int[] dummy = new int[]{};

@@ -9,7 +9,7 @@ namespace C2Config {
 			get { return m_GseFile; }
 			set { m_GseFile = value; }
 		}
-		public virtual int PlpTsRate {
+		public override int PlpTsRate {
 			get { return m_PlpTsRate; }
 			set { m_PlpTsRate = value; }
 		}
@@ -19,14 +19,14 @@ namespace C2Config {
 			this.PlpTsRate = rate;
 		}
 
-		public virtual TPlpSource MyClone() {
+		public override TPlpSource MyClone() {
 			string gseFile = this.m_GseFile;
 			int rate = this.PlpTsRate;
 			return ((TPlpSource) new TPlpInGseFile(gseFile, rate));
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public virtual bool Equals(TPlpSource config) {
+		public override bool Equals(TPlpSource config) {
 			// Exact type match only, so a different source kind, or a subclass, is never equal.
 			if (config.GetType() != typeof(TPlpInGseFile)) {
 				return false;

@@ -10,7 +10,7 @@ namespace C2Config {
 			set { m_PduSize = value; }
 		}
 
-		public virtual int PlpTsRate {
+		public override int PlpTsRate {
 			get { return m_PlpTsRate; }
 			set { m_PlpTsRate = value; }
 		}
@@ -23,14 +23,14 @@ namespace C2Config {
 		/// <summary>
 		/// Both fields are value types, so the clone is independent of this object.
 		/// </summary>
-		public virtual TPlpSource MyClone() {
+		public override TPlpSource MyClone() {
 			int pduSize = this.m_PduSize;
 			int rate = this.PlpTsRate;
 			return ((TPlpSource) new TPlpInGseRamp(pduSize, rate));
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public virtual bool Equals(TPlpSource config) {
+		public override bool Equals(TPlpSource config) {
 			// Exact type match only; any other source type compares unequal.
 			if (config.GetType() != typeof(TPlpInGseRamp)) {
 				return false;

@@ -19,7 +19,7 @@ namespace C2Config {
 			get { return m_Q; }
 			set { m_Q = value; }
 		}
-		public virtual int PlpTsRate {
+		public override int PlpTsRate {
 			get { return m_PlpTsRate; }
 			set { m_PlpTsRate = value; }
 		}
@@ -34,7 +34,7 @@ namespace C2Config {
 		/// <summary>
 		/// Plain ints, so the clone shares no state with this object.
 		/// </summary>
-		public virtual TPlpSource MyClone() {
+		public override TPlpSource MyClone() {
 			int pid = m_Pid;
 			int p = m_P;
 			int q = m_Q;
@@ -43,7 +43,7 @@ namespace C2Config {
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public virtual bool Equals(TPlpSource config) {
+		public override bool Equals(TPlpSource config) {
 			// Only an exact TPlpInPrbs matches; a subclass instance compares unequal even with the
 			// same field values.
 			if (config.GetType() != typeof(TPlpInPrbs)) {

@@ -46,7 +46,7 @@ namespace C2Controls
             set { m_StartFreq = value; SetStartFreq(value); }
             get { return m_StartFreq; }
         }
-        private tBandwidth m_Bandwidth = tBandwidth.BW_8MHZ;
+        private tBandwidth m_Bandwidth = tBandwidth.bw_8;
         public tBandwidth Bandwidth
         {
             // Stores the value, then pushes it to every existing slice. New slices copy it in
@@ -54,7 +54,7 @@ namespace C2Controls
             set { m_Bandwidth = value; SetBandwidth(value); }
             get { return m_Bandwidth; }
         }
-        private tGuardItv m_GuardItv = tGuardItv.GI_1_32;
+        private tGuardItv m_GuardItv = tGuardItv.gi_1_64;
         public tGuardItv GuardItv
         {
             // Stores the value, then pushes it to every existing slice. New slices copy it in
@@ -75,8 +75,8 @@ namespace C2Controls
             
             // Set member variables
             m_StartFreq = 0;
-            m_Bandwidth = tBandwidth.BW_8MHZ;
-            m_GuardItv = tGuardItv.GI_1_32;
+            m_Bandwidth = tBandwidth.bw_8;
+            m_GuardItv = tGuardItv.gi_1_64;
 
             // -------------------
             // Setup tree list view control

@@ -30,8 +30,8 @@ namespace C2Controls
 			base.UserInit();
 
 			m_StartFreq = 0;
-			m_Bandwidth = C2Config.tBandwidth.BW_8_MHZ;
-			m_GuardItv = C2Config.tGuardItv.GI_1_32;
+			m_Bandwidth = C2Config.tBandwidth.bw_8;
+			m_GuardItv = C2Config.tGuardItv.gi_1_64;
 
 			#region treeListView1.Columns
 

@@ -103,7 +103,7 @@ namespace C2Controls
                 SubItemPlpCod.ShowControl = false;
                 // The 8/9 code rate option is offered only for fecLdpcExtended; UpdateSubItems and
                 // OnFecTypeChanged apply the same rule and must stay in step.
-                byte show_cr8_9 = (AcmHeader.FecType == tFecType.fecLdpcExtended) ? (byte)1 : (byte)0;
+                byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
                 SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
 
                 SubItemHdrCtr = new EvdariaSubItemHdrCtr(this, AcmHeader.HdrCntr, 80, "#FECFrames following the FECFrame header");
@@ -213,7 +213,7 @@ namespace C2Controls
             SubItemPlpFec.FecType = AcmHeader.FecType;
             SubItemPlpMod.PlpModulation = AcmHeader.Modulation;
             SubItemPlpCod.PlpCodeRate = AcmHeader.CodeRate;
-            byte show_cr8_9 = (AcmHeader.FecType == tFecType.fecLdpcExtended) ? (byte)1 : (byte)0;
+            byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
             SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
             SubItemHdrCtr.HdrCtr = AcmHeader.HdrCntr;
             SubItemXFecFrameCount.Number = AcmHeader.XFecCount;
@@ -233,7 +233,7 @@ namespace C2Controls
             e.Accepted = true;
             // Changing the FEC type re-evaluates the 8/9 option but leaves the stored code rate as
             // it was.
-            byte show_cr8_9 = (AcmHeader.FecType == tFecType.fecLdpcExtended) ? (byte)1 : (byte)0;
+            byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
             SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
             if (AcmHdrNodeChanged != null) AcmHdrNodeChanged(this, e);
         }

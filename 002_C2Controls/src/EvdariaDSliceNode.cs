@@ -134,8 +134,8 @@ namespace C2Controls
 				DSliceParams.SetDefault(dsliceId, -1);
 
 				m_StartFreq = 0;
-				m_Bandwidth = tBandwidth.BW_8_MHZ;
-				m_GuardItv = tGuardItv.GI_1_32;
+				m_Bandwidth = tBandwidth.bw_8;
+				m_GuardItv = tGuardItv.gi_1_64;
 
 				StyleFromParent = false;			//important when inheriting from another node
 
@@ -216,8 +216,8 @@ namespace C2Controls
 				PlpsNode.SetDSliceType(DSliceParams.Type);
 
 				//overwrite default behavior
-				SubItemConstConf.Enabled = DSliceParams.Type == tDSliceType.DVBC2;
-				SubItemFecHdrType.Enabled = DSliceParams.Type == tDSliceType.DVBC2;
+				SubItemConstConf.Enabled = DSliceParams.Type == tDSliceType.type2;
+				SubItemFecHdrType.Enabled = DSliceParams.Type == tDSliceType.type2;
 
 				// Tune info starts from the defaults above: 8 MHz, GI 1/32, start frequency 0.
 				UpdateSubItems();
@@ -405,8 +405,8 @@ namespace C2Controls
 			PlpsNode.SetDSliceType(dslice.Type);
 			
 			//Type restricted parameters in default list view
-			SubItemConstConf.Enabled = dslice.Type == tDSliceType.DVBC2;
-			SubItemFecHdrType.Enabled = dslice.Type == tDSliceType.DVBC2;
+			SubItemConstConf.Enabled = dslice.Type == tDSliceType.type2;
+			SubItemFecHdrType.Enabled = dslice.Type == tDSliceType.type2;
 
 			PlpsNode.SetPlpConfigs(dslice.Plps);
 
@@ -570,8 +570,8 @@ namespace C2Controls
 			PlpsNode.SetDSliceType(DSliceParams.Type);
 
 			//overwrite default behavior
-			SubItemConstConf.Enabled = DSliceParams.Type == tDSliceType.DVBC2;
-			SubItemFecHdrType.Enabled = DSliceParams.Type == tDSliceType.DVBC2;
+			SubItemConstConf.Enabled = DSliceParams.Type == tDSliceType.type2;
+			SubItemFecHdrType.Enabled = DSliceParams.Type == tDSliceType.type2;
 
 			RaiseDSliceParamsChanged(this, e);
 		}

@@ -100,8 +100,8 @@ public event System.EventHandler DSliceUpdateParamsChanged;
       this.DSliceParams = new TC2DSlice(0);
       this.DSliceParams.SetDefault(0, -1);
       this.m_StartFreq = 0;
-      this.m_Bandwidth = tBandwidth.bw8MHz;
-      this.m_GuardItv = tGuardItv.gi1_256;
+      this.m_Bandwidth = tBandwidth.bw_8;
+      this.m_GuardItv = tGuardItv.gi_1_64;
 
       this.StyleFromParent = false;
       // Slots must exist before the typed setters below assign by index.

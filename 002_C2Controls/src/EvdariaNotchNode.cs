@@ -53,8 +53,8 @@ namespace C2Controls
       {
         m_NotchParams=new TC2Notch();
         m_StartFreq=0;
-        m_Bandwidth=tBandwidth.BW_7_61;
-        m_GuardItv=tGuardItv.GI_1_32;
+        m_Bandwidth=tBandwidth.bw_8;
+        m_GuardItv=tGuardItv.gi_1_64;
         this.StyleFromParent=false;
         // The sub-item setters replace by index, so the slots must exist before they are assigned
         // below.

@@ -78,7 +78,7 @@ namespace C2Controls
                     new EvdariaDummySubItem("Source")
                 });
 
-                m_LastDSliceType = tDSliceType.eDS8;
+                m_LastDSliceType = tDSliceType.type2;
 
 
 

@@ -208,7 +208,7 @@ namespace C2Controls
                 InitPlpIdAdmin();
                 int plpId = GetFreePlpId();
                 PlpParams = new TC2PlpParams(plpId);
-                CurDSliceType = tDSliceType.Private;
+                CurDSliceType = tDSliceType.type2;
                 StyleFromParent = false;
                 // The placeholders must exist before the typed setters below, which write by index
                 // up to 18.
@@ -227,14 +227,14 @@ namespace C2Controls
                 SubItemPlpType.ShowControl = false;
                 // Group ID is editable only for Data and Audio PLPs; OnPlpTypeChanged and
                 // SetPlpParams apply the same rule.
-                SubItemGroupId.Enabled = (PlpParams.Type == tPlpType.Data || PlpParams.Type == tPlpType.Audio);
+                SubItemGroupId.Enabled = (PlpParams.Type == tPlpType.grouped || PlpParams.Type == tPlpType.common);
                 SubItemPlpMod = new EvdariaSubItemPlpModulation(this, PlpParams.Modulation, 75, "PLP modulation");
                 SubItemPlpMod.ShowControl = false;
                 SubItemPlpCod = new EvdariaSubItemPlpCodeRate(this, PlpParams.CodeRate, 75, "PLP code rate");
                 SubItemPlpCod.ShowControl = false;
                 // SetCr8_9Option is on only for Byte16Block FEC. OnFecTypeChanged and SetPlpParams
                 // recompute it whenever the FEC type changes.
-                byte cr8_9 = (PlpParams.FecType == tFecType.Byte16Block) ? (byte)1 : (byte)0;
+                byte cr8_9 = (PlpParams.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
                 SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
                 SubItemPlpFec = new EvdariaSubItemFecType(this, PlpParams.FecType , 67, "PLP FEC type");
                 SubItemPlpFec.ShowControl = false;
@@ -248,7 +248,7 @@ namespace C2Controls
                 SubItemIssyBufs.ShowControl = false;
                 // Buffer and delay are editable only while ISSY is on; OnIssyChanged and
                 // SetPlpParams keep the same rule.
-                if (PlpParams.Issy == tIssy.NoIssy)
+                if (PlpParams.Issy == tIssy.none)
                     SubItemIssyBufs.Enabled = false;
                 else
                     SubItemIssyBufs.Enabled = true;
@@ -256,7 +256,7 @@ namespace C2Controls
                 // DecOutDelayToText2 shows ComputeOutputDelay.
                 SubItemIssyOutputDelay = new EvdariaSubItemUpDownNum(this, PlpParams.IssyOutputDelay, -1, 0x10000000, 77, "Delay (in T units) between the incoming data and the output TS in the receiver model.", DecOutDelayToText, DecOutDelayToText2);
                 SubItemIssyOutputDelay.ShowControl = false;
-                if (PlpParams.Issy == tIssy.NoIssy)
+                if (PlpParams.Issy == tIssy.none)
                     SubItemIssyOutputDelay.Enabled = false;
                 else
                     SubItemIssyOutputDelay.Enabled = true;
@@ -342,16 +342,16 @@ namespace C2Controls
             SubItemBundled.CheckState = plp.Bundled;
             SubItemGroupId.Number = plp.GroupId;
             SubItemPlpType.PlpType = plp.Type;
-            SubItemGroupId.Enabled = (plp.Type == tPlpType.Data || plp.Type == tPlpType.Audio);
+            SubItemGroupId.Enabled = (plp.Type == tPlpType.grouped || plp.Type == tPlpType.common);
             SubItemPlpMod.PlpModulation = plp.Modulation;
             SubItemPlpCod.PlpCodeRate = plp.CodeRate;
-            byte cr8_9 = (plp.FecType == tFecType.Byte16Block) ? (byte)1 : (byte)0;
+            byte cr8_9 = (plp.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
             SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
             SubItemPlpFec.FecType = plp.FecType;
             SubItemHdrCtr.HdrCtr = plp.HdrCntr;
             // ACM headers count only on an ACM data slice. There FEC, modulation and code rate are
             // locked, and the header counter is editable only while no headers exist.
-            bool isAcm = plp.AcmHeaders.Count > 0 && CurDSliceType == tDSliceType.Acm;
+            bool isAcm = plp.AcmHeaders.Count > 0 && CurDSliceType == tDSliceType.type2;
             if (isAcm)
             {
                 SubItemAcmTest.Text = plp.AcmHeaders.Count.ToString() + " ACM";
@@ -363,11 +363,11 @@ namespace C2Controls
             SubItemPlpFec.Enabled = isAcm ? false : true;
             SubItemPlpMod.Enabled = isAcm ? false : true;
             SubItemPlpCod.Enabled = isAcm ? false : true;
-            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.Acm) ? true : false;
+            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.type2) ? true : false;
             SubItemHem.CheckState = plp.Hem;
             SubItemNpd.CheckState = plp.Npd;
             SubItemIssy.Issy = plp.Issy;
-            if (plp.Issy == tIssy.NoIssy)
+            if (plp.Issy == tIssy.none)
             {
                 SubItemIssyBufs.Enabled = false;
                 SubItemIssyOutputDelay.Enabled = false;
@@ -415,14 +415,14 @@ namespace C2Controls
             CurDSliceType = dsliceType;
             // Enabled for any ACM slice first; UpdateAcmTest then disables it again when ACM
             // headers exist, so keep this order.
-            SubItemHdrCtr.Enabled = (dsliceType == tDSliceType.Acm) ? true : false;
+            SubItemHdrCtr.Enabled = (dsliceType == tDSliceType.type2) ? true : false;
             UpdateAcmTest();
         }
 
         public void UpdateAcmTest()
         {
             // Same test and enabling as in SetPlpParams, but against the stored PlpParams.
-            bool isAcm = PlpParams.AcmHeaders.Count > 0 && CurDSliceType == tDSliceType.Acm;
+            bool isAcm = PlpParams.AcmHeaders.Count > 0 && CurDSliceType == tDSliceType.type2;
             if (isAcm)
             {
                 SubItemAcmTest.Text = PlpParams.AcmHeaders.Count.ToString() + " ACM";
@@ -434,7 +434,7 @@ namespace C2Controls
             SubItemPlpFec.Enabled = isAcm ? false : true;
             SubItemPlpMod.Enabled = isAcm ? false : true;
             SubItemPlpCod.Enabled = isAcm ? false : true;
-            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.Acm) ? true : false;
+            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.type2) ? true : false;
         }
 
         public void UpdateSubItems()
@@ -487,7 +487,7 @@ namespace C2Controls
         {
             PlpParams.FecType = (tFecType)e.Value;
             e.Accepted = true;
-            byte cr8_9 = (PlpParams.FecType == tFecType.Byte16Block) ? (byte)1 : (byte)0;
+            byte cr8_9 = (PlpParams.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
             SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
             if (PlpParamsChanged != null)
                 PlpParamsChanged(this, e);
@@ -505,7 +505,7 @@ namespace C2Controls
         {
             PlpParams.Issy = (tIssy)e.Value;
             e.Accepted = true;
-            if (PlpParams.Issy == tIssy.NoIssy)
+            if (PlpParams.Issy == tIssy.none)
             {
                 SubItemIssyBufs.Enabled = false;
                 SubItemIssyOutputDelay.Enabled = false;
@@ -545,7 +545,7 @@ namespace C2Controls
         {
             PlpParams.Type = (tPlpType)e.Value;
             e.Accepted = true;
-            SubItemGroupId.Enabled = (PlpParams.Type == tPlpType.Data || PlpParams.Type == tPlpType.Audio);
+            SubItemGroupId.Enabled = (PlpParams.Type == tPlpType.grouped || PlpParams.Type == tPlpType.common);
             if (PlpParamsChanged != null)
                 PlpParamsChanged(this, e);
         }
@@ -596,7 +596,7 @@ namespace C2Controls
         /// </summary>
         int ComputeOutputDelay()
         {
-            if (PlpParams.Issy != tIssy.NoIssy && PlpParams.PlpSource.PlpTsRate > 0)
+            if (PlpParams.Issy != tIssy.none && PlpParams.PlpSource.PlpTsRate > 0)
             {
                 double delay = ((PlpParams.IssyBufs / 2) * 64d / 7d * 1e6);
                 // Rounds to the nearest 10000. Example: IssyBufs 2097152 is halved by integer
@@ -657,7 +657,7 @@ namespace C2Controls
 			{
 				// ACM headers can be edited only on an ACM slice; otherwise this returns before
 				// any refresh or event.
-				if (CurDSliceType != tDSliceType.Acm)
+				if (CurDSliceType != tDSliceType.type2)
 					return;
 				AcmHdrsDialog form = new AcmHdrsDialog();
 				form.SetAcmHdrs(PlpParams.AcmHeaders);

@@ -53,7 +53,7 @@ namespace C2Controls
 		public EvdariaPlpUpdateNode(LidorSystems.IntegralUI.Lists.TreeListViewNode parent)
 		{
 			PlpParams = new TC2PlpParams(0);
-			CurDSliceType = tDSliceType.DS_TYPE__UNKNOWN_OR_UNEQUAL;
+			CurDSliceType = tDSliceType.type2;
 
             StyleFromParent = false;
 

@@ -34,7 +34,7 @@ namespace C2Controls
                 // the same order and length.
                 base.Init(
                     parent,
-                    new object[] { C2Config.tPlpType.Common, C2Config.tPlpType.Grouped, C2Config.tPlpType.Normal },
+                    new object[] { C2Config.tPlpType.common, C2Config.tPlpType.grouped, C2Config.tPlpType.normal },
                     new string[] { "Common", "Grouped", "Normal" },
                     type,
                     width,
@@ -75,7 +75,7 @@ namespace C2Controls
             {
                 base.Init(
                     parent,
-                    new object[] { C2Config.tPlpCodeRate.Cr2_3, C2Config.tPlpCodeRate.Cr3_4, C2Config.tPlpCodeRate.Cr4_5, C2Config.tPlpCodeRate.Cr5_6, C2Config.tPlpCodeRate.Cr9_10 },
+                    new object[] { C2Config.tPlpCodeRate.cr_2_3, C2Config.tPlpCodeRate.cr_3_4, C2Config.tPlpCodeRate.cr_4_5, C2Config.tPlpCodeRate.cr_5_6, C2Config.tPlpCodeRate.cr_8_9_or_9_10 },
                     new string[] { "2/3", "3/4", "4/5", "5/6", "9/10" },
                     cr,
                     width,
@@ -102,13 +102,13 @@ namespace C2Controls
 
 			if( Cr8_9 )
 			{
-				this.SetNewList( new Object[] { C2Config.tPlpCodeRate.Cr2_3, C2Config.tPlpCodeRate.Cr3_4, C2Config.tPlpCodeRate.Cr4_5, C2Config.tPlpCodeRate.Cr5_6, C2Config.tPlpCodeRate.Cr9_10 },
+				this.SetNewList( new Object[] { C2Config.tPlpCodeRate.cr_2_3, C2Config.tPlpCodeRate.cr_3_4, C2Config.tPlpCodeRate.cr_4_5, C2Config.tPlpCodeRate.cr_5_6, C2Config.tPlpCodeRate.cr_8_9_or_9_10 },
 								new string[] { "2/3", "3/4", "4/5", "5/6", "8/9" },
 								keepObject );
 			}
 			else
 			{
-				this.SetNewList( new Object[] { C2Config.tPlpCodeRate.Cr2_3, C2Config.tPlpCodeRate.Cr3_4, C2Config.tPlpCodeRate.Cr4_5, C2Config.tPlpCodeRate.Cr5_6, C2Config.tPlpCodeRate.Cr9_10 },
+				this.SetNewList( new Object[] { C2Config.tPlpCodeRate.cr_2_3, C2Config.tPlpCodeRate.cr_3_4, C2Config.tPlpCodeRate.cr_4_5, C2Config.tPlpCodeRate.cr_5_6, C2Config.tPlpCodeRate.cr_8_9_or_9_10 },
 								new string[] { "2/3", "3/4", "4/5", "5/6", "9/10" },
 								keepObject );
 			}
@@ -141,13 +141,13 @@ namespace C2Controls
                 base.Init(
                     parent,
                     new object[] { 
-                        C2Config.tPlpModulation.Md16, 
-                        C2Config.tPlpModulation.Md64, 
-                        C2Config.tPlpModulation.Md256,
-                        C2Config.tPlpModulation.Md1K,
-                        C2Config.tPlpModulation.Md4K,
-                        C2Config.tPlpModulation.Md16K,
-                        C2Config.tPlpModulation.Md64K },
+                        C2Config.tPlpModulation.qam16, 
+                        C2Config.tPlpModulation.qam64, 
+                        C2Config.tPlpModulation.qam256,
+                        C2Config.tPlpModulation.qam1024,
+                        C2Config.tPlpModulation.qam4096,
+                        C2Config.tPlpModulation.qam16k,
+                        C2Config.tPlpModulation.qam64k },
                     new string[] { 
                         "16 QAM", 
                         "64 QAM", 
@@ -197,7 +197,7 @@ namespace C2Controls
             {
                 base.Init(
                     parent,
-                    new object[] { C2Config.tFecType.FecLong, C2Config.tFecType.FecShort },
+                    new object[] { C2Config.tFecType.ldpc_16k, C2Config.tFecType.ldpc_64k },
                     new string[] { "16K", "64K" },
                     fec,
                     width,
@@ -240,7 +240,7 @@ namespace C2Controls
             {
                 base.Init(
                     parent,
-                    new object[] { C2Config.tIssy.None, C2Config.tIssy.Long, C2Config.tIssy.Short },
+                    new object[] { C2Config.tIssy.none, C2Config.tIssy.issy_3, C2Config.tIssy.issy_2 },
                     new string[] { "None", "Long", "Short" },
                     issy,
                     width,
@@ -416,7 +416,7 @@ namespace C2Controls
                 // The depth values and their labels are matched by position in the two arrays.
                 base.Init(
                     parent,
-                    new object[] { C2Config.tTiDepth.TiNone, C2Config.tTiDepth.Ti4Sym, C2Config.tTiDepth.Ti8Sym, C2Config.tTiDepth.Ti16Sym },
+                    new object[] { C2Config.tTiDepth.none, C2Config.tTiDepth.ofdm_4_sym, C2Config.tTiDepth.ofdm_8_sym, C2Config.tTiDepth.ofdm_16_sym },
                     new string[] { "None", "4 sym", "8 sym", "16 sym" },
                     type,
                     width,
@@ -460,7 +460,7 @@ namespace C2Controls
                 // arrays.
                 base.Init(
                     parent,
-                    new object[] { C2Config.tDSliceType.DSType1, C2Config.tDSliceType.DSType2 },
+                    new object[] { C2Config.tDSliceType.type1, C2Config.tDSliceType.type2 },
                     new string[] { "Type 1", "Type 2" },
                     type,
                     width,
@@ -504,7 +504,7 @@ namespace C2Controls
                 // arrays.
                 base.Init(
                     parent,
-                    new object[] { C2Config.tFecHdrType.FecHdrRobust, C2Config.tFecHdrType.FecHdrHEM },
+                    new object[] { C2Config.tFecHdrType.normal, C2Config.tFecHdrType.hem },
                     new string[] { "Robust", "HEM" },
                     type,
                     width,

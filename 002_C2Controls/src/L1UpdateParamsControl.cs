@@ -75,9 +75,9 @@ namespace C2Controls
 			this.dSliceUpdateParams1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this.dSliceUpdateParams1.Bandwidth = C2Config.tBandwidth.BW_8_MHZ;
+			this.dSliceUpdateParams1.Bandwidth = C2Config.tBandwidth.bw_8;
 			this.dSliceUpdateParams1.EnableControls = null;
-			this.dSliceUpdateParams1.GuardItv = C2Config.tGuardItv.GI_1_32;
+			this.dSliceUpdateParams1.GuardItv = C2Config.tGuardItv.gi_1_64;
 			this.dSliceUpdateParams1.Location = new System.Drawing.Point(3, 29);
 			this.dSliceUpdateParams1.Name = "dSliceUpdateParams1";
 			this.dSliceUpdateParams1.Size = new System.Drawing.Size(823, 384);
@@ -135,7 +135,7 @@ namespace C2Controls
 			get {return m_C2Version;}
 			// The early-warning checkbox is only editable for the C2_FEF version. The stored Ews
 			// value is kept either way.
-			set {m_C2Version = value; chbEws.Enabled = (m_C2Version == C2Config.tC2Version.C2_FEF)?true:false;}
+			set {m_C2Version = value; chbEws.Enabled = (m_C2Version == C2Config.tC2Version.v1_3_1)?true:false;}
 		}
 
 		#endregion

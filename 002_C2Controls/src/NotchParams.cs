@@ -171,8 +171,8 @@ namespace C2Controls
 		protected override void UserInit()
 		{
 			m_StartFreq = 0;
-			m_Bandwidth = C2Config.tBandwidth.BW_8MHZ;
-			m_GuardItv = C2Config.tGuardItv.GI_1_4;
+			m_Bandwidth = C2Config.tBandwidth.bw_8;
+			m_GuardItv = C2Config.tGuardItv.gi_1_64;
 
 			base.UserInit ();
 		

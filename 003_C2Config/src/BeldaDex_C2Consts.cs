@@ -14,6 +14,7 @@ namespace C2Config
     [System.CodeDom.Compiler.GeneratedCodeAttribute("cxsc", "0.57.0.0")]
     public enum tPlpCodeRate
     {
+        cr_1_2 = 0,
         cr_2_3 = 1,
         cr_3_4 = 2,
         cr_4_5 = 3,
@@ -25,6 +26,7 @@ namespace C2Config
     [System.CodeDom.Compiler.GeneratedCodeAttribute("cxsc", "0.57.0.0")]
     public enum tPlpModulation
     {
+        qpsk = 0,
         qam16 = 1,
         qam64 = 2,
         qam256 = 3,

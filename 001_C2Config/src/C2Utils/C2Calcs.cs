@@ -15,22 +15,22 @@ namespace C2Utils
 
 			switch (bw)
 			{
-				case tBandwidth.eBW_6MHz:
+				case tBandwidth.bw_5:
 					T.Num = 7;
 					T.Den = 40;
 					break;
 				
-				case tBandwidth.eBW_7MHz:
+				case tBandwidth.bw_6:
 					T.Num = 7;
 					T.Den = 48;
 					break;
 				
-				case tBandwidth.eBW_8MHz:
+				case tBandwidth.bw_7:
 					T.Num = 1;
 					T.Den = 8;
 					break;
 
-				case tBandwidth.eBW_10MHz:
+				case tBandwidth.bw_8:
 					T.Num = 7;
 					T.Den = 64;
 					break;
@@ -49,10 +49,10 @@ namespace C2Utils
 		{
 			switch (gi)
 			{
-				case tGuardItv.eGI_1_128:
+				case tGuardItv.gi_1_128:
 					return  32;
 				
-				case tGuardItv.eGI_19_256:
+				case tGuardItv.gi_1_64:
 					return  64;
 
 				default:
@@ -65,10 +65,10 @@ namespace C2Utils
 		{
 			switch (gi)
 			{
-				case tGuardItv.eGI_1_128:
+				case tGuardItv.gi_1_128:
 					return  24;
 
-				case tGuardItv.eGI_19_256:
+				case tGuardItv.gi_1_64:
 					return  12;
 
 				default:
@@ -81,8 +81,8 @@ namespace C2Utils
 		{
 			Frac T = new Frac();
 			C2Calcs.GetT(bw, ref T);
-			// Carrier count times Den over Num times 4096; for 8 MHz, 4096 carriers give
-			// 4096*8/(1*4096) = 8.0 MHz.
+			// Carrier count times Den over Num times 4096; for 8 MHz (T = 7/64 us), 4096 carriers give
+			// 4096*64/(7*4096) = 9.14 MHz.
 			return ((double)(T.Den * numCarriers)) / (T.Num * C2Calcs.GetTu());
 
 		}

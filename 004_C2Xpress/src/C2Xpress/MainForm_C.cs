@@ -1113,10 +1113,10 @@ namespace C2Xpress
 			// 
 			// dsliceParams1
 			// 
-			this.dsliceParams1.Bandwidth = C2Config.tBandwidth.Bw8;
+			this.dsliceParams1.Bandwidth = C2Config.tBandwidth.bw_8;
 			this.dsliceParams1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.dsliceParams1.EnableControls = null;
-			this.dsliceParams1.GuardItv = C2Config.tGuardItv._1_128;
+			this.dsliceParams1.GuardItv = C2Config.tGuardItv.gi_1_128;
 			this.dsliceParams1.Location = new System.Drawing.Point(3, 3);
 			this.dsliceParams1.Name = "dsliceParams1";
 			this.dsliceParams1.Size = new System.Drawing.Size(1254, 451);
@@ -1168,10 +1168,10 @@ namespace C2Xpress
 			// 
 			// notchParams1
 			// 
-			this.notchParams1.Bandwidth = C2Config.tBandwidth.Bw8;
+			this.notchParams1.Bandwidth = C2Config.tBandwidth.bw_8;
 			this.notchParams1.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.notchParams1.EnableControls = null;
-			this.notchParams1.GuardItv = C2Config.tGuardItv._1_128;
+			this.notchParams1.GuardItv = C2Config.tGuardItv.gi_1_128;
 			this.notchParams1.Location = new System.Drawing.Point(3, 16);
 			this.notchParams1.Name = "notchParams1";
 			this.notchParams1.Size = new System.Drawing.Size(1249, 412);
@@ -1870,12 +1870,12 @@ namespace C2Xpress
 			// EWS can only be edited when there are no L1 updates and the version is V1_2_1. The
 			// same rule is used in OnVersionChanged and OnCurNumUpdatePagesChanged, and all three
 			// must agree.
-			chbEws.Enabled = c2Params.L1ParUpdates.Count == 0 && c2Params.C2Version == tC2Version.V1_2_1;
+			chbEws.Enabled = c2Params.L1ParUpdates.Count == 0 && c2Params.C2Version == tC2Version.v1_3_1;
 			chbNotchTestEnable.Checked = c2Params.NotchTestEnable;
 			int guardMax;
 			// The filter length may go up to 64 for guard interval 1/32 and up to 32 otherwise. A
 			// stored value above the limit is clamped with Math.Min instead of being rejected.
-			if (c2Params.GuardItv == tGuardItv._1_32)
+			if (c2Params.GuardItv == tGuardItv.gi_1_64)
 				guardMax = 64;
 			else
 				guardMax = 32;
@@ -2079,8 +2079,8 @@ namespace C2Xpress
 				// Without the IQ licence, any file output format is forced to RF channel output.
 				// The snapshot then holds the forced format, so the file does not count as changed
 				// because of it.
-				if((Module1.IsIqLicensed() == false) && (Settings.IqOutput.IqFormat != C2Config.tIqFormat.RfChannel))
-					Settings.IqOutput.IqFormat = C2Config.tIqFormat.RfChannel;
+				if((Module1.IsIqLicensed() == false) && (Settings.IqOutput.IqFormat != C2Config.tIqFormat.rf))
+					Settings.IqOutput.IqFormat = C2Config.tIqFormat.rf;
 
 				// The general settings go first because they rebuild the Dx grid and the ranges
 				// that the slice, notch and update controls below depend on.
@@ -2137,8 +2137,8 @@ namespace C2Xpress
 			Settings.DvbC2Params = new C2Config.TDvbC2Params();
 			Settings.ChanModParams0 = new C2Config.TChanModParams();
 			Settings.DvbC2Params.SetDefault();
-			if((Module1.IsIqLicensed() == false) && (Settings.IqOutput.IqFormat != C2Config.tIqFormat.RfChannel))
-				Settings.IqOutput.IqFormat = C2Config.tIqFormat.RfChannel;
+			if((Module1.IsIqLicensed() == false) && (Settings.IqOutput.IqFormat != C2Config.tIqFormat.rf))
+				Settings.IqOutput.IqFormat = C2Config.tIqFormat.rf;
 			SetDvbC2Settings(Settings.DvbC2Params);
 
 			m_PreventRecursion = true;
@@ -2191,10 +2191,10 @@ namespace C2Xpress
 				// 
 				// dsliceParamsDeltas
 				// 
-				L1UpdateParamsControl[i].Bandwidth = C2Config.tBandwidth.Bw8;
+				L1UpdateParamsControl[i].Bandwidth = C2Config.tBandwidth.bw_8;
 				L1UpdateParamsControl[i].Dock = System.Windows.Forms.DockStyle.Fill;
-				L1UpdateParamsControl[i].GuardItv = C2Config.tGuardItv._1_128;
-				L1UpdateParamsControl[i].C2Version = C2Config.tC2Version.V1_1_1;
+				L1UpdateParamsControl[i].GuardItv = C2Config.tGuardItv.gi_1_128;
+				L1UpdateParamsControl[i].C2Version = C2Config.tC2Version.v1_2_1;
 				L1UpdateParamsControl[i].Location = new System.Drawing.Point(3, 3);
 				L1UpdateParamsControl[i].Name = "dsliceParamsDeltas" + i.ToString();
 				L1UpdateParamsControl[i].Size = new System.Drawing.Size(1258, 476);
@@ -2347,7 +2347,7 @@ namespace C2Xpress
 			C2Config.TDvbC2Params c2 = GetCurrentC2Settings();
 			c2.C2Version = (C2Config.tC2Version)e.Value;
 			this.ValidateSettings(c2, this.GetIqOutputSettings());
-			chbEws.Enabled = c2.L1ParUpdates.Count == 0 && c2.C2Version == C2Config.tC2Version.V1_2_1;
+			chbEws.Enabled = c2.L1ParUpdates.Count == 0 && c2.C2Version == C2Config.tC2Version.v1_3_1;
 			UpdateL1ParUpdates(c2);
 			e.Accepted = true;
 		}
@@ -2410,7 +2410,7 @@ namespace C2Xpress
 			decimal incr13 = (decimal)dx;
 			nudOutpBandwidth.SetParams(incr13, val8, false, val7, val6, incr12, 1);
 			int guardMax;
-			if(c2.GuardItv == C2Config.tGuardItv._1_32)
+			if(c2.GuardItv == C2Config.tGuardItv.gi_1_64)
 				guardMax = 64;
 			else
 				guardMax = 32;
@@ -2516,7 +2516,7 @@ namespace C2Xpress
 				// SetDvbC2Settings.
 				lblL1P2ChangeCtr.Enabled = (CurNumUpdatePages == 0);
 				nudL1P2ChangeCtr.Enabled = (CurNumUpdatePages == 0);
-				chbEws.Enabled = (CurNumUpdatePages == 0) && (c2.C2Version == C2Config.tC2Version.V1_2_1);
+				chbEws.Enabled = (CurNumUpdatePages == 0) && (c2.C2Version == C2Config.tC2Version.v1_3_1);
 				e.Accepted = true;
 			}
 			else
@@ -2599,7 +2599,7 @@ namespace C2Xpress
 			decimal val = (decimal)e.Value;
 			int guardMax;
 			C2Config.TDvbC2Params c2 = GetCurrentC2Settings();
-			if(c2.GuardItv == C2Config.tGuardItv._1_32)
+			if(c2.GuardItv == C2Config.tGuardItv.gi_1_64)
 				guardMax = 64;
 			else
 				guardMax = 32;
@@ -2725,9 +2725,9 @@ namespace C2Xpress
 			// elapsed time instead.
 			switch(GetIqOutputSettings().IqFormat)
 			{
-				case C2Config.tIqFormat.IqRs75:
-				case C2Config.tIqFormat.IqRs122:
-				case C2Config.tIqFormat.IqCp:
+				case C2Config.tIqFormat.iq_float32_bin:
+				case C2Config.tIqFormat.iq_int16_bin:
+				case C2Config.tIqFormat.iq_int16_hex:
 					m_C2miState = C2miState.IqGen;
 					tsProgressBarIq.Value = 0;
 					tlProgress.Visible = true;
@@ -2738,7 +2738,7 @@ namespace C2Xpress
 					lbTotTime.Visible = false;
 					tbTotTime.Visible = false;
 					break;
-				case C2Config.tIqFormat.RfChannel:
+				case C2Config.tIqFormat.rf:
 					m_C2miState = C2miState.RfGen;
 					tlProgress.Visible = false;
 					tlProgress.Text = "0%";
@@ -3160,11 +3160,11 @@ namespace C2Xpress
 		{
 			switch(iqOutFormat)
 			{
-				case C2Config.tIqFormat.IqRs75:
+				case C2Config.tIqFormat.iq_float32_bin:
 					return 8;
-				case C2Config.tIqFormat.IqRs122:
+				case C2Config.tIqFormat.iq_int16_bin:
 					return 4;
-				case C2Config.tIqFormat.IqCp:
+				case C2Config.tIqFormat.iq_int16_hex:
 					return 14;
 				default:
 					return -1;
@@ -3300,7 +3300,7 @@ namespace C2Xpress
 				else
 					s = (dOutTime / 1E+06).ToString("###,##0") + " s; ";
 				s = s + "\n";
-				if(iqOut.IqFormat != C2Config.tIqFormat.RfChannel)
+				if(iqOut.IqFormat != C2Config.tIqFormat.rf)
 				{
 					bByteSample = GetBytesPerSample(iqOut.IqFormat);
 					// The +0.5 rounds to the nearest KByte when formatted. A negative result, from
@@ -3465,7 +3465,7 @@ namespace C2Xpress
 		private bool CheckNotches(C2Config.TDvbC2Params c2, ref string errStr)
 		{
 			int maxw;
-			if(c2.GuardItv == C2Config.tGuardItv._1_128)
+			if(c2.GuardItv == C2Config.tGuardItv.gi_1_128)
 				maxw = 255;
 			else
 				maxw = 511;
@@ -3493,12 +3493,12 @@ namespace C2Xpress
 			for(i = 0; i < plps.Length; i++)
 			{
 				plp = plps[i];
-				if((plp.PlpSource.PlpTsRate == 0 && plp.Issy != C2Config.tIssy.IssyNone) && plp.PlpSource.GetType() != typeof(C2Config.TPlpNoData))
+				if((plp.PlpSource.PlpTsRate == 0 && plp.Issy != C2Config.tIssy.none) && plp.PlpSource.GetType() != typeof(C2Config.TPlpNoData))
 				{
 					errorStr = "PLP bitrate is missing in PLP ID: " + plp.PlpId;
 					return false;
 				}
-				if(plp.PlpSource.PlpTsRate != 0 && plp.Issy == C2Config.tIssy.IssyNone && (plp.PlpSource.GetType() != typeof(C2Config.TPlpInGseFile) && plp.PlpSource.GetType() != typeof(C2Config.TPlpInGseRamp)))
+				if(plp.PlpSource.PlpTsRate != 0 && plp.Issy == C2Config.tIssy.none && (plp.PlpSource.GetType() != typeof(C2Config.TPlpInGseFile) && plp.PlpSource.GetType() != typeof(C2Config.TPlpInGseRamp)))
 				{
 					errorStr = " No ISSY is used. PLP bitrate must be 0 in PLP ID: " + plp.PlpId;
 					return false;
@@ -3551,7 +3551,7 @@ namespace C2Xpress
 								errorStr = "Type inconsist in bundled PLPs ID: " + plp.PlpId;
 							}
 							else if((plp2.GroupId != plp.GroupId)
-							&& (plp2.Type != C2Config.tPlpType.Auxiliary))
+							&& (plp2.Type != C2Config.tPlpType.normal))
 							{
 								proofOk = false;
 								errorStr = "Groups inconsist in bundled PLPs ID: " + plp.PlpId;
@@ -3587,13 +3587,13 @@ namespace C2Xpress
 			{
 				plp = plps[i];
 				ctr = 0;
-				if(plp.Type == C2Config.tPlpType.Common)
+				if(plp.Type == C2Config.tPlpType.common)
 				{
 					// The counter starts at 1 for a common PLP, so any second common PLP found in
 					// the same group is an error.
 					ctr = 1;
 				}
-				else if(plp.Type != C2Config.tPlpType.Data)
+				else if(plp.Type != C2Config.tPlpType.grouped)
 				{
 					continue;
 				}
@@ -3605,7 +3605,7 @@ namespace C2Xpress
 					commonId = ((C2Config.TPlpPsInFile)plp.PlpSource).SvcId;
 					if(newTsId >= 0 && commonId >= 0)
 					{
-						if(plp.Type != C2Config.tPlpType.Data)
+						if(plp.Type != C2Config.tPlpType.grouped)
 						{
 							proofOk = false;
 							errorStr = "Common PLP uses data PLP source in PLP ID: " + plp.PlpId;
@@ -3613,7 +3613,7 @@ namespace C2Xpress
 					}
 					else
 					{
-						if(plp.Type != C2Config.tPlpType.Common)
+						if(plp.Type != C2Config.tPlpType.common)
 						{
 							proofOk = false;
 							errorStr = "Data PLP uses common PLP source in PLP ID: " + plp.PlpId;
@@ -3625,11 +3625,11 @@ namespace C2Xpress
 					if(i == j)
 						continue;
 					plp2 = plps[j];
-					if(plp2.Type == C2Config.tPlpType.Auxiliary)
+					if(plp2.Type == C2Config.tPlpType.normal)
 						continue;
 					if(!proofOk)
 						break;
-					if(plp2.Type == C2Config.tPlpType.Common)
+					if(plp2.Type == C2Config.tPlpType.common)
 					{
 						if(plp2.PlpSource.GetType() == typeof(C2Config.TPlpPsInFile))
 						{
@@ -3694,7 +3694,7 @@ namespace C2Xpress
 		private bool CheckOutParams(C2Config.TIqOutput iqOut, ref string errorStr)
 		{
 			bool proofOk = true;
-			if(iqOut.IqFormat != C2Config.tIqFormat.RfChannel)
+			if(iqOut.IqFormat != C2Config.tIqFormat.rf)
 			{
 				if(iqOut.Basename == "")
 				{
@@ -3725,7 +3725,7 @@ namespace C2Xpress
 				for(int j = 0; j < dsl.Plps.Count; j++)
 				{
 					C2Config.TC2PlpParams plp = (C2Config.TC2PlpParams)dsl.Plps[j];
-					if(plp.Issy == C2Config.tIssy.IssyNone && ((dsl.Type != C2Config.tDSliceType.Normal) || (dsl.Plps.Count != 1) || (plp.Ccm == false) || (plp.Npd == true)))
+					if(plp.Issy == C2Config.tIssy.none && ((dsl.Type != C2Config.tDSliceType.type1) || (dsl.Plps.Count != 1) || (plp.Ccm == false) || (plp.Npd == true)))
 					{
 						errStr = string.Format("Warning: Spec violation PLP ID: {0} - use ISSY", ((C2Config.TC2PlpParams)dsl.Plps[j]).PlpId);
 						return false;
@@ -3747,7 +3747,7 @@ namespace C2Xpress
 				for(int j = 0; j < dsl.Plps.Count; j++)
 				{
 					C2Config.TC2PlpParams plp = (C2Config.TC2PlpParams)dsl.Plps[j];
-					if((plp.CodeRate == C2Config.tPlpCodeRate.C1_2 && plp.Modulation == C2Config.tPlpModulation.QAM16) || (plp.CodeRate == C2Config.tPlpCodeRate.C2_3 && plp.Modulation == C2Config.tPlpModulation.QAM64) || (plp.CodeRate == C2Config.tPlpCodeRate.C2_3 && plp.Modulation == C2Config.tPlpModulation.QAM256) || (plp.CodeRate == C2Config.tPlpCodeRate.C3_4 && plp.Modulation == C2Config.tPlpModulation.QPSK) || (plp.CodeRate == C2Config.tPlpCodeRate.C3_4 && plp.Modulation == C2Config.tPlpModulation.QAM16) || (plp.CodeRate == C2Config.tPlpCodeRate.C3_4 && plp.Modulation == C2Config.tPlpModulation.QAM1024 && c2.C2Version == C2Config.tC2Version.V1_2_1) || (plp.CodeRate == C2Config.tPlpCodeRate.C4_5 && plp.Modulation == C2Config.tPlpModulation.QAM64) || (plp.CodeRate == C2Config.tPlpCodeRate.C4_5 && plp.Modulation == C2Config.tPlpModulation.QAM256) || (plp.CodeRate == C2Config.tPlpCodeRate.C4_5 && plp.Modulation == C2Config.tPlpModulation.QAM1024) || (plp.CodeRate == C2Config.tPlpCodeRate.C5_6 && plp.Modulation == C2Config.tPlpModulation.QPSK) || (plp.CodeRate == C2Config.tPlpCodeRate.C5_6 && plp.Modulation == C2Config.tPlpModulation.QAM16) || (plp.CodeRate == C2Config.tPlpCodeRate.C5_6 && plp.Modulation == C2Config.tPlpModulation.QAM64) || (plp.CodeRate == C2Config.tPlpCodeRate.C5_6 && plp.Modulation == C2Config.tPlpModulation.QAM256) || (plp.CodeRate == C2Config.tPlpCodeRate.C5_6 && plp.Modulation == C2Config.tPlpModulation.QAM1024))
+					if((plp.CodeRate == C2Config.tPlpCodeRate.cr_1_2 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_2_3 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_2_3 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qpsk) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qam1024 && c2.C2Version == C2Config.tC2Version.v1_3_1) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam1024) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qpsk) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam1024))
 					{
 						errStr = string.Format("Warning: Spec violation PLP ID: {0} - Code Rate Modulation format combination", ((C2Config.TC2PlpParams)dsl.Plps[j]).PlpId);
 						return false;
@@ -3777,13 +3777,13 @@ namespace C2Xpress
 		{
 			switch(bw)
 			{
-				case C2Config.tBandwidth.Bw5:
+				case C2Config.tBandwidth.bw_5:
 					return 5000000;
-				case C2Config.tBandwidth.Bw6:
+				case C2Config.tBandwidth.bw_6:
 					return 6000000;
-				case C2Config.tBandwidth.Bw7:
+				case C2Config.tBandwidth.bw_7:
 					return 7000000;
-				case C2Config.tBandwidth.Bw8:
+				case C2Config.tBandwidth.bw_8:
 					return 8000000;
 			}
 			return -1;
@@ -3889,9 +3889,9 @@ namespace C2Xpress
 					C2Config.TIqOutput iqOutputSettings = GetIqOutputSettings();
 					switch(iqOutputSettings.IqFormat)
 					{
-						case C2Config.tIqFormat.IqRs75:
-						case C2Config.tIqFormat.IqRs122:
-						case C2Config.tIqFormat.IqCp:
+						case C2Config.tIqFormat.iq_float32_bin:
+						case C2Config.tIqFormat.iq_int16_bin:
+						case C2Config.tIqFormat.iq_int16_hex:
 							m_C2miState = C2miState.IqGen;
 							tsProgressBarIq.Value = 0;
 							tlProgress.Visible = true;
@@ -3902,7 +3902,7 @@ namespace C2Xpress
 							lbTotTime.Visible = false;
 							tbTotTime.Visible = false;
 							break;
-						case C2Config.tIqFormat.RfChannel:
+						case C2Config.tIqFormat.rf:
 							m_C2miState = C2miState.RfGen;
 							tlProgress.Visible = false;
 							tlProgress.Text = "0%";
