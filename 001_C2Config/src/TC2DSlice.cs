@@ -61,16 +61,19 @@ namespace C2Config
         public tTiDepth TiDepth
         {
             get { return this.tiDepth; }
+            set { this.tiDepth = value; }
         }
 
         public tDSliceType Type
         {
             get { return this.type; }
+            set { this.type = value; }
         }
 
         public tFecHdrType FecHdrType
         {
             get { return this.fecHdrType; }
+            set { this.fecHdrType = value; }
         }
 
         public bool ConstConf

@@ -7,8 +7,7 @@ using C2Serializer;
 namespace C2Config
 {
     /// <summary>
-    /// Settings of one data pipe. Equality and copying are member by member; the five enum values
-    /// with no setter change only through Init or op_Assign.
+    /// Settings of one data pipe. Equality and copying are member by member.
     /// </summary>
     public class TC2PlpParams
     {
@@ -55,6 +54,7 @@ namespace C2Config
         public tIssy Issy
         {
             get { return this.issy; }
+            set { this.issy = value; }
         }
 
         public int IssyBufs
@@ -94,6 +94,7 @@ namespace C2Config
         public tPlpType Type
         {
             get { return this.type; }
+            set { this.type = value; }
         }
 
         public int GroupId
@@ -105,16 +106,19 @@ namespace C2Config
         public tFecType FecType
         {
             get { return this.fecType; }
+            set { this.fecType = value; }
         }
 
         public tPlpModulation Modulation
         {
             get { return this.modulation; }
+            set { this.modulation = value; }
         }
         
         public tPlpCodeRate CodeRate
         {
             get { return this.codeRate; }
+            set { this.codeRate = value; }
         }
 
         public bool PsiReproc
@@ -326,6 +330,117 @@ namespace C2Config
             }
 
             return this;
+        }
+
+        /// <summary>
+        /// Reads a full pipe: every field, the source of the kind the record holds, and the ACM
+        /// headers in order. A record with no source keeps the current one.
+        /// </summary>
+        public void FromXmlParams(ModulationParametersDvbC2DSlicePlp extPlp)
+        {
+            this.enabled = extPlp.enabled;
+            this.hem = extPlp.hem;
+            this.issy = extPlp.issy;
+            this.issyBufs = extPlp.issy_bufs;
+            this.issyOutputDelay = extPlp.issy_output_delay;
+            this.npd = extPlp.npd;
+            this.plpId = extPlp.plp_id;
+            this.bundled = extPlp.bundled;
+            this.type = extPlp.type;
+            this.groupId = extPlp.group_id;
+            this.fecType = extPlp.fec_type;
+            this.modulation = extPlp.modulation;
+            this.codeRate = extPlp.code_rate;
+            this.psiReproc = extPlp.psi_reproc;
+            this.hdrCntr = extPlp.hdr_cntr;
+            this.tsId = extPlp.ts_id;
+            this.onwId = extPlp.onw_id;
+            this.ccm = extPlp.ccm;
+
+            if (extPlp.Source is ModulationParametersDvbC2DSlicePlpPrbs prbs)
+                this.plpSource = new TPlpInPrbs(prbs.pid, prbs.p, prbs.q, prbs.rate);
+            else if (extPlp.Source is ModulationParametersDvbC2DSlicePlpTsFile tsFile)
+                this.plpSource = new TPlpInFile(tsFile.file, tsFile.file_rate, tsFile.rate);
+            else if (extPlp.Source is ModulationParametersDvbC2DSlicePlpPartialTs ps)
+                this.plpSource = new TPlpPsInFile(ps.file, ps.file_rate, ps.rate, ps.svc_id, ps.new_ts_id);
+            else if (extPlp.Source is ModulationParametersDvbC2DSlicePlpGseRamp gseRamp)
+                this.plpSource = new TPlpInGseRamp(gseRamp.pdu_size, gseRamp.rate);
+            else if (extPlp.Source is ModulationParametersDvbC2DSlicePlpGseFile gseFile)
+                this.plpSource = new TPlpInGseFile(gseFile.file, gseFile.rate);
+            else if (extPlp.Source is ModulationParametersDvbC2DSlicePlpNoData noData)
+                this.plpSource = new TPlpNoData(noData.rate);
+
+            this.acmHeaders = new List<TAcmHeader>();
+
+            for (int i = 0; i < extPlp.AcmHeader.Count; i++)
+            {
+                TAcmHeader hdr = new TAcmHeader();
+                hdr.FromXmlParams(extPlp.AcmHeader[i]);
+                this.acmHeaders.Add(hdr);
+            }
+        }
+
+        /// <summary>
+        /// Mirror of the full FromXmlParams above.
+        /// </summary>
+        public ModulationParametersDvbC2DSlicePlp ToXmlParams()
+        {
+            ModulationParametersDvbC2DSlicePlp _plp = new ModulationParametersDvbC2DSlicePlp();
+
+            _plp.enabled = this.enabled;
+            _plp.hem = this.hem;
+            _plp.issy = this.issy;
+            _plp.issy_bufs = this.issyBufs;
+            _plp.issy_output_delay = this.issyOutputDelay;
+            _plp.npd = this.npd;
+            _plp.plp_id = this.plpId;
+            _plp.bundled = this.bundled;
+            _plp.type = this.type;
+            _plp.group_id = this.groupId;
+            _plp.fec_type = this.fecType;
+            _plp.modulation = this.modulation;
+            _plp.code_rate = this.codeRate;
+            _plp.psi_reproc = this.psiReproc;
+            _plp.hdr_cntr = this.hdrCntr;
+            _plp.ts_id = this.tsId;
+            _plp.onw_id = this.onwId;
+            _plp.ccm = this.ccm;
+
+            // Exact types, because TPlpPsInFile derives from TPlpInFile.
+            if (this.plpSource.GetType() == typeof(TPlpInPrbs))
+            {
+                TPlpInPrbs src = (TPlpInPrbs)this.plpSource;
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpPrbs { pid = src.Pid, p = src.P, q = src.Q, rate = src.PlpTsRate };
+            }
+            else if (this.plpSource.GetType() == typeof(TPlpInFile))
+            {
+                TPlpInFile src = (TPlpInFile)this.plpSource;
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpTsFile { file = src.TsFile, file_rate = src.TsFileRate, rate = src.PlpTsRate };
+            }
+            else if (this.plpSource.GetType() == typeof(TPlpPsInFile))
+            {
+                TPlpPsInFile src = (TPlpPsInFile)this.plpSource;
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpPartialTs { file = src.TsFile, file_rate = src.TsFileRate, rate = src.PlpTsRate, svc_id = src.SvcId, new_ts_id = src.NewTsId };
+            }
+            else if (this.plpSource.GetType() == typeof(TPlpInGseRamp))
+            {
+                TPlpInGseRamp src = (TPlpInGseRamp)this.plpSource;
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpGseRamp { pdu_size = src.PduSize, rate = src.PlpTsRate };
+            }
+            else if (this.plpSource.GetType() == typeof(TPlpInGseFile))
+            {
+                TPlpInGseFile src = (TPlpInGseFile)this.plpSource;
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpGseFile { file = src.GseFile, rate = src.PlpTsRate };
+            }
+            else if (this.plpSource.GetType() == typeof(TPlpNoData))
+            {
+                _plp.Source = new ModulationParametersDvbC2DSlicePlpNoData { rate = this.plpSource.PlpTsRate };
+            }
+
+            for (int i = 0; i < this.acmHeaders.Count; i++)
+                _plp.AcmHeader.Add(this.acmHeaders[i].ToXmlParams());
+
+            return _plp;
         }
 
         /// <summary>

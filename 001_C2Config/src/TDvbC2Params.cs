@@ -8,12 +8,9 @@ namespace C2Config {
     /// DVB-C2 modulation parameters.
     /// </summary>
     public class TDvbC2Params {
-        /// <summary>
-        /// Read-only here, as are GuardItv, L1TiMode and C2Version; they change only through Init,
-        /// op_Assign or FromXmlParams.
-        /// </summary>
         public tBandwidth Bandwidth {
             get { return bandwidth; }
+            set { bandwidth = value; }
         }
 
         public int NwId {
@@ -43,6 +40,7 @@ namespace C2Config {
 
         public tGuardItv GuardItv {
             get { return guardItv; }
+            set { guardItv = value; }
         }
 
         public int NumBundledCh {
@@ -73,6 +71,7 @@ namespace C2Config {
 
         public tL1TiMode L1TiMode {
             get { return l1TiMode; }
+            set { l1TiMode = value; }
         }
 
         public int OutpFreqOffset {
@@ -87,6 +86,7 @@ namespace C2Config {
 
         public tC2Version C2Version {
             get { return c2Version; }
+            set { c2Version = value; }
         }
 
         public bool Ews {
@@ -568,6 +568,40 @@ namespace C2Config {
                 paprConfig = value4;
                 value4.FromXmlParams(extParams._Papr);
             }
+        }
+
+        /// <summary>
+        /// Mirror of FromXmlParams. The optional General values are all written, so they read
+        /// back as given.
+        /// </summary>
+        public ModulationParametersDvbC2 ToXmlParams() {
+            var extParams = new ModulationParametersDvbC2();
+            extParams.General.bandwidth = bandwidth;
+            extParams.General.nw_id = nwId;
+            extParams.General.c2_system_id = c2SystemId;
+            extParams.General.start_frequency = startFreq;
+            extParams.General.l1_part2_change_counter = l1P2ChangeCtr;
+            extParams.General.c2_bandwidth = c2Bandwidth;
+            extParams.General.guard_interval = guardItv;
+            extParams.General.reserved_tone = resvdTone;
+            extParams.General.notch_test_enable = notchTestEnable;
+            extParams.General.time_window_length = timeWindowLength;
+            extParams.General.l1_ti_mode = l1TiMode;
+            extParams.General.outp_freq_offset = outpFreqOffset;
+            extParams.General.outp_bandwidth = outpBandwidth;
+            extParams.General.c2_version = c2Version;
+            extParams.General.early_warning_system = ews;
+            for (var i = 0; i < notches.Count; i++) {
+                extParams.Notch.Add(((TC2Notch) notches[i]).ToXmlParams());
+            }
+            for (var i = 0; i < dSlices.Count; i++) {
+                extParams.DSlice.Add(((TC2DSlice) dSlices[i]).ToXmlParams());
+            }
+            for (var i = 0; i < l1ParUpdates.Count; i++) {
+                extParams.L1ParUpdates.Add(((TC2L1Update) l1ParUpdates[i]).ToXmlParams());
+            }
+            extParams.Papr = paprConfig.ToXmlParams();
+            return extParams;
         }
 
         // Fields

@@ -30,6 +30,7 @@ namespace C2Config {
 		}
 		public tIqFormat IqFormat {
 			get { return m_IqFormat; }
+			set { m_IqFormat = value; }
 		}
 		public int[] TestPoints {
 			get { return m_TestPoints; }

@@ -1,0 +1,42 @@
+namespace C2Config {
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// A PLP fed with a partial stream extracted from a TS file. SvcId and NewTsId both -1 mean
+	/// the common-PLP extraction; both >= 0 mean the data-PLP extraction of service SvcId.
+	/// </summary>
+	public class TPlpPsInFile : TPlpInFile {
+		private int m_SvcId;
+		private int m_NewTsId;
+
+		public int SvcId {
+			get { return m_SvcId; }
+			set { m_SvcId = value; }
+		}
+		public int NewTsId {
+			get { return m_NewTsId; }
+			set { m_NewTsId = value; }
+		}
+
+		public TPlpPsInFile(string tsFile, int tsFileRate, int plpTsRate, int svcId, int newTsId)
+			: base(tsFile, tsFileRate, plpTsRate) {
+			m_SvcId = svcId;
+			m_NewTsId = newTsId;
+		}
+
+		public override TPlpSource MyClone() {
+			return new TPlpPsInFile(TsFile, TsFileRate, PlpTsRate, m_SvcId, m_NewTsId);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public override bool Equals(TPlpSource config) {
+			if (config.GetType() != typeof(TPlpPsInFile)) {
+				return false;
+			}
+			TPlpPsInFile psInFile = (TPlpPsInFile) config;
+			return (TsFile == psInFile.TsFile && TsFileRate == psInFile.TsFileRate
+					&& PlpTsRate == psInFile.PlpTsRate && m_SvcId == psInFile.m_SvcId
+					&& m_NewTsId == psInFile.m_NewTsId);
+		}
+	}
+}
