@@ -202,8 +202,7 @@ namespace C2Controls
             if (!this.PreventRecursion)
             {
                 double Value = (double)(decimal)e.Value;
-                // The widget minimum is 0.01, but values below 1 are refused here, so the accepted
-                // range is 1 to 4.32 volts.
+                // The accepted range is the widget's own, 1 to 4.32 volts.
                 if ((Value >= 1) && (Value <= 4.32))
                 {
                     e.Accepted = true;

@@ -650,7 +650,7 @@ namespace C2Controls
                             {
                                 gseFile = true;
                                 GseFileName = ((C2Config.TPlpInGseFile)plpSource).GseFile;
-                                PlpBitrate = ((C2Config.TPlpInGseRamp)plpSource).PlpTsRate;
+                                PlpBitrate = ((C2Config.TPlpInGseFile)plpSource).PlpTsRate;
                             }
                             else
                                 if (plpSource.GetType() == typeof(C2Config.TPlpInPrbs))
