@@ -3,8 +3,6 @@ using System.Collections;
 
 using std;
 
-using Symbols;
-
 namespace C2Config
 {
     public partial class FbParsConverter
