@@ -156,13 +156,22 @@ namespace C2Controls
     {
       SubItemNotchId.ItemInfo=Convert.ToString(this.Index+1);
     }
+    /// <summary>
+    /// Shows the notch's start and width in MHz as "start / width", with two decimals.
+    /// </summary>
+    public unsafe void UpdateSubItems()
+    {
+      double startMHz, widthMHz;
+      C2Utils.C2Calcs.Notch2MHz(m_StartFreq, m_Bandwidth, m_GuardItv, m_NotchParams.Start, m_NotchParams.Width, &startMHz, &widthMHz);
+      SubItemNotchInfoMHz.ItemInfo = startMHz.ToString("##0.00") + " / " + widthMHz.ToString("##0.00");
+    }
     private void onNotchStartChanged(object sender, ValueChangedEventArgs e)
     {
       // Same range as the start control; out-of-range values are rejected and leave the start
       // unchanged.
-      if ((e.Value >= -16384) && (e.Value <= 16383))
+      if (((decimal)e.Value >= -16384) && ((decimal)e.Value <= 16383))
       {
-        m_NotchParams.Start=Decimal.ToInt32(e.Value);
+        m_NotchParams.Start=Decimal.ToInt32((decimal)e.Value);
         UpdateSubItems();
         // Listeners run before Accepted is set, so they still see its incoming value.
         if (NotchParamsChanged != null)
@@ -176,9 +185,9 @@ namespace C2Controls
     {
       // Values from 0 to 16383 are accepted; anything else is rejected and leaves the width
       // unchanged.
-      if ((e.Value >= 0) && (e.Value <= 16383))
+      if (((decimal)e.Value >= 0) && ((decimal)e.Value <= 16383))
       {
-        m_NotchParams.Width=Decimal.ToInt32(e.Value);
+        m_NotchParams.Width=Decimal.ToInt32((decimal)e.Value);
         UpdateSubItems();
         if (NotchParamsChanged != null)
           NotchParamsChanged(this, e); // same args

@@ -189,6 +189,7 @@ namespace C2Controls
         }
 
         C2Config.TC2PlpParams PlpParams;
+        bool m_PreventCheckBoxRecursion;
         /// <summary>
         /// Starts as Private until SetDSliceType is called, so ACM-only behaviour stays off until
         /// then.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LidorSystems.IntegralUI.Lists;
 using LidorSystems.IntegralUI.Lists.TreeListView;
 using C2Config;
 

@@ -38,13 +38,6 @@ namespace C2Controls
             }
         }
 
-        public string ErrorInfo
-        {
-            get { return dem; }
-            set { dem = value; }
-        }        
-        string dem = null;
-
         /// <summary>
         /// Returns True if the user can change the CheckBox-State
         /// </summary>            

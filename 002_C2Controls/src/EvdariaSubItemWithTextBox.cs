@@ -1,0 +1,94 @@
+using System.Windows.Forms;
+
+using LidorSystems.IntegralUI.Lists;
+
+namespace C2Controls
+{
+	/// <summary>
+	/// Cell holding a text typed in a text box. A subclass converts the text (ConvertToMyType) into
+	/// the value offered through ValueChanged, and chooses the texts shown.
+	/// </summary>
+	public class EvdariaSubItemWithTextBox : EvdariaSubItemWithControl
+	{
+		private string m_TextValue;
+		private int m_MaxLength;
+		private HorizontalAlignment m_Align;
+
+		public string ErrorInfo
+		{
+			get { return dem; }
+			set { dem = value; }
+		}
+		string dem = null;
+
+		/// <summary>
+		/// Calls no virtual member: a subclass is not set up yet.
+		/// </summary>
+		public EvdariaSubItemWithTextBox(TreeListViewNode parent, string initText, int width, int maxLength,
+			HorizontalAlignment align, string toolTip)
+		{
+			m_TextValue = initText;
+			m_MaxLength = maxLength;
+			m_Align = align;
+			m_ToolTip = toolTip;
+			Text = initText;
+		}
+
+		/// <summary>
+		/// The committed text. Setting it raises no ValueChanged.
+		/// </summary>
+		public string TextValue
+		{
+			get { return m_TextValue; }
+			set
+			{
+				m_TextValue = value;
+				UpdateText();
+			}
+		}
+
+		protected override void UpdateText()
+		{
+			Text = GetTextForSubItem();
+		}
+
+		protected virtual string GetTextForSubItem()
+		{
+			return m_TextValue;
+		}
+
+		protected virtual string GetTextForTextBox()
+		{
+			return m_TextValue;
+		}
+
+		protected virtual bool ConvertToMyType(string txt, ref object obj)
+		{
+			obj = txt;
+			return true;
+		}
+
+		protected override Control CreateEditor()
+		{
+			TextBox box = new TextBox();
+			box.MaxLength = m_MaxLength;
+			box.TextAlign = m_Align;
+			box.Text = GetTextForTextBox();
+			ToolTip tip = new ToolTip();
+			tip.SetToolTip(box, m_ToolTip);
+			box.Disposed += delegate { tip.Dispose(); };
+			return box;
+		}
+
+		/// <summary>
+		/// A changed text that converts is offered; accepted, it becomes TextValue.
+		/// </summary>
+		protected override void CommitEditor(Control editor)
+		{
+			string txt = editor.Text;
+			object obj = null;
+			if (txt != GetTextForTextBox() && ConvertToMyType(txt, ref obj) && RaiseValueChanged(new ValueChangedEventArgs(obj)))
+				TextValue = txt;
+		}
+	}
+}
