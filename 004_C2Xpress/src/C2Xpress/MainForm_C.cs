@@ -887,6 +887,7 @@ namespace C2Xpress
 			this.miNew.Name = "miNew";
 			this.miNew.Size = new System.Drawing.Size(170, 22);
 			this.miNew.Text = "New";
+			this.miNew.Click += new System.EventHandler(this.OnNewFileClick);
 			// 
 			// miOpen
 			// 
@@ -1614,8 +1615,8 @@ namespace C2Xpress
 		#endregion
 
 		private string m_CurrentFile;
-		private C2Controls.CGenFileDialog m_ConfigFileDialog;
-		private C2Controls.CGenFileDialog m_IqOutFileDialog;
+		private DtT2MdEnc.CGenFileDialog m_ConfigFileDialog;
+		private DtT2MdEnc.CGenFileDialog m_IqOutFileDialog;
 		private bool m_Licensed;
 		private C2Config.TModParams m_RefConfig;
 		private bool m_CmdLineMode;
@@ -2840,8 +2841,9 @@ namespace C2Xpress
 					tbBasename.BackColor = ControlBackGroundColor;
 					m_CurBasename = newText;
 					tbBasename.Text = m_CurBasename;
-                    this.GetDvbC2Settings();
-                    this.GetIqOutputSettings().Basename = GetBasename(newText);
+                    C2Config.TIqOutput iqSettings = this.GetIqOutputSettings();
+                    iqSettings.Basename = GetBasename(newText);
+                    this.ValidateSettings(this.GetCurrentC2Settings(), iqSettings);
 
                 }
                 else
@@ -2864,8 +2866,7 @@ namespace C2Xpress
 			tbBasename.Text = m_CurBasename;
 			m_PreventRecursion = false;
 			tbBasename.BackColor = ControlBackGroundColor;
-			this.GetDvbC2Settings();
-			this.GetIqOutputSettings();
+			this.ValidateSettings(this.GetCurrentC2Settings(), this.GetIqOutputSettings());
 			UpdateStatus();
 		}
 
