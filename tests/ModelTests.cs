@@ -113,6 +113,17 @@ namespace C2Xpress.Tests
         }
 
         [Fact]
+        public void APartialStreamOfTheSameFileIsAChange()
+        {
+            // ConfigHasChanged rests on this: the source kind counts, not only its file and rates.
+            TModParams a = FullConfig(), b = FullConfig();
+            Assert.True(a.Equals(b));
+            b.DvbC2Params.GetPlp(2).PlpSource = new TPlpPsInFile("/tmp/b.ts", 1000, 900, -1, -1);
+            Assert.False(a.Equals(b));
+            Assert.False(b.Equals(a));
+        }
+
+        [Fact]
         public void AbsentOptionalElementsKeepDefaults()
         {
             // A file without PAPR (an older one) keeps the PAPR defaults; SNR off stays off.

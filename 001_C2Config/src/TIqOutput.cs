@@ -188,7 +188,7 @@ namespace C2Config {
 			if (m_Basename != "") {
 				extIqOut.basename = m_Basename;
 			}
-			// Written as given; the specified flags are not set here.
+			// The record's setters raise the specified flags, so both values are saved.
 			extIqOut.append_files = m_AppendFiles;
 			extIqOut.iq_format = m_IqFormat;
 			// Appends to the record's TestPoint list; the list must already exist after

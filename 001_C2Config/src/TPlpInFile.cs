@@ -34,8 +34,9 @@ namespace C2Config {
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
-			// Exact type only, so a partial-stream source with the same file is unequal.
-			if (config.GetType() != typeof(TPlpInFile)) {
+			// Exact type only, so a full file and a partial stream of the same file are unequal;
+			// TPlpPsInFile compares its own fields after this.
+			if (config.GetType() != GetType()) {
 				return false;
 			}
 			TPlpInFile inFile = (TPlpInFile) config;

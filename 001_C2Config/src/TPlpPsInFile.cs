@@ -30,13 +30,11 @@ namespace C2Config {
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
-			if (config.GetType() != typeof(TPlpPsInFile)) {
+			if (!base.Equals(config)) {
 				return false;
 			}
 			TPlpPsInFile psInFile = (TPlpPsInFile) config;
-			return (TsFile == psInFile.TsFile && TsFileRate == psInFile.TsFileRate
-					&& PlpTsRate == psInFile.PlpTsRate && m_SvcId == psInFile.m_SvcId
-					&& m_NewTsId == psInFile.m_NewTsId);
+			return (m_SvcId == psInFile.m_SvcId && m_NewTsId == psInFile.m_NewTsId);
 		}
 	}
 }
