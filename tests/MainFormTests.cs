@@ -141,6 +141,22 @@ namespace C2Xpress.Tests
         }
 
         [Fact]
+        public void AbsentAdapterOpensAsNoneAndDoesNotStart()
+        {
+            TModParams s = Config(false);
+            s.IqOutput.OutpSerial = 99;
+            s.IqOutput.OutpPort = 1;
+            string file = Write(s);
+            using (MainForm f = Start("-f", file))
+            {
+                Assert.Equal("No output adapter selected", Status(f));
+                Assert.False(Get<ToolStripButton>(f, "tsButtonGenerate").Enabled);
+                Assert.False((bool)typeof(MainForm).GetMethod("ConfigHasChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null));
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
         public void GenerateWithoutLicenceEndsIdleWithNoLicenceOutcome()
         {
             string file = Write(Config(true));

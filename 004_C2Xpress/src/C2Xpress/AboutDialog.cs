@@ -173,8 +173,9 @@ namespace C2Xpress
         private void OKButton_Click(object sender, System.EventArgs e)
             // OKButton_Click: called when the OK button is clicked
         {
-            // Hides rather than closes, so this instance stays alive and can be shown again.
-            this.Hide();
+            // Ends the modal dialog; ShowDialog hides rather than disposes it, so this instance
+            // stays alive. A plain Hide() left the main window disabled under Mono.
+            this.DialogResult = DialogResult.OK;
         }
         # endregion
     }

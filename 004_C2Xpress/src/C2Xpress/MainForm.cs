@@ -179,7 +179,7 @@ namespace C2Xpress
 
 		/// <summary>
 		/// Puts output settings into the output controls. An adapter that is not present selects
-		/// "None".
+		/// "None", in iq too, so the caller validates and keeps as reference what the box shows.
 		/// </summary>
 		private void SetIqOutputSettings(C2Config.TIqOutput iq)
 		{
@@ -195,7 +195,11 @@ namespace C2Xpress
 			nudRmsSamples.SetValue((decimal)iq.Gain);
 			PortId pId = new PortId(iq.OutpSerial, iq.OutpPort);
 			if(Array.IndexOf(m_PortIds, pId) < 0)
+			{
 				pId = m_PortIds[0];
+				iq.OutpSerial = pId.Serial;
+				iq.OutpPort = pId.Port;
+			}
 			cbOutpSelect.SetSelection(pId);
 			nudOutpRfChannel.SetValue((decimal)iq.OutpRfChannel);
 			nudOutpRfLevel.SetValue((decimal)iq.OutpRfLevel);
@@ -234,7 +238,7 @@ namespace C2Xpress
 			Frac sr = new Frac();
 			C2Calcs.C2GetSampRate(c2.Bandwidth, c2.GuardItv, c2.C2Bandwidth, ref sr);
 			chModControl1.Bandwidth = ConvertBandwidth(c2.Bandwidth);
-			chModControl1.SampRate = sr.Num / sr.Den;
+			chModControl1.SampRate = (double)sr.Num / sr.Den;
 			chModControl1.RfFreq = (long)Math.Round(centerMHz * 1E+06);
 		}
 

@@ -1868,13 +1868,13 @@ namespace C2Xpress
 			tbC2Id.SetText(((int)parseInt).ToString());
 			chbResvdTone.Checked = c2Params.ResvdTone;
 			chbEws.Checked = c2Params.Ews;
-			// EWS can only be edited when there are no L1 updates and the version is V1_2_1. The
+			// EWS can only be edited when there are no L1 updates and the version is 1.3.1. The
 			// same rule is used in OnVersionChanged and OnCurNumUpdatePagesChanged, and all three
 			// must agree.
 			chbEws.Enabled = c2Params.L1ParUpdates.Count == 0 && c2Params.C2Version == tC2Version.v1_3_1;
 			chbNotchTestEnable.Checked = c2Params.NotchTestEnable;
 			int guardMax;
-			// The filter length may go up to 64 for guard interval 1/32 and up to 32 otherwise. A
+			// The filter length may go up to 64 for guard interval 1/64 and up to 32 otherwise. A
 			// stored value above the limit is clamped with Math.Min instead of being rejected.
 			if (c2Params.GuardItv == tGuardItv.gi_1_64)
 				guardMax = 64;
@@ -2419,7 +2419,7 @@ namespace C2Xpress
 			decimal val9 = (decimal)guardMax;
 			decimal val10 = (decimal)IQRATE;
 			decimal val11 = (decimal)IQRATE;
-			// The filter-length limit depends on the guard interval (64 for 1/32, else 32), so its
+			// The filter-length limit depends on the guard interval (64 for 1/64, else 32), so its
 			// range is rebuilt here and the current value clamped.
 			nudOutFilter.SetParams(val11, val10, false, (decimal)MINFREQ, val9, incr15, 1);
 			this.ValidateSettings(c2, iqOutput);
@@ -2591,7 +2591,7 @@ namespace C2Xpress
 		}
 
 		/// <summary>
-		/// Accepts 0..64 for guard interval 1/32 and 0..32 otherwise. It does not validate the
+		/// Accepts 0..64 for guard interval 1/64 and 0..32 otherwise. It does not validate the
 		/// whole parameter set.
 		/// </summary>
 		private void OnOutFilterChanged(object sender, C2Controls.ValueChangedEventArgs e)
