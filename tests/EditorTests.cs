@@ -157,6 +157,24 @@ namespace C2Xpress.Tests
             }
         }
 
+        [Fact]
+        public void TunePositionBeyondTheSpinnerRangeIsDropped()
+        {
+            DSliceParams grid = new DSliceParams();
+            Button other;
+            using (Form form = Show(grid, out other))
+            {
+                TreeListViewControl tree = Tree(grid);
+                grid.SetDSliceConfig(new ArrayList { Slice(0, 0) });
+                TreeListViewSubItem tuneCell = tree.Nodes[0].SubItems[3];
+                string shown = tuneCell.Text;
+
+                Type(tree, other, tuneCell, "99999");
+                Assert.Equal(shown, tuneCell.Text);
+                Assert.Equal(Slice(0, 0).TunePosition, ((TC2DSlice)grid.GetDSliceConfig()[0]).TunePosition);
+            }
+        }
+
         static string MHz(int carriers)
         {
             // 8 MHz channel: T = 7/64 us, 4096 carriers

@@ -63,15 +63,12 @@ namespace C2Controls
 				nudDelay.Location = new Point(210, y);
 				nudDelay.Size = new Size(80, 20);
 				nudDelay.Init(0.1m, 0.01m, false, 0, MaxDelay, (decimal)path.Delay, 1, null, null, "Delay of the path in us");
-				nudDelay.ValueChanged += new ValueChangedEventHandler(OnRangeChanged);
 				nudAttenuation.Location = new Point(300, y);
 				nudAttenuation.Size = new Size(80, 20);
 				nudAttenuation.Init(0.1m, 0.1m, false, 0, MaxAttenuation, (decimal)path.Attenuation, 1, null, null, "Attenuation of the path in dB");
-				nudAttenuation.ValueChanged += new ValueChangedEventHandler(OnRangeChanged);
 				nudDoppler.Location = new Point(390, y);
 				nudDoppler.Size = new Size(80, 20);
 				nudDoppler.Init(0.1m, 0.1m, false, -MaxDoppler, MaxDoppler, (decimal)path.Doppler, 1, null, null, "Doppler frequency of the path in Hz");
-				nudDoppler.ValueChanged += new ValueChangedEventHandler(OnRangeChanged);
 				nudDoppler.Enabled = (path.Type != tCmType.constant_delay);
 			}
 
@@ -232,7 +229,6 @@ namespace C2Controls
 		private void UserInit()
 		{
 			nudSnrDb.Init(0.1m, 0.1m, false, MinSnrDb, MaxSnrDb, 0, 1, null, null, "Signal to noise ratio in dB");
-			nudSnrDb.ValueChanged += new ValueChangedEventHandler(OnRangeChanged);
 			chbEnable.ValueChanged += new ValueChangedEventHandler(OnEnableChanged);
 			chbSnrEnable.ValueChanged += new ValueChangedEventHandler(OnEnableChanged);
 			chbPathsEnable.ValueChanged += new ValueChangedEventHandler(OnEnableChanged);
@@ -330,19 +326,6 @@ namespace C2Controls
 			bool pathsEnabled = (sender == chbPathsEnable) ? (bool)e.Value : chbPathsEnable.Checked;
 			EnableControls(enabled, snrEnabled, pathsEnabled);
 			e.Accepted = true;
-		}
-
-		/// <summary>
-		/// Accepts a number only inside the range of the spinner that proposes it.
-		/// </summary>
-		private static void OnRangeChanged(object sender, ValueChangedEventArgs e)
-		{
-			decimal incr = 0, step = 0, min = 0, max = 0, cur = 0;
-			bool hex = false;
-			int decPlaces = 0;
-			((EvdariaNumUpDown)sender).GetParams(ref incr, ref step, ref hex, ref min, ref max, ref cur, ref decPlaces);
-			decimal val = (decimal)e.Value;
-			e.Accepted = (val >= min) && (val <= max);
 		}
 
 		private void OnAddPathClick(object sender, EventArgs e)

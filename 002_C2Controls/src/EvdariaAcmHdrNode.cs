@@ -101,7 +101,7 @@ namespace C2Controls
 
                 SubItemPlpCod = new EvdariaSubItemPlpCodeRate(this, AcmHeader.CodeRate, 80, "PLP code rate");
                 SubItemPlpCod.ShowControl = false;
-                // The 8/9 code rate option is offered only for fecLdpcExtended; UpdateSubItems and
+                // The 8/9 code rate option is offered only for ldpc_16k; UpdateSubItems and
                 // OnFecTypeChanged apply the same rule and must stay in step.
                 byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
                 SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);

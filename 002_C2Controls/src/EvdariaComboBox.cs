@@ -9,13 +9,9 @@ namespace C2Controls
 	/// with the item's value; not accepted, the previous selection comes back. SetSelection raises
 	/// nothing.
 	/// </summary>
-	public class EvdariaComboBox : System.Windows.Forms.UserControl
+	public class EvdariaComboBox : EvdariaInputControl
 	{
-		public event ValueChangedEventHandler ValueChanged = null;
-
 		private ComboBox m_ComboBox;
-		private ToolTip m_ToolTip;
-		private string m_ToolTipText;
 		private object[] m_Values = new object[0];
 		private int m_SelIndex = -1;
 
@@ -23,21 +19,8 @@ namespace C2Controls
 		{
 			m_ComboBox = new ComboBox();
 			m_ComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-			m_ComboBox.Dock = DockStyle.Fill;
 			m_ComboBox.SelectionChangeCommitted += new EventHandler(OnSelectionChangeCommitted);
-			m_ToolTip = new ToolTip();
-			this.Controls.Add(m_ComboBox);
-			this.Size = new Size(121, 21);
-		}
-
-		public string ToolTipText
-		{
-			get { return m_ToolTipText; }
-			set
-			{
-				m_ToolTipText = value;
-				m_ToolTip.SetToolTip(m_ComboBox, value);
-			}
+			Host(m_ComboBox, 121, 21);
 		}
 
 		/// <summary>
@@ -69,23 +52,10 @@ namespace C2Controls
 			int idx = m_ComboBox.SelectedIndex;
 			if (idx < 0 || idx == m_SelIndex)
 				return;
-			ValueChangedEventArgs args = new ValueChangedEventArgs(m_Values[idx]);
-			ValueChangedEventHandler handler = ValueChanged;
-			if (handler == null)
-				args.Accepted = true;
-			else
-				handler(this, args);
-			if (args.Accepted)
+			if (Propose(m_Values[idx]))
 				m_SelIndex = idx;
 			else
 				m_ComboBox.SelectedIndex = m_SelIndex;
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing)
-				m_ToolTip.Dispose();
-			base.Dispose(disposing);
 		}
 	}
 }

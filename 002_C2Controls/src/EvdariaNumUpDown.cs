@@ -7,15 +7,13 @@ namespace C2Controls
 {
 	/// <summary>
 	/// Number spinner. ValueChanged is raised only when the user commits a value (arrow, Enter,
-	/// leaving the control) and carries the proposed value as a decimal, which is not clamped to
-	/// the range: the handler checks it. Not accepted, the old value is shown again. Values set
-	/// by code raise nothing.
+	/// leaving the control) and carries the proposed value as a decimal; typed text outside the
+	/// range is dropped. Not accepted, the old value is shown again. Values set by code raise
+	/// nothing.
 	/// </summary>
-	public class EvdariaNumUpDown : System.Windows.Forms.UserControl
+	public class EvdariaNumUpDown : EvdariaInputControl
 	{
 		public delegate bool DecToTextConvertor(decimal dec, ref string txt);
-
-		public event ValueChangedEventHandler ValueChanged = null;
 
 		private class Spinner : UpDownBase
 		{
@@ -25,12 +23,10 @@ namespace C2Controls
 			public override void UpButton() { if (m_Owner != null) m_Owner.Spin(1); }
 			public override void DownButton() { if (m_Owner != null) m_Owner.Spin(-1); }
 			protected override void UpdateEditText() { if (m_Owner != null) m_Owner.ShowValue(); }
-			protected override void ValidateEditText() { if (m_Owner != null) m_Owner.CommitText(); }
+			protected override void ValidateEditText() { if (m_Owner != null) m_Owner.Commit(); }
 		}
 
 		private Spinner m_Spinner;
-		private ToolTip m_ToolTip;
-		private string m_ToolTipText;
 		private decimal m_Increment = 1;
 		private decimal m_Step = 1;
 		private bool m_Hexadecimal = false;
@@ -48,23 +44,8 @@ namespace C2Controls
 		{
 			m_Spinner = new Spinner();
 			m_Spinner.m_Owner = this;
-			m_Spinner.Dock = DockStyle.Fill;
-			m_ToolTip = new ToolTip();
-			this.Controls.Add(m_Spinner);
-			this.Size = new Size(70, 20);
+			Host(m_Spinner, 70, 20);
 			ShowValue();
-		}
-
-		public string ToolTipText
-		{
-			get { return m_ToolTipText; }
-			set
-			{
-				m_ToolTipText = value;
-				m_ToolTip.SetToolTip(m_Spinner, value);
-				foreach (Control c in m_Spinner.Controls)
-					m_ToolTip.SetToolTip(c, value);
-			}
 		}
 
 		/// <summary>
@@ -135,21 +116,21 @@ namespace C2Controls
 
 		private void Spin(int direction)
 		{
-			CommitText();
+			Commit();
 			decimal v = m_Value + direction * m_Increment;
 			if (m_Step > 0)
 				v = Math.Round(v / m_Step) * m_Step;
 			v = Math.Max(m_Min, Math.Min(m_Max, v));
 			if (v != m_Value)
-				Propose(v);
+				Take(v);
 		}
 
 		/// <summary>
-		/// Commits text the user typed: unreadable text is dropped, a new number is proposed.
-		/// Called on Enter and when the control loses the focus; does nothing if the text is
-		/// unchanged.
+		/// Commits text the user typed: unreadable or out of range text is dropped, a new number
+		/// is proposed. Called on Enter and when the control loses the focus; does nothing if the
+		/// text is unchanged.
 		/// </summary>
-		public void CommitText()
+		public override void Commit()
 		{
 			string txt = m_Spinner.Text.Trim();
 			if (txt == m_ShownText)
@@ -164,33 +145,17 @@ namespace C2Controls
 			}
 			else
 				ok = Decimal.TryParse(txt, NumberStyles.Number, CultureInfo.CurrentCulture, out v);
-			if (ok && v != m_Value)
-				Propose(v);
+			if (ok && v != m_Value && v >= m_Min && v <= m_Max)
+				Take(v);
 			else
 				ShowValue();
 		}
 
-		private void Propose(decimal v)
+		private void Take(decimal v)
 		{
-			ValueChangedEventArgs e = new ValueChangedEventArgs(v);
-			ValueChangedEventHandler handler = ValueChanged;
-			if (handler == null)
-				e.Accepted = true;
-			else
-				handler(this, e);
-			if (e.Accepted)
+			if (Propose(v))
 				m_Value = v;
 			ShowValue();
-		}
-
-		protected override bool ProcessDialogKey(Keys keyData)
-		{
-			if (keyData == Keys.Enter)
-			{
-				CommitText();
-				return true;
-			}
-			return base.ProcessDialogKey(keyData);
 		}
 
 		protected override void OnEnter(EventArgs e)
@@ -202,17 +167,9 @@ namespace C2Controls
 
 		protected override void OnLeave(EventArgs e)
 		{
-			CommitText();
+			base.OnLeave(e);
 			m_Editing = false;
 			ShowValue();
-			base.OnLeave(e);
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing)
-				m_ToolTip.Dispose();
-			base.Dispose(disposing);
 		}
 	}
 }

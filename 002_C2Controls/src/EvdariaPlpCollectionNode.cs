@@ -218,7 +218,7 @@ namespace C2Controls
                 this.TreeListView.SuspendUpdate();
 
             EvdariaPlpNode plp = new EvdariaPlpNode(this);
-            // New PLPs take the last data-slice type set, eDS8 until SetDSliceType is called, so
+            // New PLPs take the last data-slice type set, type2 until SetDSliceType is called, so
             // they match their siblings.
             plp.SetDSliceType(m_LastDSliceType);
 

@@ -191,8 +191,7 @@ namespace C2Controls
         C2Config.TC2PlpParams PlpParams;
         bool m_PreventCheckBoxRecursion;
         /// <summary>
-        /// Starts as Private until SetDSliceType is called, so ACM-only behaviour stays off until
-        /// then.
+        /// Starts as type2, TC2DSlice's default, until SetDSliceType is called.
         /// </summary>
         tDSliceType CurDSliceType;
 
@@ -226,14 +225,14 @@ namespace C2Controls
                 SubItemGroupId.ShowControl = false;
                 SubItemPlpType = new EvdariaSubItemPlpType(this, PlpParams.Type, 72, "PLP type");
                 SubItemPlpType.ShowControl = false;
-                // Group ID is editable only for Data and Audio PLPs; OnPlpTypeChanged and
+                // Group ID is editable only for grouped and common PLPs; OnPlpTypeChanged and
                 // SetPlpParams apply the same rule.
                 SubItemGroupId.Enabled = (PlpParams.Type == tPlpType.grouped || PlpParams.Type == tPlpType.common);
                 SubItemPlpMod = new EvdariaSubItemPlpModulation(this, PlpParams.Modulation, 75, "PLP modulation");
                 SubItemPlpMod.ShowControl = false;
                 SubItemPlpCod = new EvdariaSubItemPlpCodeRate(this, PlpParams.CodeRate, 75, "PLP code rate");
                 SubItemPlpCod.ShowControl = false;
-                // SetCr8_9Option is on only for Byte16Block FEC. OnFecTypeChanged and SetPlpParams
+                // SetCr8_9Option is on only for ldpc_16k FEC. OnFecTypeChanged and SetPlpParams
                 // recompute it whenever the FEC type changes.
                 byte cr8_9 = (PlpParams.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
                 SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);

@@ -61,23 +61,16 @@ namespace C2Controls
 			Text = txt;
 		}
 
-		protected override Control CreateEditor()
+		protected override EvdariaInputControl CreateEditor()
 		{
 			EvdariaNumUpDown nud = new EvdariaNumUpDown();
 			nud.Init(1, 1, false, m_Min, m_Max, m_Number, 0, m_ToText, m_ToText2, m_ToolTip);
-			nud.ValueChanged += new ValueChangedEventHandler(OnEditorValueChanged);
 			return nud;
 		}
 
-		protected override void CommitEditor(Control editor)
+		protected override void TakeValue(object editorValue)
 		{
-			((EvdariaNumUpDown)editor).CommitText();
-		}
-
-		private void OnEditorValueChanged(object sender, ValueChangedEventArgs e)
-		{
-			if (IsEditor(sender) && RaiseValueChanged(e))
-				Number = Decimal.ToInt32((decimal)e.Value);
+			Number = Decimal.ToInt32((decimal)editorValue);
 		}
 	}
 }

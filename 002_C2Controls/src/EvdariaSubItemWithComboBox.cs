@@ -47,18 +47,16 @@ namespace C2Controls
 			SelectedObject = keepSelection;
 		}
 
-		protected override Control CreateEditor()
+		protected override EvdariaInputControl CreateEditor()
 		{
 			EvdariaComboBox combo = new EvdariaComboBox();
 			combo.Init(m_Values, m_Texts, SelectedObject, m_ToolTip);
-			combo.ValueChanged += new ValueChangedEventHandler(OnEditorValueChanged);
 			return combo;
 		}
 
-		private void OnEditorValueChanged(object sender, ValueChangedEventArgs e)
+		protected override void TakeValue(object editorValue)
 		{
-			if (IsEditor(sender) && RaiseValueChanged(e))
-				SelectedObject = e.Value;
+			SelectedObject = editorValue;
 		}
 	}
 }

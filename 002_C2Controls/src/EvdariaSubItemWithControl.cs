@@ -5,9 +5,9 @@ using LidorSystems.IntegralUI.Lists;
 namespace C2Controls
 {
 	/// <summary>
-	/// Base of the cells that edit in place: while the cell edits, the tree lays the control from
-	/// CreateEditor over it. A value the user commits is offered through ValueChanged, and the cell
-	/// takes it only when a handler sets Accepted.
+	/// Base of the cells that edit in place: while the cell edits, the tree lays the input control
+	/// from CreateEditor over it. A value the user commits there is offered through ValueChanged,
+	/// and the cell takes it only when a handler sets Accepted.
 	/// </summary>
 	public class EvdariaSubItemWithControl : TreeListViewSubItem
 	{
@@ -15,7 +15,7 @@ namespace C2Controls
 
 		private bool m_Enabled = true;
 		private bool m_ShowControl = false;
-		private Control m_Editor = null;
+		private EvdariaInputControl m_Editor = null;
 		protected string m_ToolTip = null;
 
 		/// <summary>
@@ -45,49 +45,58 @@ namespace C2Controls
 		{
 		}
 
-		protected virtual Control CreateEditor()
+		protected virtual EvdariaInputControl CreateEditor()
 		{
 			return null;
 		}
 
 		/// <summary>
-		/// Offers what the user left in the editor.
+		/// Converts the editor's value into the value offered; false refuses it.
 		/// </summary>
-		protected virtual void CommitEditor(Control editor)
+		protected virtual bool ToCellValue(object editorValue, ref object value)
+		{
+			value = editorValue;
+			return true;
+		}
+
+		/// <summary>
+		/// Shows the accepted editor value.
+		/// </summary>
+		protected virtual void TakeValue(object editorValue)
 		{
 		}
 
 		public override Control BeginEdit()
 		{
 			m_Editor = m_Enabled ? CreateEditor() : null;
+			if (m_Editor != null)
+				m_Editor.ValueChanged += new ValueChangedEventHandler(OnEditorValueChanged);
 			return m_Editor;
 		}
 
 		public override void EndEdit(bool commit)
 		{
-			Control editor = m_Editor;
+			EvdariaInputControl editor = m_Editor;
 			if (editor == null)
 				return;
 			if (commit)
-				CommitEditor(editor);
+				editor.Commit();
 			// Cleared first: what the editor raises while it goes is ignored.
 			m_Editor = null;
 			editor.Dispose();
 		}
 
-		protected bool IsEditor(object sender)
+		private void OnEditorValueChanged(object sender, ValueChangedEventArgs e)
 		{
-			return sender != null && sender == m_Editor;
-		}
-
-		/// <summary>
-		/// Returns true if a handler accepted the value.
-		/// </summary>
-		protected bool RaiseValueChanged(ValueChangedEventArgs e)
-		{
+			object value = null;
+			if (sender != m_Editor || !ToCellValue(e.Value, ref value))
+				return;
+			ValueChangedEventArgs args = new ValueChangedEventArgs(value);
 			if (ValueChanged != null)
-				ValueChanged(this, e);
-			return e.Accepted;
+				ValueChanged(this, args);
+			e.Accepted = args.Accepted;
+			if (e.Accepted)
+				TakeValue(e.Value);
 		}
 
 		public override void Dispose()

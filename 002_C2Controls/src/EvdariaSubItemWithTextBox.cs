@@ -68,27 +68,27 @@ namespace C2Controls
 			return true;
 		}
 
-		protected override Control CreateEditor()
+		protected override EvdariaInputControl CreateEditor()
 		{
-			TextBox box = new TextBox();
+			EvdariaTextBox box = new EvdariaTextBox();
 			box.MaxLength = m_MaxLength;
 			box.TextAlign = m_Align;
-			box.Text = GetTextForTextBox();
-			ToolTip tip = new ToolTip();
-			tip.SetToolTip(box, m_ToolTip);
-			box.Disposed += delegate { tip.Dispose(); };
+			box.SetText(GetTextForTextBox());
+			box.ToolTipText = m_ToolTip;
 			return box;
 		}
 
 		/// <summary>
 		/// A changed text that converts is offered; accepted, it becomes TextValue.
 		/// </summary>
-		protected override void CommitEditor(Control editor)
+		protected override bool ToCellValue(object editorValue, ref object value)
 		{
-			string txt = editor.Text;
-			object obj = null;
-			if (txt != GetTextForTextBox() && ConvertToMyType(txt, ref obj) && RaiseValueChanged(new ValueChangedEventArgs(obj)))
-				TextValue = txt;
+			return ConvertToMyType((string)editorValue, ref value);
+		}
+
+		protected override void TakeValue(object editorValue)
+		{
+			TextValue = (string)editorValue;
 		}
 	}
 }

@@ -133,7 +133,7 @@ namespace C2Controls
 		public C2Config.tC2Version C2Version
 		{
 			get {return m_C2Version;}
-			// The early-warning checkbox is only editable for the C2_FEF version. The stored Ews
+			// The early-warning checkbox is only editable for the v1_3_1 version. The stored Ews
 			// value is kept either way.
 			set {m_C2Version = value; chbEws.Enabled = (m_C2Version == C2Config.tC2Version.v1_3_1)?true:false;}
 		}

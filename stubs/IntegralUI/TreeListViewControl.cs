@@ -352,7 +352,14 @@ namespace LidorSystems.IntegralUI.Lists
 				return;
 			}
 			Rectangle cell = CellBounds(row, column);
-			m_Editor.Bounds = new Rectangle(cell.X, cell.Y + Math.Max(0, (cell.Height - m_Editor.Height) / 2), cell.Width, m_Editor.Height);
+			Rectangle bounds = new Rectangle(cell.X, cell.Y + Math.Max(0, (cell.Height - m_Editor.Height) / 2), cell.Width, m_Editor.Height);
+			// A row scrolled under the header or below the view closes its editor.
+			if (bounds.Top < m_HeaderHeight || bounds.Bottom > ClientSize.Height - (m_HNeeded ? m_HScroll.Height : 0))
+			{
+				CloseEditor(true);
+				return;
+			}
+			m_Editor.Bounds = bounds;
 		}
 
 		private void CloseEditor(bool commit)
