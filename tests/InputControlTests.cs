@@ -64,7 +64,7 @@ namespace C2Xpress.Tests
         }
 
         // an Enter key press goes through the text box's own key preprocessing to its parents
-        static void SendEnter(TextBox tb)
+        internal static void SendEnter(TextBox tb)
         {
             Message m = Message.Create(tb.Handle, 0x100 /* WM_KEYDOWN */, (System.IntPtr)(int)Keys.Enter, System.IntPtr.Zero);
             tb.PreProcessMessage(ref m);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -123,6 +125,55 @@ namespace C2Xpress.Tests
             Assert.Equal(File.ReadAllText(file), File.ReadAllText(saved));
             File.Delete(file);
             File.Delete(saved);
+        }
+
+        [Fact]
+        public void LoweringL1UpdatesWithAnUpdateTabSelectedRemovesOnePage()
+        {
+            using (MainForm f = Start())
+            {
+                f.Show();
+                EvdariaNumUpDown nud = Get<EvdariaNumUpDown>(f, "nudNumL1ParUpdates");
+                TabControl tabs = Get<TabControl>(f, "tabControl1");
+                TextBox box = InputControlTests.Find<TextBox>(nud);
+                foreach (string count in new[] { "2", "1", "0" })
+                {
+                    // Removing the selected page moves the focus away from the spinner.
+                    tabs.SelectedIndex = tabs.TabCount - 1;
+                    box.Focus();
+                    box.Text = count;
+                    InputControlTests.SendEnter(box);
+                    Application.DoEvents();
+                    Assert.Equal(decimal.Parse(count), nud.GetValue());
+                    Assert.Equal(int.Parse(count), Get<int>(f, "CurNumUpdatePages"));
+                    Assert.Equal(3 + int.Parse(count), tabs.TabCount);
+                }
+            }
+        }
+
+        [Fact]
+        public void OpenedUpdatePagesCarryTheSliceIdsAndCountAsUnchanged()
+        {
+            TModParams s = Config(false);
+            TC2DSlice ds1 = new TC2DSlice(1);
+            ds1.SetDefault(1, 1);
+            s.DvbC2Params.DSlices.Add(ds1);
+            s.DvbC2Params.L1ParUpdates.Add(new TC2L1Update(s.DvbC2Params.DSlices, 1, false));
+            s.DvbC2Params.L1ParUpdates.Add(new TC2L1Update(s.DvbC2Params.DSlices, 2, false));
+            string file = Write(s);
+            using (MainForm f = Start("-f", file))
+            {
+                foreach (L1UpdateParamsControl page in Get<L1UpdateParamsControl[]>(f, "L1UpdateParamsControl").Take(2))
+                {
+                    ArrayList slices = page.GetL1Updates().DSliceUpdates;
+                    TC2DSlice second = (TC2DSlice)slices[1];
+                    Assert.Equal(1, second.DSliceId);
+                    Assert.Equal(426, second.TunePosition);
+                    Assert.Equal(1, ((TC2PlpParams)second.Plps[0]).PlpId);
+                }
+                Assert.False((bool)typeof(MainForm).GetMethod("ConfigHasChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, null));
+            }
+            File.Delete(file);
         }
 
         [Fact]

@@ -5,9 +5,9 @@ using System.Windows.Forms;
 namespace C2Controls
 {
 	/// <summary>
-	/// Drop-down list of values shown by their texts. A selection by the user raises ValueChanged
-	/// with the item's value; not accepted, the previous selection comes back. SetSelection raises
-	/// nothing.
+	/// Drop-down list of values shown by their texts. A selection by the user (picked, or left in
+	/// the box on Enter or when it loses the focus) raises ValueChanged with the item's value; not
+	/// accepted, the previous selection comes back. SetSelection raises nothing.
 	/// </summary>
 	public class EvdariaComboBox : EvdariaInputControl
 	{
@@ -45,6 +45,14 @@ namespace C2Controls
 		{
 			m_SelIndex = Array.IndexOf(m_Values, value);
 			m_ComboBox.SelectedIndex = m_SelIndex;
+		}
+
+		/// <summary>
+		/// Proposes a choice still pending: Mono raises SelectionChangeCommitted for mouse picks only.
+		/// </summary>
+		public override void Commit()
+		{
+			OnSelectionChangeCommitted(this, EventArgs.Empty);
 		}
 
 		private void OnSelectionChangeCommitted(object sender, EventArgs e)

@@ -37,6 +37,8 @@ namespace C2Controls
 		private DecToTextConvertor m_EditConvertor = null;
 		private DecToTextConvertor m_IdleConvertor = null;
 		private bool m_Editing = false;
+		// Set while a value is proposed: a handler that moves the focus commits the text again.
+		private bool m_Proposing = false;
 		// The text last shown by code; a different text in the box is a user edit.
 		private string m_ShownText = "";
 
@@ -58,7 +60,7 @@ namespace C2Controls
 			m_Hexadecimal = hexadecimal;
 			m_Min = min;
 			m_Max = max;
-			m_Value = value;
+			m_Value = Math.Max(min, Math.Min(max, value));
 			m_DecimalPlaces = decimalPlaces;
 			ShowValue();
 		}
@@ -153,8 +155,18 @@ namespace C2Controls
 
 		private void Take(decimal v)
 		{
-			if (Propose(v))
-				m_Value = v;
+			if (m_Proposing)
+				return;
+			m_Proposing = true;
+			try
+			{
+				if (Propose(v))
+					m_Value = v;
+			}
+			finally
+			{
+				m_Proposing = false;
+			}
 			ShowValue();
 		}
 

@@ -301,7 +301,7 @@ namespace C2Xpress
 		{
 			// BCH payload of the 16K and 64K codes for rates 1/2 (4/9 at 16K), 2/3, 3/4, 4/5, 5/6, 8/9 or 9/10
 			int[] kBch16k = { 7032, 10632, 11712, 12432, 13152, 14232 };
-			int[] kBch64k = { 32208, 43040, 48408, 51648, 53840, 58320 };
+			int[] kBch64k = { 32208, 43040, 48408, 51648, 53840, 58192 };
 			int dx = C2Calcs.GetDx(c2.GuardItv);
 			long bits = 0;
 			foreach(C2Config.TC2DSlice ds in c2.DSlices)

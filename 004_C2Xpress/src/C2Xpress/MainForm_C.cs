@@ -2106,6 +2106,11 @@ namespace C2Xpress
 				// only touches the first CurNumUpdatePages controls.
 				SetL1ParUpdates(Settings.DvbC2Params.L1ParUpdates);
 				UpdateL1ParUpdates(Settings.DvbC2Params);
+				// The file's updates hold no slice or PLP IDs; they come from the loaded slices,
+				// and the snapshot keeps what the pages then hold.
+				for(int i = 0; i < CurNumUpdatePages; i++)
+					L1UpdateParamsControl[i].MergeDSliceUpdates(Settings.DvbC2Params.DSlices);
+				Settings.DvbC2Params.L1ParUpdates = GetL1ParUpdates();
 
 				chModControl1.SetChanModSettings(Settings.ChanModParams0);
 
@@ -2518,6 +2523,8 @@ namespace C2Xpress
 				lblL1P2ChangeCtr.Enabled = (CurNumUpdatePages == 0);
 				nudL1P2ChangeCtr.Enabled = (CurNumUpdatePages == 0);
 				chbEws.Enabled = (CurNumUpdatePages == 0) && (c2.C2Version == C2Config.tC2Version.v1_3_1);
+				c2.L1ParUpdates = GetL1ParUpdates();
+				this.ValidateSettings(c2, this.GetIqOutputSettings());
 				e.Accepted = true;
 			}
 			else
