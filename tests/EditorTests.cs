@@ -154,6 +154,63 @@ namespace C2Xpress.Tests
                 Assert.Equal(1, raised);
                 Assert.Equal(new[] { 0, 5 }, Ids(grid.GetDSliceConfig()));
                 Assert.Equal("5", idCell.Text);
+
+                // A configuration with one ID twice is refused; the second slice keeps the ID it had.
+                Assert.Throws<ApplicationException>(() => grid.SetDSliceConfig(new ArrayList { Slice(0, 0), Slice(0, 1) }));
+                Assert.Equal(new[] { 0, 1 }, Ids(grid.GetDSliceConfig()));
+                tree.SelectedNode = null;
+                Key(tree, Keys.Insert);
+                Assert.Equal(new[] { 0, 1, 2 }, Ids(grid.GetDSliceConfig()));
+            }
+        }
+
+        [Fact]
+        public void ListsAtTheirCapAddNothingAndMoveDownNeedsARow()
+        {
+            Button other;
+            AcmHeaders acm = new AcmHeaders();
+            using (Form form = Show(acm, out other))
+            {
+                TreeListViewControl tree = Tree(acm);
+                List<TAcmHeader> hdrs = new List<TAcmHeader>();
+                for (int i = 0; i < 256; i++)
+                    hdrs.Add(new TAcmHeader());
+                acm.SetAcmHeaders(hdrs);
+                tree.SelectedNode = null;
+                Key(tree, Keys.Insert);
+                acm.AddItem();
+                acm.MoveDownItem();
+                Assert.Equal(256, acm.GetAcmHeaders().Count);
+            }
+
+            DSliceParams dslices = new DSliceParams();
+            using (Form form = Show(dslices, out other))
+            {
+                TreeListViewControl tree = Tree(dslices);
+                ArrayList config = new ArrayList();
+                for (int i = 0; i < 255; i++)
+                    config.Add(Slice(i, i));
+                dslices.SetDSliceConfig(config);
+                tree.SelectedNode = tree.Nodes[0];
+                Key(tree, Keys.Insert);
+                dslices.AddItem();
+                tree.SelectedNode = null;
+                dslices.MoveDownItem();
+                Assert.Equal(255, dslices.GetDSliceConfig().Count);
+            }
+
+            NotchParams notches = new NotchParams();
+            using (Form form = Show(notches, out other))
+            {
+                TreeListViewControl tree = Tree(notches);
+                ArrayList config = new ArrayList();
+                for (int i = 0; i < 15; i++)
+                    config.Add(new TC2Notch { Start = 10 * i, Width = 2 });
+                notches.SetNotchParams(config);
+                tree.SelectedNode = null;
+                Key(tree, Keys.Insert);
+                notches.AddItem();
+                Assert.Equal(15, notches.GetNotchParams().Count);
             }
         }
 
@@ -247,12 +304,15 @@ namespace C2Xpress.Tests
                 u2.Enabled = false;
                 ctl.SetL1Updates(new TC2L1Update(new ArrayList { u0, u1, u2 }, 3, false));
 
-                // the configuration drops slice 1; its slices are all enabled
-                ctl.MergeDSliceUpdates(new ArrayList { Slice(0, 0), Slice(2, 2) });
+                // the configuration drops slice 1 and makes slice 2 a type 1; its slices are all enabled
+                TC2DSlice typeChanged = Slice(2, 2);
+                typeChanged.Type = tDSliceType.type1;
+                ctl.MergeDSliceUpdates(new ArrayList { Slice(0, 0), typeChanged });
                 ArrayList back = ctl.GetL1Updates().DSliceUpdates;
                 Assert.Equal(new[] { 0, 2 }, Ids(back));
                 Assert.False(((TC2DSlice)back[0]).Enabled);
                 Assert.False(((TC2DSlice)back[1]).Enabled);
+                Assert.Equal(tDSliceType.type1, ((TC2DSlice)back[1]).Type);
                 Assert.Equal(3, ctl.GetL1Updates().NumFrames);
             }
         }

@@ -124,6 +124,16 @@ namespace C2Xpress.Tests
         }
 
         [Fact]
+        public void ACopyKeepsItsOwnPaprSettings()
+        {
+            TModParams a = FullConfig(), copy = new TModParams();
+            copy.op_Assign(a);
+            Assert.True(a.Equals(copy));
+            copy.DvbC2Params.PaprConfig.TrMaxIter = 5;
+            Assert.Equal(20, a.DvbC2Params.PaprConfig.TrMaxIter);
+        }
+
+        [Fact]
         public void AbsentOptionalElementsKeepDefaults()
         {
             // A file without PAPR (an older one) keeps the PAPR defaults; SNR off stays off.

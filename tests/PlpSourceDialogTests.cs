@@ -86,6 +86,12 @@ namespace C2Xpress.Tests
 
                 dlg.SetPlpSource(src, true);   // set back: the same service is selected again
                 Assert.Equal(1, svcs.SelectedIndex);
+
+                // a TS ID that is no number is shown as an error when OK is pressed
+                TextBox tsId = Ctl<TextBox>(dlg, "tbNewTsIdPsd");
+                tsId.Text = "x7";
+                typeof(PlpSourceDialog).GetMethod("OkButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+                Assert.Equal("Valid TS ID range: 0..65535", Ctl<ErrorProvider>(dlg, "errorProvider1").GetError(tsId));
             }
             File.Delete(file);
         }

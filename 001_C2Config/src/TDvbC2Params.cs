@@ -171,8 +171,9 @@ namespace C2Config {
                 value2.op_Assign((TC2L1Update) @params.l1ParUpdates[updateIndex]);
                 l1ParUpdates.Add(value2);
             }
-            // The PAPR settings are assigned, not rebuilt through op_Assign like the lists above.
-            paprConfig = @params.paprConfig;
+            // The PAPR settings are copied into a new object too, so the two sets never share them.
+            paprConfig = new TPaprParams();
+            paprConfig.op_Assign(@params.paprConfig);
             return this;
         }
 

@@ -411,7 +411,7 @@ namespace C2Controls
             {
                 EvdariaConfigNode tn;
 
-                if (node == null)
+                if ((node == null) && (treeListView1.Nodes.Count < MaxNumAcmHeaders))
                 {
                     // Add a new ACM header at the end
                     tn = AddAcmHdr(-1);
@@ -419,7 +419,7 @@ namespace C2Controls
                     treeListView1.OpenSubItem(tn.SubItems[0], false);
                     RaiseAcmHeadersChanged(this, EventArgs.Empty);
                 }
-                else if ((node.GetType() == typeof(EvdariaAcmHdrNode)) && (treeListView1.Nodes.Count < MaxNumAcmHeaders))
+                else if ((node != null) && (node.GetType() == typeof(EvdariaAcmHdrNode)) && (treeListView1.Nodes.Count < MaxNumAcmHeaders))
                 {
                     tn = AddAcmHdr(-1);
                     treeListView1.OpenSubItem(tn.SubItems[0], false);
@@ -617,8 +617,8 @@ namespace C2Controls
         {
             // Swap item with the next item
             int idx = treeListView1.Nodes.IndexOf(node);
-            // Stops the last row from moving down.
-            if (idx < treeListView1.Nodes.Count - 1)
+            // Stops the last row from moving down, and a node not in the list (idx -1).
+            if ((idx >= 0) && (idx < treeListView1.Nodes.Count - 1))
             {
                 treeListView1.SuspendUpdate();
 
@@ -723,6 +723,9 @@ namespace C2Controls
         /// <param name="node">The selected node</param>
         private void InsertItem(EvdariaConfigNode node)
         {
+            // At the cap nothing is added, as with the context menu and the Insert key.
+            if (treeListView1.Nodes.Count >= MaxNumAcmHeaders)
+                return;
             // Both branches append at the end. They differ only in whether the change event is
             // raised before or after the editor opens.
             if (node != null && node.GetType() == typeof(EvdariaAcmHdrNode))
@@ -779,6 +782,9 @@ namespace C2Controls
                     }
                 }
             }
+
+            // Swaps leave the row parity mixed, so every row is recoloured from 0.
+            UpdateColors(0);
 
             treeListView1.Focus();
             treeListView1.ResumeUpdate();

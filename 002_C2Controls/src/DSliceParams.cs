@@ -579,7 +579,7 @@ namespace C2Controls
                             DSliceParamsChanged(this, EventArgs.Empty);
                     }
                 }
-                else if (node.GetType() == typeof(EvdariaDSliceNode))
+                else if ((node.GetType() == typeof(EvdariaDSliceNode)) && (treeListView1.Nodes.Count < MaxNumDSlices))
                 {
                     // Add a new a DVB-T2 dslice
                     int idx = treeListView1.Nodes.IndexOf(ContextMenuDSliceNode);
@@ -757,9 +757,10 @@ namespace C2Controls
                     }
                     while (treeListView1.Nodes.Count > 0);
                 }
-                // Runs only after every node is removed, so the next added slice starts from
-                // cleared bookkeeping.
+                // Runs only after every node is removed, so the next added slice and pipe start
+                // from cleared bookkeeping, as in SetDSliceConfig.
                 EvdariaDSliceNode.ClearDSliceAdmin();
+                EvdariaPlpNode.ClearPlpAdmin();
                 if (DSliceParamsChanged != null)
                     DSliceParamsChanged(this, EventArgs.Empty);
                 treeListView1.ResumeUpdate();
@@ -844,8 +845,8 @@ namespace C2Controls
         private void MoveDownItem(EvdariaConfigNode node)
         {
             int idx = treeListView1.Nodes.IndexOf(node);
-            // The last row cannot move down.
-            if (idx < treeListView1.Nodes.Count - 1)
+            // The last row cannot move down, nor a node not in the list (idx -1).
+            if ((idx >= 0) && (idx < treeListView1.Nodes.Count - 1))
             {
                 treeListView1.SuspendUpdate();
 
@@ -926,6 +927,9 @@ namespace C2Controls
         }
         private void InsertItem(EvdariaConfigNode node)
         {
+            // At the cap nothing is added, as with the context menu and the Insert key.
+            if (treeListView1.Nodes.Count >= MaxNumDSlices)
+                return;
             // Inserts at the selected slice's index, which places the new slice above it. With no
             // slice selected the new slice is appended.
             if ((node != null) && (node.GetType() == typeof(EvdariaDSliceNode)))

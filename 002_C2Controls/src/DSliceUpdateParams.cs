@@ -236,7 +236,9 @@ namespace C2Controls
 				// otherwise the new slice is inserted at i and i moves past it.
 				if(treeListView1.Nodes.Count > dslices.Count)
 				{
+					LidorSystems.IntegralUI.Lists.TreeListViewNode removed = treeListView1.Nodes[i];
 					treeListView1.Nodes.RemoveAt(i);
+					removed.Dispose();
 				}
 				else
 				{
@@ -258,7 +260,8 @@ namespace C2Controls
 			{
 				DSliceUpdateParamsChanged(this, EventArgs.Empty);
 			}
-			UpdateColors(-1);
+			// A row added or removed in the middle shifts the parity of every row after it.
+			UpdateColors(0);
 			treeListView1.ResumeUpdate();
 		}
 

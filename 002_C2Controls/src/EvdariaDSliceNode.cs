@@ -255,11 +255,6 @@ namespace C2Controls
 
 		private void DisposeObject()
 		{
-			if (DSliceParams != null)
-			{
-				ReturnDSliceId(DSliceParams.DSliceId);
-			}
-
 			// Each sub-item is detached before it is disposed.
 			while (SubItems.Count > 0)
 			{
@@ -283,6 +278,13 @@ namespace C2Controls
 				{
 					temp.Dispose();
 				}
+			}
+
+			// Returned last, so a refused ID (one freed by ClearDSliceAdmin) still leaves the
+			// sub-items and child nodes released.
+			if (DSliceParams != null)
+			{
+				ReturnDSliceId(DSliceParams.DSliceId);
 			}
 		}
 
@@ -383,6 +385,16 @@ namespace C2Controls
 
 		public void SetDSliceParams(TC2DSlice dslice)
 		{
+			// The node's own ID is released before the check, so re-applying the ID it already
+			// holds passes. A refused ID leaves the node with its own ID, cells and parameters.
+			ReturnDSliceId(DSliceParams.DSliceId);
+			//throws exception if DSliceId is already in use
+			if (!AllocDSliceId(dslice.DSliceId))
+			{
+				AllocDSliceId(DSliceParams.DSliceId);
+				throw (new ApplicationException("DSLICE in use" + dslice.DSliceId));
+			}
+
 			SubItemDSliceId.Number = dslice.DSliceId;
 			SubItemTunePos.Number = dslice.TunePosition;
 			SubItemOffsetLeft.Number = dslice.OffsetLeft;
@@ -392,15 +404,6 @@ namespace C2Controls
 			SubItemFecHdrType.FecHdrType = dslice.FecHdrType;
 			SubItemConstConf.CheckState = dslice.ConstConf;
 			SubItemLeftNotch.CheckState = dslice.LeftNotch;
-
-			// The node's own ID is released before the check, so re-applying the ID it already
-			// holds passes.
-			ReturnDSliceId(DSliceParams.DSliceId);
-			//throws exception if DSliceId is already in use
-			if (!AllocDSliceId(dslice.DSliceId))
-			{
-				throw (new ApplicationException("DSLICE in use" + dslice.DSliceId));
-			}
 
 			PlpsNode.SetDSliceType(dslice.Type);
 			

@@ -205,6 +205,7 @@ public event System.EventHandler DSliceUpdateParamsChanged;
 
     this.DSliceParams.DSliceId = dslice.DSliceId;
     this.DSliceParams.TunePosition = dslice.TunePosition;
+    this.DSliceParams.Type = dslice.Type;
     this.PreventRecursion = false;
     this.UpdateSubItems();
   }

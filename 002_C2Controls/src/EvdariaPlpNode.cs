@@ -300,12 +300,14 @@ namespace C2Controls
         }
 
         /// <summary>
-        /// Returns the PLP ID first, then removes and disposes every sub-item and child node. Each
-        /// item is removed before it is disposed, so no disposed item stays in a collection.
+        /// Returns the PLP ID first (none when the constructor failed before it had one), then
+        /// removes and disposes every sub-item and child node. Each item is removed before it is
+        /// disposed, so no disposed item stays in a collection.
         /// </summary>
         void _Dispose()
         {
-            ReturnPlpId(PlpParams.PlpId);
+            if (PlpParams != null)
+                ReturnPlpId(PlpParams.PlpId);
             while (SubItems.Count > 0)
             {
                 TreeListViewSubItem item = SubItems[0];
@@ -668,6 +670,7 @@ namespace C2Controls
 					PlpParams.AcmHeaders = form.GetAcmHdrs();
 					UpdateAcmTest();
 				}
+				form.Dispose();
 			}
 			else if (column == 18)
 			{

@@ -255,7 +255,9 @@ namespace C2Controls
 				if (plps.Count < this.Nodes.Count)
 				{
 					/* Plp nodes were removed */
+					TreeListViewNode removed = this.Nodes[i];
 					this.Nodes.RemoveAt(i);
+					removed.Dispose();
 				}
 				else
 				{

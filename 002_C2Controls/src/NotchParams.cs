@@ -420,16 +420,15 @@ namespace C2Controls
 		{
 			if (key == Keys.Insert)
 			{
-				// With no row selected there is no count check, so Insert at fifteen rows reaches
-				// AddNotch and throws.
-				if (node == null)
+				// Both branches add only below the cap of fifteen rows.
+				if (node == null && treeListView1.Nodes.Count < MaxNumNotches)
 				{
 					EvdariaConfigNode newNotch = AddNotch(-1);
 					treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 
 					raise_NotchParamsChanged( this, EventArgs.Empty );
 				}
-				else if (node.GetType() == typeof(EvdariaNotchNode) && treeListView1.Nodes.Count < MaxNumNotches)
+				else if (node != null && node.GetType() == typeof(EvdariaNotchNode) && treeListView1.Nodes.Count < MaxNumNotches)
 				{
 					EvdariaConfigNode newNotch = AddNotch(-1);
 					treeListView1.OpenSubItem( newNotch.SubItems[0], false );
@@ -556,6 +555,7 @@ namespace C2Controls
 
 				lowerNode.Checked = lcheck;
 				higherNode.Checked = hcheck;
+				UpdateNotchNums();
 
 				treeListView1.Focus();
 				treeListView1.ResumeUpdate();
@@ -605,6 +605,7 @@ namespace C2Controls
 				
 				lowerNode.Checked = lcheck;
 				higherNode.Checked = hcheck;
+				UpdateNotchNums();
 
 				treeListView1.Focus();
 				treeListView1.ResumeUpdate();
@@ -656,10 +657,12 @@ namespace C2Controls
 
 		/// <summary>
 		/// Both branches append at the end, whatever row is selected; they differ only in whether
-		/// the edit box opens before or after the event.
+		/// the edit box opens before or after the event. At the cap nothing is added.
 		/// </summary>
 		private void InsertItem( EvdariaConfigNode node )
 		{
+			if (treeListView1.Nodes.Count >= MaxNumNotches)
+				return;
 			if (node != null && node.GetType() == typeof(EvdariaNotchNode))
 			{
 				EvdariaConfigNode newNotch = AddNotch(-1);
@@ -681,8 +684,7 @@ namespace C2Controls
 
 		/// <summary>
 		/// Bubble sort done in place with CompareTo, swapping rows by removing and re-inserting
-		/// them and keeping their Checked state. Colours are not reapplied here, only the row
-		/// numbers.
+		/// them and keeping their Checked state. Colours and row numbers are reapplied afterwards.
 		/// </summary>
 		private void SortNotchs( EvdariaConfigNode node )
 		{
@@ -713,6 +715,7 @@ namespace C2Controls
 				}
 			}
 
+			UpdateColors(0);
 			UpdateNotchNums();
 			treeListView1.Focus();
 			treeListView1.ResumeUpdate();

@@ -376,6 +376,7 @@ namespace C2Controls
 			this.rbNoData.TabIndex = 24;
 			this.rbNoData.TabStop = true;
 			this.rbNoData.UseVisualStyleBackColor = true;
+			this.rbNoData.CheckedChanged += new System.EventHandler(this.onSourceChanged);
 			// 
 			// label2
 			// 
@@ -458,6 +459,7 @@ namespace C2Controls
 			this.rbGseFile.TabIndex = 29;
 			this.rbGseFile.TabStop = true;
 			this.rbGseFile.UseVisualStyleBackColor = true;
+			this.rbGseFile.CheckedChanged += new System.EventHandler(this.onSourceChanged);
 			// 
 			// btGseBrowse
 			// 
@@ -852,11 +854,12 @@ namespace C2Controls
         {
             get
             {
-                // '' or value [0;65535]
-                if (tbNewTsIdPsd.Text == "")
+                // '' or value [0;65535]; text that is no number reads as -1, outside the range
+                int id;
+                if (!Int32.TryParse(tbNewTsIdPsd.Text, System.Globalization.NumberStyles.Any, null, out id))
                     return -1;
                 else
-                    return Int32.Parse(tbNewTsIdPsd.Text, System.Globalization.NumberStyles.Any);
+                    return id;
             }
             set
             {
@@ -884,8 +887,6 @@ namespace C2Controls
                 {
                     this.tbGseFilename.Text = GseFileOpenFileDialog.FileName;
                 }
-                else
-                    tbGseFilename.Text = "";
             }
             catch (Exception ex)
             {

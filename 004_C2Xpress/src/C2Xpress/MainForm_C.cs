@@ -1746,7 +1746,7 @@ namespace C2Xpress
 
 		/// <summary>
 		/// Reads the comma-separated test-point list from the text box. A blank box gives an empty
-		/// array. If ParseSequence rejects the text, the partly filled array it left in seq is
+		/// array. If ParseSequence rejects the text, the items before the rejected one are
 		/// returned.
 		/// </summary>
 		public int[] TestPoints
@@ -2020,8 +2020,6 @@ namespace C2Xpress
 					Update();
 
 					//Save settings
-					m_CurrentFile = newFile;
-
 					C2Config.TModParams Settings0 = new C2Config.TModParams();
 					Settings0.DvbC2Params = GetDvbC2Settings();
 					Settings0.DvbC2Params.DSlices = dsliceParams1.GetDSliceConfig();
@@ -2032,6 +2030,7 @@ namespace C2Xpress
 					C2Config.ModulationParameters modParams = Settings0.ToXmlParams();
 					C2Config.C2XpressSerializer serial = new C2Config.C2XpressSerializer();
 					serial.WriteConfig(newFile, modParams, typeof(C2Config.ModulationParameters));
+					m_CurrentFile = newFile;
 					UpdateTitle(newFile);
 					// The snapshot is taken only after a successful write, so a failed save leaves
 					// the config marked as changed.
@@ -2763,8 +2762,8 @@ namespace C2Xpress
 			tsMenuItemGenIq.Enabled = false;
 			tsButtonCancelIq.Enabled = true;
 			tsMenuItemCancelIq.Enabled = true;
-			//Start backgroud worker thread to build output
-			this.backgroundWorker1.RunWorkerAsync();
+			//Start backgroud worker thread to build output, with the settings read here on the UI thread
+			this.backgroundWorker1.RunWorkerAsync(new object[] { GetCurrentC2Settings(), GetIqOutputSettings(), chModControl1.GetChanModSettings() });
 			//Clear pending cancel request for generation
 			try
 			{
@@ -2773,6 +2772,7 @@ namespace C2Xpress
 				Semaphore semCancelReq = Semaphore.OpenExisting("C2CancelGenReq");
 
 				while(semCancelReq.WaitOne(1, false)) {};
+				semCancelReq.Close();
 			}
 			catch(System.Exception)
 			{
@@ -3202,7 +3202,8 @@ namespace C2Xpress
 
 		/// <summary>
 		/// Parses comma-separated integers. Empty items are skipped, so "1,,2" gives {1, 2}. An
-		/// item with two numbers (a range) or non-numeric text makes the whole parse fail.
+		/// item with two numbers (a range) or non-numeric text makes the whole parse fail; seq then
+		/// holds the items before it.
 		/// </summary>
 		private bool ParseSequence(string text, ref int[] seq)
 		{
@@ -3223,10 +3224,12 @@ namespace C2Xpress
 				{
 					if(ParseRange(tokens[i], ref min, ref max) != true)
 					{
+						System.Array.Resize(ref seq, iLast);
 						return false;
 					}
 					if(min != max)
 					{
+						System.Array.Resize(ref seq, iLast);
 						return false;
 					}
 					seq[iLast++] = min;
@@ -3805,12 +3808,11 @@ namespace C2Xpress
 			this.m_BackgroundThreadRunning = true;
 			C2Config.TDvbC2Params c2;
 			BackgroundWorker worker = sender as BackgroundWorker;
-			c2 = GetDvbC2Settings();
-			c2.DSlices = dsliceParams1.GetDSliceConfig();
-			c2.Notches = notchParams1.GetNotchParams();
-			c2.L1ParUpdates = GetL1ParUpdates();
-			C2Config.TIqOutput outputParams = this.GetIqOutputSettings();
-			C2Config.TChanModParams chanModParams = chModControl1.GetChanModSettings();
+			// The settings come from RunWorkerAsync; no control is read on this thread.
+			object[] settings = (object[])e.Argument;
+			c2 = (C2Config.TDvbC2Params)settings[0];
+			C2Config.TIqOutput outputParams = (C2Config.TIqOutput)settings[1];
+			C2Config.TChanModParams chanModParams = (C2Config.TChanModParams)settings[2];
 			C2Encode* pencoder = (C2Encode*)Module1.CheckC2XpressLicense();
 			Module1.vo(pencoder, outputParams, c2, chanModParams);
 			e.Result = Module1.vs(pencoder, worker, e);
@@ -3892,7 +3894,8 @@ namespace C2Xpress
 			try
 			{
 				LoadFile(filename);
-				if(tsButtonGenerate.Enabled == true)
+				// LoadFile takes the file as the current one only when it loaded.
+				if((m_CurrentFile == filename) && (tsButtonGenerate.Enabled == true))
 				{
 					C2Config.TIqOutput iqOutputSettings = GetIqOutputSettings();
 					switch(iqOutputSettings.IqFormat)
@@ -3927,13 +3930,14 @@ namespace C2Xpress
 					tsButtonCancelIq.Enabled = true;
 					tsMenuItemCancelIq.Enabled = true;
 					//Start backgroud worker thread to build output
-					this.backgroundWorker1.RunWorkerAsync();
+					this.backgroundWorker1.RunWorkerAsync(new object[] { GetCurrentC2Settings(), iqOutputSettings, chModControl1.GetChanModSettings() });
 					//Clear pending cancel request for generation
 					try
 					{
 						Semaphore semCancelReq = Semaphore.OpenExisting("C2CancelGenReq");
 
 						while(semCancelReq.WaitOne(1, false)) {};
+						semCancelReq.Close();
 					}
 					catch(System.Exception)
 					{
