@@ -15,15 +15,15 @@ namespace C2Config
         {
             if (pDtPars != null)
             {
-                dslice.DSliceId = (int)pDtPars[0].m_DSliceId;
-                dslice.TunePosition = (int)pDtPars[0].m_TunePosition;
-                dslice.OffsetLeft = (int)pDtPars[0].m_OffsLeft;
-                dslice.OffsetRight = (int)pDtPars[0].m_OffsRight;
+                dslice.DSliceId = pDtPars[0].m_DSliceId;
+                dslice.TunePosition = pDtPars[0].m_TunePosition;
+                dslice.OffsetLeft = pDtPars[0].m_OffsLeft;
+                dslice.OffsetRight = pDtPars[0].m_OffsRight;
                 dslice.TiDepth = (tTiDepth)pDtPars[0].m_TiDepth;
                 dslice.Type = (tDSliceType)pDtPars[0].m_DSliceType;
                 dslice.FecHdrType = (tFecHdrType)pDtPars[0].m_FecHdrType;
-                dslice.ConstConf = (Convert.ToBoolean(pDtPars[0].m_ConstConf) != false) ? true : false;
-                dslice.LeftNotch = (Convert.ToBoolean(pDtPars[0].m_LeftNotch) != false) ? true : false;
+                dslice.ConstConf = Convert.ToBoolean(pDtPars[0].m_ConstConf);
+                dslice.LeftNotch = Convert.ToBoolean(pDtPars[0].m_LeftNotch);
                 // Plps is replaced, not appended to, so PLPs already held by dslice are dropped.
                 dslice.Plps = new ArrayList();
                 for (uint dwPlp = 0; dwPlp < pDtPars[0].m_Plps.size(); ++dwPlp)
@@ -44,7 +44,7 @@ namespace C2Config
         {
             if (pDtPlpUpdate != null)
             {
-                plpUpdate.Enabled = (Convert.ToBoolean(pDtPlpUpdate[0].m_Enable) != false) ? true : false;
+                plpUpdate.Enabled = Convert.ToBoolean(pDtPlpUpdate[0].m_Enable);
             }
         }
 
@@ -53,7 +53,7 @@ namespace C2Config
         /// </summary>
         public unsafe static void PlpUpdateParsToDtPlpUpdatePars(TC2PlpParams plpUpdate, Dtapi.DtDvbC2L1UpdatePlpPars* pDtPlpUpdate)
         {
-            pDtPlpUpdate[0].m_Enable = (bool)plpUpdate.Enabled;
+            pDtPlpUpdate[0].m_Enable = plpUpdate.Enabled;
         }
 
         /// <summary>
@@ -64,9 +64,9 @@ namespace C2Config
         {
             if (pDtDSliceUpdate != null)
             {
-                dsliceUpdate.Enabled = (Convert.ToBoolean(pDtDSliceUpdate[0].m_Enable) != false) ? true : false;
-                dsliceUpdate.OffsetLeft = (int)pDtDSliceUpdate[0].m_OffsLeft;
-                dsliceUpdate.OffsetRight = (int)pDtDSliceUpdate[0].m_OffsRight;
+                dsliceUpdate.Enabled = Convert.ToBoolean(pDtDSliceUpdate[0].m_Enable);
+                dsliceUpdate.OffsetLeft = pDtDSliceUpdate[0].m_OffsLeft;
+                dsliceUpdate.OffsetRight = pDtDSliceUpdate[0].m_OffsRight;
                 dsliceUpdate.Plps = new ArrayList();
                 for (uint dwPlp = 0; dwPlp < pDtDSliceUpdate[0].m_PlpUpdates.size(); ++dwPlp)
                 {
@@ -76,7 +76,7 @@ namespace C2Config
                     // the native list.
                     if (pPlpUpdate != null)
                     {
-                        plpUpdate.Enabled = (Convert.ToBoolean(pPlpUpdate[0].m_Enable) != false) ? true : false;
+                        plpUpdate.Enabled = Convert.ToBoolean(pPlpUpdate[0].m_Enable);
                     }
                     dsliceUpdate.Plps.Add(plpUpdate);
                 }
@@ -90,8 +90,8 @@ namespace C2Config
         {
             if (pDtL1Update != null)
             {
-                l1Update.NumFrames = (int)pDtL1Update[0].m_NumFrames;
-                l1Update.Ews = (Convert.ToBoolean(pDtL1Update[0].m_Ews) != false) ? true : false;
+                l1Update.NumFrames = pDtL1Update[0].m_NumFrames;
+                l1Update.Ews = Convert.ToBoolean(pDtL1Update[0].m_Ews);
                 l1Update.DSliceUpdates = new ArrayList();
                 for (uint i = 0; i < pDtL1Update[0].m_DSliceUpdates.size(); ++i)
                 {
@@ -111,29 +111,29 @@ namespace C2Config
             if (pDtPars != null)
             {
                 c2Params.Bandwidth = (tBandwidth)pDtPars[0].m_Bandwidth;
-                c2Params.NwId = (int)pDtPars[0].m_NwId;
-                c2Params.C2SystemId = (int)pDtPars[0].m_C2SystemId;
-                c2Params.StartFreq = (int)pDtPars[0].m_StartFreq;
+                c2Params.NwId = pDtPars[0].m_NwId;
+                c2Params.C2SystemId = pDtPars[0].m_C2SystemId;
+                c2Params.StartFreq = pDtPars[0].m_StartFreq;
                 c2Params.L1P2ChangeCtr = pDtPars[0].m_ChgCntL1P2;
-                c2Params.C2Bandwidth = (int)pDtPars[0].m_C2Bandwidth;
+                c2Params.C2Bandwidth = pDtPars[0].m_C2Bandwidth;
                 c2Params.GuardItv = (tGuardItv)pDtPars[0].m_GuardItv;
-                c2Params.ResvdTone = (pDtPars[0].m_ResvdTone != 0) ? true : false;
-                c2Params.NotchTestEnable = (Convert.ToBoolean(pDtPars[0].m_NotchTestEnable) != false) ? true : false;
+                c2Params.ResvdTone = pDtPars[0].m_ResvdTone != 0;
+                c2Params.NotchTestEnable = Convert.ToBoolean(pDtPars[0].m_NotchTestEnable);
                 c2Params.TimeWindowLength = pDtPars[0].m_TW;
                 c2Params.L1TiMode = (tL1TiMode)pDtPars[0].m_L1TI;
                 c2Params.OutpFreqOffset = pDtPars[0].m_OpFreqOffset;
                 c2Params.OutpBandwidth = pDtPars[0].m_OpBandwidth;
                 c2Params.C2Version = (tC2Version)pDtPars[0].m_C2Version;
-                c2Params.Ews = (Convert.ToBoolean(pDtPars[0].m_Ews) != false) ? true : false;
+                c2Params.Ews = Convert.ToBoolean(pDtPars[0].m_Ews);
                 c2Params.Notches = new ArrayList();
 
                 // Only the first m_NumNotches entries of m_Notches are read, e.g. a count of 2
                 // reads indices 0 and 1.
-                for (int bw = 0; bw < pDtPars[0].m_NumNotches; ++bw)
+                for (int i = 0; i < pDtPars[0].m_NumNotches; ++i)
                 {
                     TC2Notch notch = new TC2Notch();
-                    notch.Start = pDtPars[0].m_Notches[bw].m_StartCarrier;
-                    notch.Width = pDtPars[0].m_Notches[bw].m_NumCarriers;
+                    notch.Start = pDtPars[0].m_Notches[i].m_StartCarrier;
+                    notch.Width = pDtPars[0].m_Notches[i].m_NumCarriers;
                     c2Params.Notches.Add(notch);
                 }
                 c2Params.DSlices = new ArrayList();
@@ -158,8 +158,8 @@ namespace C2Config
                 }
 
                 // PAPR
-                c2Params.PaprConfig.TrEnable = ((pDtPars[0].m_TrEna != 0) ? true : false);
-                c2Params.PaprConfig.TrMaxIter = (int)pDtPars[0].m_TrMaxIter;
+                c2Params.PaprConfig.TrEnable = pDtPars[0].m_TrEna != 0;
+                c2Params.PaprConfig.TrMaxIter = pDtPars[0].m_TrMaxIter;
                 c2Params.PaprConfig.TrVclip = pDtPars[0].m_TrVclip;
             }
         }

@@ -48,7 +48,7 @@ namespace C2Config {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public TAcmHeader op_Assign(TAcmHeader hdr) {
-			if (((TAcmHeader) this) == hdr) {
+			if (this == hdr) {
 				return this;
 			}
 			m_FecType = hdr.m_FecType;

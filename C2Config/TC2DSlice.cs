@@ -177,9 +177,9 @@ namespace C2Config
             this.tunePosition = ((id * 284) + 142);
             this.offsetLeft = -142;
             this.offsetRight = 142;
-            this.tiDepth = 0;
-            this.type = (tDSliceType)1;
-            this.fecHdrType = 0;
+            this.tiDepth = tTiDepth.none;
+            this.type = tDSliceType.type2;
+            this.fecHdrType = tFecHdrType.normal;
             this.constConf = true;
             this.leftNotch = false;
             this.plps = new ArrayList();
@@ -283,7 +283,7 @@ namespace C2Config
         }
 
         /// <summary>
-        /// Enabled is not written here; it travels only in the update form from ToXmlParams2.
+        /// Enabled is not written here; it travels only in the update form from ToXmlUpdateParams.
         /// </summary>
         public ModulationParametersDvbC2DSlice ToXmlParams()
         {
@@ -312,7 +312,7 @@ namespace C2Config
         /// Mirrors the update overload of FromXmlParams: enable, offsets and one entry per pipe, in
         /// list order.
         /// </summary>
-        public ModulationParametersDvbC2L1ParUpdatesDSliceParUpdates ToXmlParams2()
+        public ModulationParametersDvbC2L1ParUpdatesDSliceParUpdates ToXmlUpdateParams()
         {
             ModulationParametersDvbC2L1ParUpdatesDSliceParUpdates _dslice = new ModulationParametersDvbC2L1ParUpdatesDSliceParUpdates ();
 
@@ -323,7 +323,7 @@ namespace C2Config
             for (int i = 0; i < this.plps.Count; i++)
             {
                 TC2PlpParams item = (TC2PlpParams)plps[i];
-                _dslice.PlpParUpdates.Add(item.ToXmlParams2());
+                _dslice.PlpParUpdates.Add(item.ToXmlUpdateParams());
             }
             return _dslice;
         }

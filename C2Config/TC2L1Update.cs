@@ -97,13 +97,13 @@ namespace C2Config
 				this.DSliceUpdates = new ArrayList( @params.DSliceUpdates.Count);
 				for (int i = 0; i < @params.DSliceUpdates.Count; ++i) 
 				{
-					TC2DSlice tmp = new TC2DSlice(0);
+					TC2DSlice dsliceUpdate = new TC2DSlice(0);
 					unchecked 
 					{
-						tmp.op_Assign((TC2DSlice)@params.DSliceUpdates[i]);
+						dsliceUpdate.op_Assign((TC2DSlice)@params.DSliceUpdates[i]);
 					}
 
-					this.DSliceUpdates.Add(tmp);
+					this.DSliceUpdates.Add(dsliceUpdate);
 				}
 
 			}
@@ -141,7 +141,7 @@ namespace C2Config
 			for(int i=0; i < DSliceUpdates.Count; ++i)
 			{
 				TC2DSlice dsliceUpdate = (TC2DSlice)DSliceUpdates[i];
-				xmlUpdates.DSliceParUpdates.Add(dsliceUpdate.ToXmlParams2());
+				xmlUpdates.DSliceParUpdates.Add(dsliceUpdate.ToXmlUpdateParams());
 			}
 
 			return xmlUpdates;

@@ -32,7 +32,7 @@ namespace C2Config {
 		public TC2Notch op_Assign(TC2Notch notch) {
 			// Self-assignment returns at once; a null notch passes this check and fails on the
 			// field read.
-			if (((TC2Notch) this) == notch) {
+			if (this == notch) {
 				return this;
 			}
 			m_Start = notch.m_Start;

@@ -253,23 +253,23 @@ namespace C2Config
 
         /// <summary>
         /// Sets every field, so SetDefault also discards a previous state, including any ACM
-        /// headers. The enum casts stand as given.
+        /// headers.
         /// </summary>
         void Init(int id)
         {
             this.enabled = true;
             this.hem = true;
-            this.issy = (tIssy)0;
+            this.issy = tIssy.none;
             this.issyBufs = 0;
             this.issyOutputDelay = 0;
             this.npd = false;
             this.plpId = id;
             this.bundled = false;
-            this.type = (tPlpType)2;
+            this.type = tPlpType.normal;
             this.groupId = 0;
-            this.fecType = (tFecType)(1);
-            this.modulation = (tPlpModulation)(3);
-            this.codeRate = (tPlpCodeRate)(2);
+            this.fecType = tFecType.ldpc_64k;
+            this.modulation = tPlpModulation.qam256;
+            this.codeRate = tPlpCodeRate.cr_3_4;
             this.hdrCntr = 0;
             this.psiReproc = true;
             this.tsId = 0;
@@ -324,9 +324,9 @@ namespace C2Config
                 TAcmHeader item = @params.acmHeaders[i];
                 // Each header is copied into a new object so later edits to one side do not reach
                 // the other.
-                TAcmHeader TAcmHeaderClass = new TAcmHeader();
-                TAcmHeaderClass.op_Assign(item);
-                this.acmHeaders.Add(TAcmHeaderClass);
+                TAcmHeader hdr = new TAcmHeader();
+                hdr.op_Assign(item);
+                this.acmHeaders.Add(hdr);
             }
 
             return this;
@@ -456,7 +456,7 @@ namespace C2Config
         /// Writes only the enable flag, matching what FromXmlParams reads from the same update
         /// type.
         /// </summary>
-        public ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates ToXmlParams2()
+        public ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates ToXmlUpdateParams()
         {
             ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates _plp = new ModulationParametersDvbC2L1ParUpdatesDSliceParUpdatesPlpParUpdates ();
 

@@ -46,7 +46,7 @@ namespace C2Config {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public TChModPathParams op_Assign(TChModPathParams path) {
-			if (((TChModPathParams) this) == path) {
+			if (this == path) {
 				return this;
 			}
 			m_Type = path.m_Type;

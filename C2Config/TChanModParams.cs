@@ -60,7 +60,7 @@ namespace C2Config {
 				// InvalidCastException.
 				TChModPathParams path1 = (TChModPathParams) this.m_TxmitPaths[j];
 				TChModPathParams path2 = (TChModPathParams) config.m_TxmitPaths[j];
-				if (path1.Equals(path2) == false) {
+				if (!path1.Equals(path2)) {
 					return false;
 				}
 			}
@@ -78,7 +78,7 @@ namespace C2Config {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public TChanModParams op_Assign(TChanModParams chMod) {
-			if (((TChanModParams) this) == chMod) {
+			if (this == chMod) {
 				return this;
 			}
 			m_Enabled = chMod.m_Enabled;
@@ -124,8 +124,7 @@ namespace C2Config {
 			// Noise is written only when the SNR is enabled; this relies on the Noise getter
 			// returning a usable object.
 			if (m_SnrDbEnabled) {
-				double snrDb = m_SnrDb;
-				extCm.Noise.snr_db = snrDb;
+				extCm.Noise.snr_db = m_SnrDb;
 			}
 			extCm.paths_enable = m_PathsEnabled;
 			for(int n = 0; n < m_TxmitPaths.Count; n++) {

@@ -129,7 +129,7 @@ namespace C2Config {
         public TDvbC2Params op_Assign(TDvbC2Params @params) {
             // Guards self-assignment: without it the lists below would be replaced by new empty
             // ones before being read, and the object would lose its notches, slices and updates.
-            if ((object) this == (object) @params) {
+            if (this == @params) {
                 return this;
             }
             bandwidth = @params.bandwidth;
@@ -153,7 +153,7 @@ namespace C2Config {
             for (int notchIndex = 0; notchIndex < @params.notches.Count; notchIndex++) {
                 TC2Notch item = new TC2Notch();
                 var notch = (TC2Notch) @params.notches[notchIndex];
-                if ((object) item != (object) notch) {
+                if (item != notch) {
                     item.Start = notch.Start;
                     item.Width = notch.Width;
                 }
@@ -161,15 +161,15 @@ namespace C2Config {
             }
             dSlices = new ArrayList();
             for (int sliceIndex = 0; sliceIndex < @params.dSlices.Count; sliceIndex++) {
-                TC2DSlice value = new TC2DSlice(0);
-                value.op_Assign((TC2DSlice) @params.dSlices[sliceIndex]);
-                dSlices.Add(value);
+                TC2DSlice dslice = new TC2DSlice(0);
+                dslice.op_Assign((TC2DSlice) @params.dSlices[sliceIndex]);
+                dSlices.Add(dslice);
             }
             l1ParUpdates = new ArrayList();
             for (int updateIndex = 0; updateIndex < @params.l1ParUpdates.Count; updateIndex++) {
-                TC2L1Update value2 = new TC2L1Update();
-                value2.op_Assign((TC2L1Update) @params.l1ParUpdates[updateIndex]);
-                l1ParUpdates.Add(value2);
+                TC2L1Update update = new TC2L1Update();
+                update.op_Assign((TC2L1Update) @params.l1ParUpdates[updateIndex]);
+                l1ParUpdates.Add(update);
             }
             // The PAPR settings are copied into a new object too, so the two sets never share them.
             paprConfig = new TPaprParams();
@@ -218,7 +218,7 @@ namespace C2Config {
             } else if (notches.Count != config.notches.Count) {
                 result = false;
             } else {
-                for (int i = 0; i < config.notches.Count; i = unchecked(i + 1)) {
+                for (int i = 0; i < config.notches.Count; i++) {
                     var notch = (TC2Notch) notches[i];
                     var otherNotch = (TC2Notch) config.notches[i];
                     if (notch.Start != otherNotch.Start || notch.Width != otherNotch.Width) {
@@ -229,8 +229,8 @@ namespace C2Config {
                 if (dSlices.Count != config.dSlices.Count) {
                     result = false;
                 } else {
-                    for (int i2 = 0; i2 < config.dSlices.Count; i2 = unchecked(i2 + 1)) {
-                        if (!((TC2DSlice) dSlices[i2]).Equals((TC2DSlice) config.dSlices[i2])) {
+                    for (int i = 0; i < config.dSlices.Count; i++) {
+                        if (!((TC2DSlice) dSlices[i]).Equals((TC2DSlice) config.dSlices[i])) {
                             result = false;
                             return result;
                         }
@@ -238,7 +238,7 @@ namespace C2Config {
                     if (l1ParUpdates.Count != config.l1ParUpdates.Count) {
                         result = false;
                     } else {
-                        for (int j = 0; j < config.l1ParUpdates.Count; j = unchecked(j + 1)) {
+                        for (int j = 0; j < config.l1ParUpdates.Count; j++) {
                             if (!((TC2L1Update) l1ParUpdates[j]).Equals((TC2L1Update) config.l1ParUpdates[j])) {
                                 result = false;
                                 return result;
@@ -246,8 +246,7 @@ namespace C2Config {
                         }
                         // Reached only when every scalar field and every list element matched; the
                         // PAPR settings decide the final result.
-                        TPaprParams aPaprParams = config.paprConfig;
-                        result = paprConfig.Equals(aPaprParams);
+                        result = paprConfig.Equals(config.paprConfig);
                     }
                 }
             }
@@ -305,18 +304,18 @@ namespace C2Config {
         /// PLPs give 5.
         /// </summary>
         public int GetNumPlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
-            int num = 0;
+            int numPlps = 0;
             int i = 0;
             while (i < dSlices.Count) {
                 var aC2DSlice = (TC2DSlice) dSlices[i];
                 if (!skipEmptyDSlices || aC2DSlice.OffsetLeft != aC2DSlice.OffsetRight) {
-                    num = unchecked(aC2DSlice.Plps.Count + num);
+                    numPlps = unchecked(aC2DSlice.Plps.Count + numPlps);
                 }
                 unchecked {
                     i++;
                 }
             }
-            return num;
+            return numPlps;
         }
 
         public int GetNumPlps() {
@@ -337,9 +336,9 @@ namespace C2Config {
             // 2 and 3 PLPs, i = 3: the first slice is passed and i drops to 1, giving the second
             // PLP of the second slice. An index past the end returns null. i must not be negative.
             TC2PlpParams result = null;
-            var num = 0;
-            while (num < dSlices.Count) {
-                var aC2DSlice = (TC2DSlice) dSlices[num];
+            var sliceIndex = 0;
+            while (sliceIndex < dSlices.Count) {
+                var aC2DSlice = (TC2DSlice) dSlices[sliceIndex];
                 // Skipped slices consume no indices, so the same i can name a different PLP
                 // depending on skipEmptyDSlices. Callers must pass the same flag here and to
                 // GetNumPlps.
@@ -353,7 +352,7 @@ namespace C2Config {
                     }
                 }
                 unchecked {
-                    num++;
+                    sliceIndex++;
                 }
             }
             return result;
@@ -375,16 +374,15 @@ namespace C2Config {
             // Each GetPlp call rescans the slices from the start, so the cost grows with the
             // number of slices times the number of PLPs.
             var numPlps = GetNumPlps(false);
-            var array = new TC2PlpParams[numPlps];
+            var plps = new TC2PlpParams[numPlps];
             var i = 0;
             while (i < numPlps) {
-                var plp = GetPlp(i, false);
-                array[i] = plp;
+                plps[i] = GetPlp(i, false);
                 unchecked {
                     i++;
                 }
             }
-            return array;
+            return plps;
         }
 
         /// <summary>
@@ -400,23 +398,21 @@ namespace C2Config {
             // the count uses the same flag as GetPlp, every index below numPlps returns a PLP,
             // never null.
             var numPlps = GetNumPlps(skipEmptyDSlices);
-            var array2 = new TC2PlpParams[numPlps];
-            var num = 0;
+            var uniquePlps = new TC2PlpParams[numPlps];
+            var numUnique = 0;
             var i = 0;
             while (i < numPlps) {
                 var plp = GetPlp(i, skipEmptyDSlices);
                 // Only the exact TPlpNoData type is dropped; a type derived from it fails this
                 // check and is kept.
-                var flag = !(plp.PlpSource.GetType() == typeof(TPlpNoData));
-                if (flag) {
+                if (plp.PlpSource.GetType() != typeof(TPlpNoData)) {
                     var duplicate = false;
                     var j = 0;
-                    while (j < num) {
+                    while (j < numUnique) {
                         // The first PLP seen with a given PlpId wins; later ones with the same id
                         // are dropped even if their other settings differ. Example: ids 1, 2, 1
                         // with id 2 having no data yield one entry, the first id 1.
-                        var flag2 = plp.PlpId == array2[j].PlpId;
-                        if (flag2) {
+                        if (plp.PlpId == uniquePlps[j].PlpId) {
                             duplicate = true;
                             break;
                         }
@@ -425,9 +421,9 @@ namespace C2Config {
                         }
                     }
                     if (!duplicate) {
-                        array2[num] = plp;
+                        uniquePlps[numUnique] = plp;
                         unchecked {
-                            num++;
+                            numUnique++;
                         }
                     }
                 }
@@ -437,8 +433,8 @@ namespace C2Config {
             }
             // Shrinks the array to the number kept; with no qualifying PLPs the result is an empty
             // array.
-            Array.Resize(ref array2, num);
-            return array2;
+            Array.Resize(ref uniquePlps, numUnique);
+            return uniquePlps;
         }
 
         public TC2PlpParams[] GetUniquePlps() {
@@ -454,18 +450,16 @@ namespace C2Config {
             // Repeats the filtering of GetUniquePlps and returns only the count. The two must
             // change together or the count will not match that array's length.
             var numPlps = GetNumPlps(skipEmptyDSlices);
-            var array = new TC2PlpParams[numPlps];
-            var num = 0;
+            var uniquePlps = new TC2PlpParams[numPlps];
+            var numUnique = 0;
             var i = 0;
             while (i < numPlps) {
                 var plp = GetPlp(i, skipEmptyDSlices);
-                var flag = !(plp.PlpSource.GetType() == typeof(TPlpNoData));
-                if (flag) {
+                if (plp.PlpSource.GetType() != typeof(TPlpNoData)) {
                     var duplicate = false;
                     var j = 0;
-                    while (j < num) {
-                        var flag2 = plp.PlpId == array[j].PlpId;
-                        if (flag2) {
+                    while (j < numUnique) {
+                        if (plp.PlpId == uniquePlps[j].PlpId) {
                             duplicate = true;
                             break;
                         }
@@ -474,9 +468,9 @@ namespace C2Config {
                         }
                     }
                     if (!duplicate) {
-                        array[num] = plp;
+                        uniquePlps[numUnique] = plp;
                         unchecked {
-                            num++;
+                            numUnique++;
                         }
                     }
                 }
@@ -484,7 +478,7 @@ namespace C2Config {
                     i++;
                 }
             }
-            return num;
+            return numUnique;
         }
 
         public int GetNumUniquePlps() {
@@ -501,73 +495,66 @@ namespace C2Config {
             nwId = extParams.General.nw_id;
             c2SystemId = extParams.General.c2_system_id;
             startFreq = extParams.General.start_frequency;
-            var flag = extParams.General.l1_part2_change_counterSpecified;
             // The unchecked block only turns off overflow checking for the index increments inside
             // it.
             unchecked {
-                if (flag) {
+                if (extParams.General.l1_part2_change_counterSpecified) {
                     l1P2ChangeCtr = extParams.General.l1_part2_change_counter;
                 }
                 c2Bandwidth = extParams.General.c2_bandwidth;
                 guardItv = extParams.General.guard_interval;
                 resvdTone = extParams.General.reserved_tone;
-                flag = extParams.General.notch_test_enableSpecified;
-                if (flag) {
+                if (extParams.General.notch_test_enableSpecified) {
                     notchTestEnable = extParams.General.notch_test_enable;
                 }
-                flag = extParams.General.time_window_lengthSpecified;
-                if (flag) {
+                if (extParams.General.time_window_lengthSpecified) {
                     timeWindowLength = extParams.General.time_window_length;
                 }
                 l1TiMode = extParams.General.l1_ti_mode;
-                flag = extParams.General.outp_freq_offsetSpecified;
-                if (flag) {
+                if (extParams.General.outp_freq_offsetSpecified) {
                     outpFreqOffset = extParams.General.outp_freq_offset;
                 }
-                flag = extParams.General.outp_bandwidthSpecified;
-                if (flag) {
+                if (extParams.General.outp_bandwidthSpecified) {
                     outpBandwidth = extParams.General.outp_bandwidth;
                 }
-                flag = extParams.General.c2_versionSpecified;
-                if (flag) {
+                if (extParams.General.c2_versionSpecified) {
                     c2Version = extParams.General.c2_version;
                 }
-                flag = extParams.General.early_warning_systemSpecified;
-                if (flag) {
+                if (extParams.General.early_warning_systemSpecified) {
                     ews = extParams.General.early_warning_system;
                 }
                 // Notches, data slices and L1 updates are fully replaced, in the order they appear
                 // in the input; entries already held are discarded.
                 notches = new ArrayList();
-                var i = 0;
-                while (i < extParams.Notch.Count) {
-                    TC2Notch value = new TC2Notch();
-                    value.FromXmlParams(extParams.Notch[i]);
-                    notches.Add(value);
-                    i++;
+                var notchIndex = 0;
+                while (notchIndex < extParams.Notch.Count) {
+                    TC2Notch notch = new TC2Notch();
+                    notch.FromXmlParams(extParams.Notch[notchIndex]);
+                    notches.Add(notch);
+                    notchIndex++;
                 }
                 dSlices = new ArrayList();
-                var num = 0;
-                while (num < extParams.DSlice.Count) {
-                    TC2DSlice value2 = new TC2DSlice(0);
-                    value2.FromXmlParams(extParams.DSlice[num]);
-                    dSlices.Add(value2);
-                    ++num;
+                var sliceIndex = 0;
+                while (sliceIndex < extParams.DSlice.Count) {
+                    TC2DSlice dslice = new TC2DSlice(0);
+                    dslice.FromXmlParams(extParams.DSlice[sliceIndex]);
+                    dSlices.Add(dslice);
+                    ++sliceIndex;
                 }
                 l1ParUpdates = new ArrayList();
-                var num2 = 0;
-                while (num2 < extParams.L1ParUpdates.Count) {
-                    TC2L1Update value3 = new TC2L1Update();
-                    value3.FromXmlParams(extParams.L1ParUpdates[num2]);
-                    l1ParUpdates.Add(value3);
-                    ++num2;
+                var updateIndex = 0;
+                while (updateIndex < extParams.L1ParUpdates.Count) {
+                    TC2L1Update update = new TC2L1Update();
+                    update.FromXmlParams(extParams.L1ParUpdates[updateIndex]);
+                    l1ParUpdates.Add(update);
+                    ++updateIndex;
                 }
                 // The new PAPR object is assigned before it is filled, so if its FromXmlParams
                 // throws, this object keeps a partly loaded PAPR configuration along with the
                 // fields already copied above.
-                var value4 = new TPaprParams();
-                paprConfig = value4;
-                value4.FromXmlParams(extParams._Papr);
+                var papr = new TPaprParams();
+                paprConfig = papr;
+                papr.FromXmlParams(extParams._Papr);
             }
         }
 

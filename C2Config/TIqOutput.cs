@@ -59,11 +59,10 @@ namespace C2Config {
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TIqOutput config) {
-			int j, l, r;
+			int j, numTestPoints;
 			int[] testPoints, testPointsConf;
 			
-			string basenameConf = config.m_Basename;
-			if (m_Basename != basenameConf) {
+			if (m_Basename != config.m_Basename) {
 				return false;
 			}
 			if (m_AppendFiles != config.m_AppendFiles) {
@@ -79,12 +78,12 @@ namespace C2Config {
 			testPoints = m_TestPoints;
 			// Both arrays must be non-null; the constructor and FromXmlParams always set one, but
 			// the TestPoints setter can store null.
-			r = testPoints.Length;
-			if (r != testPointsConf.Length) {
+			numTestPoints = testPoints.Length;
+			if (numTestPoints != testPointsConf.Length) {
 				return false;
 			}
 			// Order matters: the same test points in a different order compare unequal.
-			for(j = 0, l = r; j < l; j++) {
+			for(j = 0; j < numTestPoints; j++) {
 				if (testPoints[j] != testPointsConf[j]) {
 					return false;
 				}
@@ -115,8 +114,7 @@ namespace C2Config {
 			m_IqFormat = tIqFormat.iq_float32_bin;
 			// An empty array rather than null, so Equals and op_Assign can read Length without a
 			// null check.
-			int[] dummy = new int[]{};
-			m_TestPoints = dummy;
+			m_TestPoints = new int[]{};
 			m_Gain = 5000.0;
 
 			// Serial and port start at -1 where the real values would be non-negative, as a
@@ -129,7 +127,7 @@ namespace C2Config {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public TIqOutput op_Assign(TIqOutput iqOut) {
-			if (((TIqOutput) this) == iqOut) {
+			if (this == iqOut) {
 				return this;
 			}
 			m_Basename = iqOut.m_Basename;
@@ -138,8 +136,7 @@ namespace C2Config {
 			m_IqFormat = iqOut.m_IqFormat;
 			// The array is cloned so later edits to either object's test points do not show up in
 			// the other.
-			int[] testPoints = (int[]) iqOut.m_TestPoints.Clone();
-			this.m_TestPoints = testPoints;
+			this.m_TestPoints = (int[]) iqOut.m_TestPoints.Clone();
 			m_Gain = iqOut.m_Gain;
 			m_OutpSerial = iqOut.m_OutpSerial;
 			m_OutpPort = iqOut.m_OutpPort;

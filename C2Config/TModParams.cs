@@ -82,8 +82,7 @@ namespace C2Config
 			}
 			// The output settings are never null after construction or copy, so they are compared
 			// without a null check.
-			bool tmpret_chanModParams0 = (bool)(this.fIqOutput.Equals(config.fIqOutput));
-			return tmpret_chanModParams0;
+			return this.fIqOutput.Equals(config.fIqOutput);
 
 		}
 

@@ -38,7 +38,7 @@ namespace C2Config {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public TPaprParams op_Assign(TPaprParams papr) {
-			if (((TPaprParams) this) == papr) {
+			if (this == papr) {
 				return this;
 			}
 			m_TrEnable = papr.m_TrEnable;

@@ -20,9 +20,7 @@ namespace C2Config {
 		}
 
 		public override TPlpSource MyClone() {
-			string gseFile = this.m_GseFile;
-			int rate = this.PlpTsRate;
-			return ((TPlpSource) new TPlpInGseFile(gseFile, rate));
+			return new TPlpInGseFile(this.m_GseFile, this.PlpTsRate);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -32,23 +30,22 @@ namespace C2Config {
 				return false;
 			}
 			TPlpInGseFile inGseFile = (TPlpInGseFile) config;
-			string gseFile = inGseFile.m_GseFile;
 			// String inequality compares contents, so two separate strings with the same path are
 			// equal.
-			if (m_GseFile != gseFile) {
+			if (m_GseFile != inGseFile.m_GseFile) {
 				return false;
 			}
 			return (this.PlpTsRate == inGseFile.PlpTsRate);
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public TPlpInGseFile op_Assign(TPlpInGseFile rsh) {
-			// Guards self-assignment by reference; a null rsh is not handled here.
-			if (((TPlpInGseFile) this) == rsh) {
+		public TPlpInGseFile op_Assign(TPlpInGseFile gseFile) {
+			// Guards self-assignment by reference; a null gseFile is not handled here.
+			if (this == gseFile) {
 				return this;
 			}
-			m_GseFile = rsh.m_GseFile;
-			this.PlpTsRate = rsh.PlpTsRate;
+			m_GseFile = gseFile.m_GseFile;
+			this.PlpTsRate = gseFile.PlpTsRate;
 			return this;
 		}
 	}

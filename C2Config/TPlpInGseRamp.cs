@@ -24,9 +24,7 @@ namespace C2Config {
 		/// Both fields are value types, so the clone is independent of this object.
 		/// </summary>
 		public override TPlpSource MyClone() {
-			int pduSize = this.m_PduSize;
-			int rate = this.PlpTsRate;
-			return ((TPlpSource) new TPlpInGseRamp(pduSize, rate));
+			return new TPlpInGseRamp(this.m_PduSize, this.PlpTsRate);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -43,13 +41,13 @@ namespace C2Config {
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		public TPlpInGseRamp op_Assign(TPlpInGseRamp prbs) {
+		public TPlpInGseRamp op_Assign(TPlpInGseRamp gseRamp) {
 			// Returns at once on self-assignment; otherwise both fields are copied by value.
-			if (((TPlpInGseRamp) this) == prbs) {
+			if (this == gseRamp) {
 				return this;
 			}
-			m_PduSize = prbs.m_PduSize;
-			PlpTsRate = prbs.PlpTsRate;
+			m_PduSize = gseRamp.m_PduSize;
+			PlpTsRate = gseRamp.PlpTsRate;
 			return this;
 		}
 	}

@@ -35,11 +35,7 @@ namespace C2Config {
 		/// Plain ints, so the clone shares no state with this object.
 		/// </summary>
 		public override TPlpSource MyClone() {
-			int pid = m_Pid;
-			int p = m_P;
-			int q = m_Q;
-			int rate = this.PlpTsRate;
-			return ((TPlpSource) new TPlpInPrbs(pid, p, q, rate));
+			return new TPlpInPrbs(m_Pid, m_P, m_Q, this.PlpTsRate);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -66,7 +62,7 @@ namespace C2Config {
 		public TPlpInPrbs op_Assign(TPlpInPrbs prbs) {
 			// Reference comparison, so self-assignment returns at once; a null prbs passes this
 			// check and fails on the first field read.
-			if (((TPlpInPrbs) this) == prbs) {
+			if (this == prbs) {
 				return this;
 			}
 			m_Pid = prbs.m_Pid;

@@ -90,24 +90,24 @@ namespace C2Utils
 		
 		public static double C2Bandwidth2FreqMHz(tBandwidth bw, tGuardItv gi, int c2Bw)
 		{
-			// (c2bw * delta) + 1, Carrier 0 is suppressed in C2 signals
-			int delta = C2Calcs.GetDx(gi);
-			return NumCarriers2FreqMHz(bw, (delta * c2Bw) + 1); 
+			// (c2bw * dx) + 1, Carrier 0 is suppressed in C2 signals
+			int dx = C2Calcs.GetDx(gi);
+			return NumCarriers2FreqMHz(bw, (dx * c2Bw) + 1); 
 		}
 
 		public static int C2Bandwidth2NumBundled(tGuardItv gi, int c2Bw)
 		{
-			int delta = C2Calcs.GetDx(gi);
+			int dx = C2Calcs.GetDx(gi);
 			// Integer division rounds down, so this is the number of 3584-carrier blocks needed,
 			// with an offset of 3759.
-			return (delta * c2Bw + 3759) / 3584;
+			return (dx * c2Bw + 3759) / 3584;
 		}
 
 		public static void C2GetSampRate(tBandwidth bw, tGuardItv gi, int c2Bw, ref Frac sr)
 		{
-			int delta = C2Calcs.GetDx(gi);
+			int dx = C2Calcs.GetDx(gi);
 			// Same count as C2Bandwidth2NumBundled; keep the two in step.
-			int numBundled = (delta * c2Bw + 3759) / 3584;
+			int numBundled = (dx * c2Bw + 3759) / 3584;
 			
 			Frac T = new Frac();
 			C2Calcs.GetT(bw, ref T);
@@ -119,21 +119,21 @@ namespace C2Utils
 
 		public static double NumDx2FreqMHz(tBandwidth bw, tGuardItv gi, int numDx)
 		{
-			int delta = C2Calcs.GetDx(gi);
-			return C2Calcs.NumCarriers2FreqMHz(bw, delta * numDx);
+			int dx = C2Calcs.GetDx(gi);
+			return C2Calcs.NumCarriers2FreqMHz(bw, dx * numDx);
 		}
 
 		public static unsafe void Notch2MHz(int startFreq, tBandwidth tBw, tGuardItv gi, 	
 														int notchStart, int notchwidth,
 														double *notchStartMHz, double *notchWidthMHz)
 		{
-			int delta = C2Calcs.GetDx(gi);
+			int dx = C2Calcs.GetDx(gi);
 
 			// The +1 skips the suppressed carrier 0, as in C2Bandwidth2FreqMHz.
-			int arrayPosStart = startFreq + delta * notchStart + 1;
+			int arrayPosStart = startFreq + dx * notchStart + 1;
 
 			*notchStartMHz = NumCarriers2FreqMHz(tBw, arrayPosStart);
-			*notchWidthMHz = NumCarriers2FreqMHz(tBw,  (notchStart + notchwidth) * delta - arrayPosStart + startFreq);
+			*notchWidthMHz = NumCarriers2FreqMHz(tBw,  (notchStart + notchwidth) * dx - arrayPosStart + startFreq);
 		}
 
 
