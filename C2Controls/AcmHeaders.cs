@@ -699,8 +699,8 @@ namespace C2Controls
                 removeState = true;
                 // Up and down follow the neighbours of the selected row, so the first row cannot
                 // move up and the last cannot move down.
-                moveDownState = (tn.NextNode != null) ? true : false;
-                moveUpState = (tn.PrevNode != null) ? true : false;
+                moveDownState = tn.NextNode != null;
+                moveUpState = tn.PrevNode != null;
             }
             else
             {

@@ -15,10 +15,10 @@ namespace C2Controls
     public class DSliceParams : EvdariaBaseTlvControl
     {
         /// <summary>
-        /// Hides the base class limit. The cap of 255 slices is checked before loading a config, in
-        /// AddDSlice, when building the context menu and on the Insert key.
+        /// The cap of 255 slices is checked before loading a config, in AddDSlice, when building
+        /// the context menu and on the Insert key.
         /// </summary>
-        new private static int MaxNumDSlices = 255;
+        private static int MaxNumDSlices = 255;
 
         //
         // Public event
@@ -97,61 +97,61 @@ namespace C2Controls
                 col.HoverStyle = colColorStyle;
                 treeListView1.Columns.Add(col);
             }
-            TreeListViewColumn biCol = treeListView1.Columns[0];
-            biCol.ContentType = ColumnContentType.String;
-            biCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            biCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            biCol.HeaderText = "DSlice ID";
-            biCol.Width = 80;
-            biCol.FixedWidth = true;
-            TreeListViewColumn cccCol = treeListView1.Columns[1];
-            cccCol.ContentType = ColumnContentType.CheckBox;
-            cccCol.ContentControlVisibility = ContentControlVisibility.Always;
-            cccCol.HeaderText = "Const.\nConfig";
-            cccCol.Width = 42;
-            cccCol.FixedWidth = true;
-            TreeListViewColumn freqCol = treeListView1.Columns[2];
-            freqCol.ContentType = ColumnContentType.String;
-            freqCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            freqCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            freqCol.HeaderText = "Type";
-            freqCol.Width = 72;
-            freqCol.FixedWidth = true;
-            TreeListViewColumn chCol = treeListView1.Columns[3];
-            chCol.ContentType = ColumnContentType.String;
-            chCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            chCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            chCol.HeaderText = "Tune\nposition";
-            chCol.Width = 62;
-            chCol.FixedWidth = true;
-            TreeListViewColumn ispoCol = treeListView1.Columns[4];
-            ispoCol.ContentType = ColumnContentType.String;
-            ispoCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            ispoCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            ispoCol.HeaderText = "Offset left";
-            ispoCol.Width = 75;
-            ispoCol.FixedWidth = true;
-            TreeListViewColumn modCol = treeListView1.Columns[5];
-            modCol.ContentType = ColumnContentType.String;
-            modCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            modCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            modCol.HeaderText = "Offset right";
-            modCol.Width = 75;
-            modCol.FixedWidth = true;
-            TreeListViewColumn fmoCol = treeListView1.Columns[6];
-            fmoCol.ContentType = ColumnContentType.ValueBox;
-            fmoCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            fmoCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            fmoCol.HeaderText = "Tune (MHz)\nLeft / Right";
-            fmoCol.Width = 80;
-            fmoCol.FixedWidth = true;
-            TreeListViewColumn racCol = treeListView1.Columns[7];
-            racCol.ContentType = ColumnContentType.String;
-            racCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
-            racCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
-            racCol.HeaderText = "FEC\nheader";
-            racCol.Width = 67;
-            racCol.FixedWidth = true;
+            TreeListViewColumn dsliceIdCol = treeListView1.Columns[0];
+            dsliceIdCol.ContentType = ColumnContentType.String;
+            dsliceIdCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            dsliceIdCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            dsliceIdCol.HeaderText = "DSlice ID";
+            dsliceIdCol.Width = 80;
+            dsliceIdCol.FixedWidth = true;
+            TreeListViewColumn constConfCol = treeListView1.Columns[1];
+            constConfCol.ContentType = ColumnContentType.CheckBox;
+            constConfCol.ContentControlVisibility = ContentControlVisibility.Always;
+            constConfCol.HeaderText = "Const.\nConfig";
+            constConfCol.Width = 42;
+            constConfCol.FixedWidth = true;
+            TreeListViewColumn typeCol = treeListView1.Columns[2];
+            typeCol.ContentType = ColumnContentType.String;
+            typeCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            typeCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            typeCol.HeaderText = "Type";
+            typeCol.Width = 72;
+            typeCol.FixedWidth = true;
+            TreeListViewColumn tunePosCol = treeListView1.Columns[3];
+            tunePosCol.ContentType = ColumnContentType.String;
+            tunePosCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            tunePosCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            tunePosCol.HeaderText = "Tune\nposition";
+            tunePosCol.Width = 62;
+            tunePosCol.FixedWidth = true;
+            TreeListViewColumn offsetLeftCol = treeListView1.Columns[4];
+            offsetLeftCol.ContentType = ColumnContentType.String;
+            offsetLeftCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            offsetLeftCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            offsetLeftCol.HeaderText = "Offset left";
+            offsetLeftCol.Width = 75;
+            offsetLeftCol.FixedWidth = true;
+            TreeListViewColumn offsetRightCol = treeListView1.Columns[5];
+            offsetRightCol.ContentType = ColumnContentType.String;
+            offsetRightCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            offsetRightCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            offsetRightCol.HeaderText = "Offset right";
+            offsetRightCol.Width = 75;
+            offsetRightCol.FixedWidth = true;
+            TreeListViewColumn tuneInfoCol = treeListView1.Columns[6];
+            tuneInfoCol.ContentType = ColumnContentType.ValueBox;
+            tuneInfoCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            tuneInfoCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            tuneInfoCol.HeaderText = "Tune (MHz)\nLeft / Right";
+            tuneInfoCol.Width = 80;
+            tuneInfoCol.FixedWidth = true;
+            TreeListViewColumn fecHdrCol = treeListView1.Columns[7];
+            fecHdrCol.ContentType = ColumnContentType.String;
+            fecHdrCol.ContentControlVisibility = ContentControlVisibility.WhenItemSelectedAndFocused;
+            fecHdrCol.FormatStyle.ContentAlign = HorizontalAlignment.Center;
+            fecHdrCol.HeaderText = "FEC\nheader";
+            fecHdrCol.Width = 67;
+            fecHdrCol.FixedWidth = true;
             TreeListViewColumn leftNotchCol = treeListView1.Columns[8];
             leftNotchCol.ContentType = ColumnContentType.CheckBox;
             leftNotchCol.ContentControlVisibility = ContentControlVisibility.Always;
@@ -569,7 +569,7 @@ namespace C2Controls
                     // Add a new a DVB-T2 dslice
                     if (treeListView1.Nodes.Count < MaxNumDSlices)
                     {
-                        EvdariaDSliceNode dsliceNode = (EvdariaDSliceNode)AddDSlice(-1);
+                        EvdariaDSliceNode dsliceNode = AddDSlice(-1);
                         // Opens the ID cell editor on the new row so the user can type straight
                         // away.
                         treeListView1.OpenSubItem(dsliceNode.SubItems[0], false);
@@ -583,7 +583,7 @@ namespace C2Controls
                 {
                     // Add a new a DVB-T2 dslice
                     int idx = treeListView1.Nodes.IndexOf(ContextMenuDSliceNode);
-                    EvdariaDSliceNode dsliceNode = (EvdariaDSliceNode)AddDSlice(-1);
+                    EvdariaDSliceNode dsliceNode = AddDSlice(-1);
                     treeListView1.OpenSubItem(dsliceNode.SubItems[0], false);
                     dsliceNode.ExpandAll();
                     if (DSliceParamsChanged != null)
@@ -593,7 +593,7 @@ namespace C2Controls
                 {
                     // Add a new a DVB-T2 plp
                     EvdariaPlpCollectionNode parentCollectNode = (EvdariaPlpCollectionNode)node;
-                    EvdariaPlpNode plpNode = (EvdariaPlpNode)parentCollectNode.AddPlp(-1);
+                    EvdariaPlpNode plpNode = parentCollectNode.AddPlp(-1);
                     treeListView1.OpenSubItem(plpNode.SubItems[0], false);
 
                     if (DSliceParamsChanged != null)
@@ -604,7 +604,7 @@ namespace C2Controls
                     // Add a new a DVB-T2 plp
                     EvdariaPlpCollectionNode parentCollectNode = (EvdariaPlpCollectionNode)node.Parent;
                     int idx = parentCollectNode.Nodes.IndexOf(node);
-                    EvdariaPlpNode plpNode = (EvdariaPlpNode)parentCollectNode.AddPlp(-1);
+                    EvdariaPlpNode plpNode = parentCollectNode.AddPlp(-1);
                     treeListView1.OpenSubItem(plpNode.SubItems[0], false);
 
                     if (DSliceParamsChanged != null)
@@ -684,7 +684,7 @@ namespace C2Controls
         /// </summary>
         private void OnAddDSliceClick(object sender, EventArgs e)
         {
-            EvdariaDSliceNode node = (EvdariaDSliceNode)AddDSlice(-1);
+            EvdariaDSliceNode node = AddDSlice(-1);
             treeListView1.OpenSubItem(node.SubItems[0], false);
             node.ExpandAll();
             if (DSliceParamsChanged != null)
@@ -698,7 +698,7 @@ namespace C2Controls
         {
             EvdariaDSliceNode node;
             int idx = treeListView1.Nodes.IndexOf(ContextMenuDSliceNode);
-            node = (EvdariaDSliceNode)AddDSlice(idx);
+            node = AddDSlice(idx);
             treeListView1.OpenSubItem(node.SubItems[0], false);
             node.ExpandAll();
             if (DSliceParamsChanged != null)
@@ -712,7 +712,7 @@ namespace C2Controls
         {
             EvdariaDSliceNode node;
             int idx = treeListView1.Nodes.IndexOf(ContextMenuDSliceNode);
-            node = (EvdariaDSliceNode)AddDSlice(idx + 1);
+            node = AddDSlice(idx + 1);
             treeListView1.OpenSubItem(node.SubItems[0], false);
             node.ExpandAll();
             if (DSliceParamsChanged != null)
@@ -901,7 +901,7 @@ namespace C2Controls
         {
             bool moveDown = false;
             bool moveUp = false;
-            bool none = false;
+            bool remove = false;
             EvdariaConfigNode node = treeListView1.SelectedNode as EvdariaConfigNode;
             if (node != null)
             {
@@ -909,21 +909,21 @@ namespace C2Controls
                 // exists on that side.
                 if (node.GetType() == typeof(EvdariaDSliceNode))
                 {
-                    none = true;
-                    moveDown = (node.NextNode != null) ? true : false; ;
-                    moveUp = (node.PrevNode != null) ? true : false; ;
+                    remove = true;
+                    moveDown = node.NextNode != null;
+                    moveUp = node.PrevNode != null;
                 }
                 else
                 {
                     moveUp = false;
                     moveDown = false;
-                    none = false;
+                    remove = false;
                 }
 
             }
             // Call the delegate
             if (EnableControls != null)
-                EnableControls(true, none, moveUp, moveDown, true);
+                EnableControls(true, remove, moveUp, moveDown, true);
         }
         private void InsertItem(EvdariaConfigNode node)
         {
@@ -936,7 +936,7 @@ namespace C2Controls
             {
                 // Add a new a DVB-T2 dslice
                 int idx = treeListView1.Nodes.IndexOf(node);
-                EvdariaDSliceNode dsliceNode = (EvdariaDSliceNode)AddDSlice(idx);
+                EvdariaDSliceNode dsliceNode = AddDSlice(idx);
                 treeListView1.OpenSubItem(dsliceNode.SubItems[0], false);
                 if (DSliceParamsChanged != null)
                     DSliceParamsChanged(this, EventArgs.Empty);
@@ -944,7 +944,7 @@ namespace C2Controls
             else
             {
                 // Add a new a DVB-T2 dslice
-                EvdariaDSliceNode dsliceNode = (EvdariaDSliceNode)AddDSlice(-1);
+                EvdariaDSliceNode dsliceNode = AddDSlice(-1);
                 if (DSliceParamsChanged != null)
                     DSliceParamsChanged(this, EventArgs.Empty);
                 treeListView1.OpenSubItem(dsliceNode.SubItems[0], false);

@@ -62,7 +62,7 @@ namespace C2Controls
 
             // Returns 0 when the other node is also a EvdariaAcmHdrNode (~(-1) == 0) and -1 for any
             // other node type, so header rows compare equal among themselves.
-            if (acmHdrNode != (EvdariaAcmHdrNode)null)    // both are acm header nodes
+            if (acmHdrNode != null)    // both are acm header nodes
                 result = ~result;
             
             return result;
@@ -103,8 +103,7 @@ namespace C2Controls
                 SubItemPlpCod.ShowControl = false;
                 // The 8/9 code rate option is offered only for ldpc_16k; UpdateSubItems and
                 // OnFecTypeChanged apply the same rule and must stay in step.
-                byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-                SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
+                SubItemPlpCod.SetCr8_9Option(AcmHeader.FecType == tFecType.ldpc_16k);
 
                 SubItemHdrCtr = new EvdariaSubItemHdrCtr(this, AcmHeader.HdrCntr, 80, "#FECFrames following the FECFrame header");
                 SubItemHdrCtr.ShowControl = false;
@@ -168,7 +167,7 @@ namespace C2Controls
 		            // empty; null entries are removed but not disposed.
 		            TreeListViewSubItem subitem = SubItems[0];
                     SubItems.RemoveAt(0);
-		            if (subitem != (TreeListViewSubItem)null)
+		            if (subitem != null)
 		                subitem.Dispose();
 	            }
                 while (SubItems.Count > 0);
@@ -180,7 +179,7 @@ namespace C2Controls
 			    {
 		            TreeListViewNode node = Nodes[0];
                     Nodes.RemoveAt(0);
-		            if (node != (TreeListViewNode)null)
+		            if (node != null)
 		                node.Dispose();
                 }
                 while (Nodes.Count > 0);
@@ -196,9 +195,9 @@ namespace C2Controls
         public TAcmHeader GetAcmHeader()
         {
             // Returns a new instance filled through op_Assign, never the held AcmHeader itself.
-            TAcmHeader ACMHeader = new TAcmHeader();
-            ACMHeader.op_Assign(AcmHeader);
-            return (ACMHeader);
+            TAcmHeader acmHdr = new TAcmHeader();
+            acmHdr.op_Assign(AcmHeader);
+            return acmHdr;
         }
 
         public void SetAcmHeader(TAcmHeader acmHdr)
@@ -213,8 +212,7 @@ namespace C2Controls
             SubItemPlpFec.FecType = AcmHeader.FecType;
             SubItemPlpMod.PlpModulation = AcmHeader.Modulation;
             SubItemPlpCod.PlpCodeRate = AcmHeader.CodeRate;
-            byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-            SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
+            SubItemPlpCod.SetCr8_9Option(AcmHeader.FecType == tFecType.ldpc_16k);
             SubItemHdrCtr.HdrCtr = AcmHeader.HdrCntr;
             SubItemXFecFrameCount.Number = AcmHeader.XFecCount;
         }
@@ -233,8 +231,7 @@ namespace C2Controls
             e.Accepted = true;
             // Changing the FEC type re-evaluates the 8/9 option but leaves the stored code rate as
             // it was.
-            byte show_cr8_9 = (AcmHeader.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-            SubItemPlpCod.SetCr8_9Option(show_cr8_9 == 1);
+            SubItemPlpCod.SetCr8_9Option(AcmHeader.FecType == tFecType.ldpc_16k);
             if (AcmHdrNodeChanged != null) AcmHdrNodeChanged(this, e);
         }
         private void OnPlpModulationChanged(object sender, ValueChangedEventArgs e)
@@ -273,10 +270,10 @@ namespace C2Controls
             ContextMenuColumn = column;
 
             // With no EvdariaConfigNode parent, no items are added for this row.
-            EvdariaConfigNode node2 = Parent as EvdariaConfigNode;
+            EvdariaConfigNode parentNode = Parent as EvdariaConfigNode;
 
-            if (node2 != (EvdariaConfigNode)null)
-                node2.CreateContextMenu(contextMenuStrip, column, this);
+            if (parentNode != null)
+                parentNode.CreateContextMenu(contextMenuStrip, column, this);
         }
         #endregion
     }

@@ -219,7 +219,7 @@ namespace C2Controls
 				SubItemConstConf.Enabled = DSliceParams.Type == tDSliceType.type2;
 				SubItemFecHdrType.Enabled = DSliceParams.Type == tDSliceType.type2;
 
-				// Tune info starts from the defaults above: 8 MHz, GI 1/32, start frequency 0.
+				// Tune info starts from the defaults above: 8 MHz, GI 1/64, start frequency 0.
 				UpdateSubItems();
 
 				ok = true;
@@ -258,25 +258,25 @@ namespace C2Controls
 			// Each sub-item is detached before it is disposed.
 			while (SubItems.Count > 0)
 			{
-				TreeListViewSubItem temp;
+				TreeListViewSubItem subItem;
 
-				temp = SubItems[0];
+				subItem = SubItems[0];
 				SubItems.RemoveAt(0);
-				if (temp != null)
+				if (subItem != null)
 				{
-					temp.Dispose();
+					subItem.Dispose();
 				}
 			}
 
 			while (Nodes.Count > 0)
 			{
-				TreeListViewNode temp;
+				TreeListViewNode node;
 
-				temp = Nodes[0];
+				node = Nodes[0];
 				Nodes.RemoveAt(0);
-				if (temp != null)
+				if (node != null)
 				{
-					temp.Dispose();
+					node.Dispose();
 				}
 			}
 
@@ -375,12 +375,12 @@ namespace C2Controls
 		public TC2DSlice GetDSliceParams()
 		{
 			// The PLP list comes from the child node, which holds the edited streams.
-			TC2DSlice temp = new TC2DSlice(SubItemDSliceId.Number);
+			TC2DSlice dslice = new TC2DSlice(SubItemDSliceId.Number);
 
-			temp.op_Assign(DSliceParams);
-			temp.Plps = PlpsNode.GetPlpConfigs();
+			dslice.op_Assign(DSliceParams);
+			dslice.Plps = PlpsNode.GetPlpConfigs();
 
-			return (temp);
+			return dslice;
 		}
 
 		public void SetDSliceParams(TC2DSlice dslice)

@@ -28,38 +28,38 @@ public event System.EventHandler DSliceUpdateParamsChanged;
 
   private EvdariaSubItemItemInfo SubItemDSliceId // 0 of 6
   {
-    get { return (EvdariaSubItemItemInfo)SubItems[0]; }
-    set { SubItems[0] = value; }
+    get { return (EvdariaSubItemItemInfo)SubItems[(int)ColTDSliceUpdate.DSliceId]; }
+    set { SubItems[(int)ColTDSliceUpdate.DSliceId] = value; }
   }
 
   private EvdariaSubItemCheckBox SubItemEnabled // 1 of 6
   {
-    get { return (EvdariaSubItemCheckBox)SubItems[1]; }
-    set { SubItems[1] = value; }
+    get { return (EvdariaSubItemCheckBox)SubItems[(int)ColTDSliceUpdate.Enabled]; }
+    set { SubItems[(int)ColTDSliceUpdate.Enabled] = value; }
   }
 
   private EvdariaSubItemItemInfo SubItemTunePos // 2 of 6
   {
-    get { return (EvdariaSubItemItemInfo)SubItems[2]; }
-    set { SubItems[2] = value; }
+    get { return (EvdariaSubItemItemInfo)SubItems[(int)ColTDSliceUpdate.TunePos]; }
+    set { SubItems[(int)ColTDSliceUpdate.TunePos] = value; }
   }
 
   private EvdariaSubItemUpDownNum SubItemOffsetLeft // 3 of 6
   {
-    get { return (EvdariaSubItemUpDownNum)SubItems[3]; }
-    set { SubItems[3] = value; }
+    get { return (EvdariaSubItemUpDownNum)SubItems[(int)ColTDSliceUpdate.OffsetLeft]; }
+    set { SubItems[(int)ColTDSliceUpdate.OffsetLeft] = value; }
   }
 
   private EvdariaSubItemUpDownNum SubItemOffsetRight // 4 of 6
   {
-    get { return (EvdariaSubItemUpDownNum)SubItems[4]; }
-    set { SubItems[4] = value; }
+    get { return (EvdariaSubItemUpDownNum)SubItems[(int)ColTDSliceUpdate.OffsetRight]; }
+    set { SubItems[(int)ColTDSliceUpdate.OffsetRight] = value; }
   }
 
   private EvdariaSubItemItemInfo SubItemTuneInfo // 5 of 6
   {
-    get { return (EvdariaSubItemItemInfo)SubItems[5]; }
-    set { SubItems[5] = value; }
+    get { return (EvdariaSubItemItemInfo)SubItems[(int)ColTDSliceUpdate.TuneInfo]; }
+    set { SubItems[(int)ColTDSliceUpdate.TuneInfo] = value; }
   }
 
 
@@ -322,7 +322,7 @@ public event System.EventHandler DSliceUpdateParamsChanged;
     // Only the enabled column toggles. It returns false for every other column.
     if (column == (int)ColTDSliceUpdate.Enabled)
     {
-      this.SubItemEnabled.CheckState = (this.SubItemEnabled.CheckState == false);
+      this.SubItemEnabled.CheckState = !this.SubItemEnabled.CheckState;
       // The checkbox is flipped first, and its new state is then copied into the params.
       this.DSliceParams.Enabled = this.SubItemEnabled.CheckState;
       this.UpdateSubItems();
@@ -346,9 +346,9 @@ public event System.EventHandler DSliceUpdateParamsChanged;
   //----------------------dispose--------------------------
   // do not modify this code, is a standard dispose pattern
   [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose(bool A_0) {
+  protected virtual void Dispose(bool disposing) {
     // Dispose(false) does nothing here.
-    if (A_0) {
+    if (disposing) {
         try {
             this.DestroyComponents();
             return;

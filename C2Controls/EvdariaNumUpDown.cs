@@ -77,13 +77,13 @@ namespace C2Controls
 		}
 
 		/// <summary>
-		/// conv1 gives the text while editing (and when idle if conv2 is null), conv2 the idle text.
+		/// editConvertor gives the text while editing (and when idle if idleConvertor is null), idleConvertor the idle text.
 		/// </summary>
 		public void Init(decimal increment, decimal step, bool hexadecimal, decimal min, decimal max, decimal value, int decimalPlaces,
-			DecToTextConvertor conv1, DecToTextConvertor conv2, string toolTip)
+			DecToTextConvertor editConvertor, DecToTextConvertor idleConvertor, string toolTip)
 		{
-			m_EditConvertor = conv1;
-			m_IdleConvertor = conv2;
+			m_EditConvertor = editConvertor;
+			m_IdleConvertor = idleConvertor;
 			ToolTipText = toolTip;
 			SetParams(increment, step, hexadecimal, min, max, value, decimalPlaces);
 		}

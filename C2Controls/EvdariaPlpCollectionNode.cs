@@ -94,9 +94,9 @@ namespace C2Controls
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose(bool A_0)
+        protected virtual void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -181,10 +181,10 @@ namespace C2Controls
             // remove existing items
             while (this.Nodes.Count > 0)
             {
-                TreeListViewNode TempNode = this.Nodes[0];
+                TreeListViewNode node = this.Nodes[0];
                 this.Nodes.RemoveAt(0);
-                if (TempNode != null)
-                    ((System.IDisposable)TempNode).Dispose();
+                if (node != null)
+                    ((System.IDisposable)node).Dispose();
             }
 
 
@@ -358,10 +358,10 @@ namespace C2Controls
             {
                 while (this.Nodes.Count > 0)
                 {
-                    TreeListViewNode TempNode = this.Nodes[0];
+                    TreeListViewNode node = this.Nodes[0];
                     this.Nodes.RemoveAt(0);
-                    if (TempNode != null)
-                        ((System.IDisposable)TempNode).Dispose();
+                    if (node != null)
+                        ((System.IDisposable)node).Dispose();
                 }
 
                 RaisePlpParamsChanged(this, EventArgs.Empty);

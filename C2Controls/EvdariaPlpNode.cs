@@ -234,8 +234,7 @@ namespace C2Controls
                 SubItemPlpCod.ShowControl = false;
                 // SetCr8_9Option is on only for ldpc_16k FEC. OnFecTypeChanged and SetPlpParams
                 // recompute it whenever the FEC type changes.
-                byte cr8_9 = (PlpParams.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-                SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
+                SubItemPlpCod.SetCr8_9Option(PlpParams.FecType == tFecType.ldpc_16k);
                 SubItemPlpFec = new EvdariaSubItemFecType(this, PlpParams.FecType , 67, "PLP FEC type");
                 SubItemPlpFec.ShowControl = false;
                 SubItemAcmTest = new EvdariaSubItemItemInfo(this, "-", 80);
@@ -271,8 +270,8 @@ namespace C2Controls
                 SubItemTsId.ShowControl = false;
                 // ONW and TS IDs are locked while PSI reprocessing is on; a Toggle on column 15
                 // updates this.
-                SubItemOnwId.Enabled = PlpParams.PsiReproc ? false : true;
-                SubItemTsId.Enabled = PlpParams.PsiReproc ? false : true;
+                SubItemOnwId.Enabled = !PlpParams.PsiReproc;
+                SubItemTsId.Enabled = !PlpParams.PsiReproc;
                 // The default source is PRBS with first argument plpId + 4096; for example, ID 3
                 // gives 4099, so each new node starts with a distinct value.
                 PlpParams.PlpSource = new TPlpInPrbs((plpId + 4096), 0, 0, 0);
@@ -294,7 +293,7 @@ namespace C2Controls
             }
             finally
             {
-                if (ok == false)
+                if (!ok)
                     Dispose();
             }
         }
@@ -347,8 +346,7 @@ namespace C2Controls
             SubItemGroupId.Enabled = (plp.Type == tPlpType.grouped || plp.Type == tPlpType.common);
             SubItemPlpMod.PlpModulation = plp.Modulation;
             SubItemPlpCod.PlpCodeRate = plp.CodeRate;
-            byte cr8_9 = (plp.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-            SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
+            SubItemPlpCod.SetCr8_9Option(plp.FecType == tFecType.ldpc_16k);
             SubItemPlpFec.FecType = plp.FecType;
             SubItemHdrCtr.HdrCtr = plp.HdrCntr;
             // ACM headers count only on an ACM data slice. There FEC, modulation and code rate are
@@ -362,10 +360,10 @@ namespace C2Controls
             {
                 SubItemAcmTest.Text = "-";
             }
-            SubItemPlpFec.Enabled = isAcm ? false : true;
-            SubItemPlpMod.Enabled = isAcm ? false : true;
-            SubItemPlpCod.Enabled = isAcm ? false : true;
-            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.type2) ? true : false;
+            SubItemPlpFec.Enabled = !isAcm;
+            SubItemPlpMod.Enabled = !isAcm;
+            SubItemPlpCod.Enabled = !isAcm;
+            SubItemHdrCtr.Enabled = !isAcm && CurDSliceType == tDSliceType.type2;
             SubItemHem.CheckState = plp.Hem;
             SubItemNpd.CheckState = plp.Npd;
             SubItemIssy.Issy = plp.Issy;
@@ -385,8 +383,8 @@ namespace C2Controls
             SubItemPsiReproc.CheckState = plp.PsiReproc;
             SubItemOnwId.Number = plp.OnwId;
             SubItemTsId.Number = plp.TsId;
-            SubItemOnwId.Enabled = plp.PsiReproc ? false : true;
-            SubItemTsId.Enabled = plp.PsiReproc ? false : true;
+            SubItemOnwId.Enabled = !plp.PsiReproc;
+            SubItemTsId.Enabled = !plp.PsiReproc;
             // An unknown source type throws here. By then the sub-items above are already updated,
             // but the ID counts and PlpParams have not changed yet.
             if (plp.PlpSource.GetType() == typeof(TPlpInFile))
@@ -417,7 +415,7 @@ namespace C2Controls
             CurDSliceType = dsliceType;
             // Enabled for any ACM slice first; UpdateAcmTest then disables it again when ACM
             // headers exist, so keep this order.
-            SubItemHdrCtr.Enabled = (dsliceType == tDSliceType.type2) ? true : false;
+            SubItemHdrCtr.Enabled = (dsliceType == tDSliceType.type2);
             UpdateAcmTest();
         }
 
@@ -433,10 +431,10 @@ namespace C2Controls
             {
                 SubItemAcmTest.Text = "-";
             }
-            SubItemPlpFec.Enabled = isAcm ? false : true;
-            SubItemPlpMod.Enabled = isAcm ? false : true;
-            SubItemPlpCod.Enabled = isAcm ? false : true;
-            SubItemHdrCtr.Enabled = (!isAcm && CurDSliceType == tDSliceType.type2) ? true : false;
+            SubItemPlpFec.Enabled = !isAcm;
+            SubItemPlpMod.Enabled = !isAcm;
+            SubItemPlpCod.Enabled = !isAcm;
+            SubItemHdrCtr.Enabled = !isAcm && CurDSliceType == tDSliceType.type2;
         }
 
         public void UpdateSubItems()
@@ -489,8 +487,7 @@ namespace C2Controls
         {
             PlpParams.FecType = (tFecType)e.Value;
             e.Accepted = true;
-            byte cr8_9 = (PlpParams.FecType == tFecType.ldpc_16k) ? (byte)1 : (byte)0;
-            SubItemPlpCod.SetCr8_9Option(cr8_9 != 0);
+            SubItemPlpCod.SetCr8_9Option(PlpParams.FecType == tFecType.ldpc_16k);
             if (PlpParamsChanged != null)
                 PlpParamsChanged(this, e);
         }
@@ -642,8 +639,8 @@ namespace C2Controls
             {
                 SubItemPsiReproc.CheckState = !SubItemPsiReproc.CheckState;
                 PlpParams.PsiReproc = SubItemPsiReproc.CheckState;
-                SubItemOnwId.Enabled = PlpParams.PsiReproc ? false : true;
-                SubItemTsId.Enabled = PlpParams.PsiReproc ? false : true;
+                SubItemOnwId.Enabled = !PlpParams.PsiReproc;
+                SubItemTsId.Enabled = !PlpParams.PsiReproc;
             }
             else return false;
             // Raised with EventArgs.Empty, unlike the value handlers, which pass
@@ -717,7 +714,7 @@ namespace C2Controls
         #region IDispose Implementation
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing == true)
+            if (disposing)
             {
                 // base.Dispose runs even when _Dispose throws, for example from ReturnPlpId.
                 try

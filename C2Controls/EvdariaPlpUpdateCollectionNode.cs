@@ -173,7 +173,7 @@ namespace C2Controls
 			// Remove all nodes first
             while( this.Nodes.Count > 0 ) 
 			{
-				TreeListViewNode node = (TreeListViewNode)this.Nodes[0]; 
+				TreeListViewNode node = this.Nodes[0]; 
 				this.Nodes.RemoveAt(0);
 				if (node!=null)
 				{
@@ -240,8 +240,8 @@ namespace C2Controls
 					{
 						TC2PlpParams plp = (TC2PlpParams)plps[i];
 						EvdariaPlpUpdateNode node = (EvdariaPlpUpdateNode)Nodes[i]; 
-						TC2PlpParams gp = node.GetPlpParams();
-						if (plp.PlpId != gp.PlpId)
+						TC2PlpParams nodeParams = node.GetPlpParams();
+						if (plp.PlpId != nodeParams.PlpId)
 							break;
 
 						node.MergePlpParams(plp);

@@ -157,7 +157,7 @@ namespace C2Controls
 		public override bool Toggle(int column)
 		{
             // A disabled row ignores clicks and reports that nothing was toggled.
-            if (NodeEnabled == false) return false;
+            if (!NodeEnabled) return false;
             // Only the checkbox column toggles; clicks on any other column return false.
             if (column == 1)
             {

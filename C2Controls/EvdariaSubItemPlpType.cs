@@ -93,7 +93,7 @@ namespace C2Controls
 
 		/// <summary>
 		/// Only the label of the last entry changes between "8/9" and "9/10"; the value stays
-		/// Cr9_10, so a stored selection stays valid in both lists.
+		/// cr_8_9_or_9_10, so a stored selection stays valid in both lists.
 		/// </summary>
 		public void SetCr8_9Option( bool Cr8_9 )
         {
@@ -369,7 +369,7 @@ namespace C2Controls
 
         public EvdariaSubItemCheckBox(
             TreeListViewNode parent,
-            bool logging,
+            bool checkState,
             int width,
             String toolTipTxt)
         {
@@ -378,7 +378,7 @@ namespace C2Controls
             {
                 // Only the checked state is set; the base constructor has already made the box
                 // visible and enabled, and the width and tool tip are not used.
-                base.Init(parent, logging);
+                base.Init(parent, checkState);
 
                 Success = true;
             }

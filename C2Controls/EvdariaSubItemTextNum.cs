@@ -16,11 +16,9 @@ namespace C2Controls
             {
                 // A text that fails the range check leaves obj null, and the cast to int then
                 // throws; the getter relies on TextValue always holding "-" or a value in range.
-                int Value = 0;
                 object obj = null;
                 this.ConvertToMyType(this.TextValue, ref obj);
-                Value = (int)obj;
-                return Value;
+                return (int)obj;
             }
 
             set

@@ -16,10 +16,10 @@ namespace C2Controls
 
 		public string ErrorInfo
 		{
-			get { return dem; }
-			set { dem = value; }
+			get { return m_ErrorInfo; }
+			set { m_ErrorInfo = value; }
 		}
-		string dem = null;
+		string m_ErrorInfo = null;
 
 		/// <summary>
 		/// Calls no virtual member: a subclass is not set up yet.

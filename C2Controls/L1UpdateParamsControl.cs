@@ -27,7 +27,7 @@ namespace C2Controls
 		/// </summary>
 		public L1UpdateParamsControl()
 		{
-			bool bLayoutSuspended = false;
+			bool bConstructed = false;
 
 			try
 			{
@@ -36,11 +36,11 @@ namespace C2Controls
 
 				UserInit();
 
-				bLayoutSuspended = true;			
+				bConstructed = true;			
 			}
 			finally
 			{
-				if (bLayoutSuspended == false)
+				if (!bConstructed)
 					base.Dispose(true);
 			}
 		}
@@ -135,7 +135,7 @@ namespace C2Controls
 			get {return m_C2Version;}
 			// The early-warning checkbox is only editable for the v1_3_1 version. The stored Ews
 			// value is kept either way.
-			set {m_C2Version = value; chbEws.Enabled = (m_C2Version == C2Config.tC2Version.v1_3_1)?true:false;}
+			set {m_C2Version = value; chbEws.Enabled = (m_C2Version == C2Config.tC2Version.v1_3_1);}
 		}
 
 		#endregion
@@ -147,13 +147,9 @@ namespace C2Controls
 			// The spinner allows 1 to Int32.MaxValue, so the Decimal.ToInt32 call in GetL1Updates
 			// cannot overflow.
 			decimal max = Int32.MaxValue;
-			decimal max_frames;
-			decimal min_frames;
-			decimal init = 1;
+			decimal increment = 1;
 			decimal step = 1;
-			max_frames = (decimal)max;
-			min_frames = (decimal)min;
-			nudNumFrames.Init(init, step, false, min_frames, max_frames, min, 1, null, null, "Number of frames");
+			nudNumFrames.Init(increment, step, false, min, max, min, 1, null, null, "Number of frames");
 			nudNumFrames.ValueChanged+=new ValueChangedEventHandler(OnNumFramesChanged);
 
 			chbEws.ValueChanged+=new ValueChangedEventHandler(OnEwsChanged);
@@ -165,8 +161,7 @@ namespace C2Controls
 		
 		public void SetL1Updates(C2Config.TC2L1Update update)
 		{
-			decimal nd = update.NumFrames;
-			nudNumFrames.SetValue(nd);
+			nudNumFrames.SetValue(update.NumFrames);
 			chbEws.Checked = update.Ews;
 			// The slice list replaces the grid completely. Use MergeDSliceUpdates instead to apply
 			// a change of at most one slice while keeping the existing rows.
@@ -181,8 +176,7 @@ namespace C2Controls
 		public C2Config.TC2L1Update GetL1Updates()
 		{
 			C2Config.TC2L1Update update = new C2Config.TC2L1Update();
-			decimal nd = nudNumFrames.GetValue();
-			update.NumFrames = Decimal.ToInt32(nd);
+			update.NumFrames = Decimal.ToInt32(nudNumFrames.GetValue());
 			update.Ews = chbEws.Checked;
 			update.DSliceUpdates = dSliceUpdateParams1.GetDSliceUpdates();
 			return update;
@@ -196,7 +190,7 @@ namespace C2Controls
 			decimal max = Int32.MaxValue;
 			// Accepts values from 1 up to Int32.MaxValue. Zero and negative frame counts are
 			// rejected.
-			if((Decimal)e.Value > (Decimal)min && (Decimal)e.Value <= (Decimal)max)
+			if((Decimal)e.Value > min && (Decimal)e.Value <= max)
 			{
 				e.Accepted = true;
 			}

@@ -30,7 +30,7 @@ namespace C2Controls
 
 		public event EventHandler NotchParamsChanged;
 
-		protected void raise_NotchParamsChanged(object sender, EventArgs e)
+		protected void RaiseNotchParamsChanged(object sender, EventArgs e)
 		{
 			EventHandler handler = NotchParamsChanged;
 			if (handler != null)
@@ -136,8 +136,8 @@ namespace C2Controls
 		{
 			for (int i = 0; i < treeListView1.Nodes.Count; i++)
 			{
-				EvdariaNotchNode numNotches = (EvdariaNotchNode)treeListView1.Nodes[i];
-				numNotches.UpdateNotchNum();
+				EvdariaNotchNode node = (EvdariaNotchNode)treeListView1.Nodes[i];
+				node.UpdateNotchNum();
 
 			}
 		}
@@ -301,7 +301,7 @@ namespace C2Controls
 			for (int i = 0; i < notches.Count; i++)
 				AddNotch( -1, false ).SetNotchParams( (C2Config.TC2Notch)notches[i] );
 
-			// Raised directly rather than via raise_NotchParamsChanged, with the same effect.
+			// Raised directly rather than via RaiseNotchParamsChanged, with the same effect.
 			if (NotchParamsChanged != null)
 				NotchParamsChanged(this, EventArgs.Empty);
 
@@ -426,14 +426,14 @@ namespace C2Controls
 					EvdariaConfigNode newNotch = AddNotch(-1);
 					treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 
-					raise_NotchParamsChanged( this, EventArgs.Empty );
+					RaiseNotchParamsChanged( this, EventArgs.Empty );
 				}
 				else if (node != null && node.GetType() == typeof(EvdariaNotchNode) && treeListView1.Nodes.Count < MaxNumNotches)
 				{
 					EvdariaConfigNode newNotch = AddNotch(-1);
 					treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 
-					raise_NotchParamsChanged( this, EventArgs.Empty );
+					RaiseNotchParamsChanged( this, EventArgs.Empty );
 				}
 				// Insert and Delete are always reported handled, even when nothing is added or
 				// removed, so the base does not act on them.
@@ -445,7 +445,7 @@ namespace C2Controls
 				{
 					RemoveNotch( node as EvdariaNotchNode );
 
-					raise_NotchParamsChanged( this, EventArgs.Empty );
+					RaiseNotchParamsChanged( this, EventArgs.Empty );
 				}
 				return true;
 			}
@@ -454,7 +454,7 @@ namespace C2Controls
 
 		private void OnNotchParamChanged(object sender, EventArgs e)
 		{
-			raise_NotchParamsChanged(this, e);
+			RaiseNotchParamsChanged(this, e);
 		}
 
 		private void OnInsertNotchClick(object sender, EventArgs e)
@@ -462,14 +462,14 @@ namespace C2Controls
 			EvdariaConfigNode newNotch = AddNotch(-1);
 			treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 
-			raise_NotchParamsChanged( this, EventArgs.Empty );
+			RaiseNotchParamsChanged( this, EventArgs.Empty );
 		}
 
 		private void OnRemoveNotchClick(object sender, EventArgs e)
 		{
 			RemoveNotch(ContextMenuNotchNode);
 
-			raise_NotchParamsChanged( this, EventArgs.Empty );
+			RaiseNotchParamsChanged( this, EventArgs.Empty );
 		}
 
 
@@ -493,7 +493,7 @@ namespace C2Controls
 						item.Dispose();
 				}
 
-				raise_NotchParamsChanged(this, EventArgs.Empty);
+				RaiseNotchParamsChanged(this, EventArgs.Empty);
 				treeListView1.ResumeUpdate();
 			}
 		}
@@ -510,7 +510,7 @@ namespace C2Controls
 			{
 				RemoveNotch( node as EvdariaNotchNode );
 
-				raise_NotchParamsChanged( this, EventArgs.Empty );
+				RaiseNotchParamsChanged( this, EventArgs.Empty );
 			}
 
 			DetermineControlsToEnable();
@@ -630,8 +630,8 @@ namespace C2Controls
 		protected override void DetermineControlsToEnable()
 		{
 			bool remEnabled = false;
-			bool upEnabled = false;
 			bool downEnabled = false;
+			bool upEnabled = false;
 
 			EvdariaConfigNode notchNode = treeListView1.SelectedNode as EvdariaConfigNode;
 
@@ -639,19 +639,19 @@ namespace C2Controls
 			{
 				remEnabled = true;
 
-				upEnabled = false;
-				// Up depends on NextNode and down on PrevNode, and the two flags are passed to
-				// EnableControls in down, up order.
-				if (notchNode.NextNode != null)
-					upEnabled = true;
-
 				downEnabled = false;
-				if (notchNode.PrevNode != null)
+				// Down depends on NextNode and up on PrevNode, and the two flags are passed to
+				// EnableControls in up, down order.
+				if (notchNode.NextNode != null)
 					downEnabled = true;
+
+				upEnabled = false;
+				if (notchNode.PrevNode != null)
+					upEnabled = true;
 			}
 
 			if (EnableControls != null)
-				EnableControls(true, remEnabled, downEnabled, upEnabled, true);
+				EnableControls(true, remEnabled, upEnabled, downEnabled, true);
 		}
 
 
@@ -668,13 +668,13 @@ namespace C2Controls
 				EvdariaConfigNode newNotch = AddNotch(-1);
 				treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 
-				raise_NotchParamsChanged( this, EventArgs.Empty );
+				RaiseNotchParamsChanged( this, EventArgs.Empty );
 			}
 			else
 			{
 				EvdariaConfigNode newNotch = AddNotch(-1);
 
-				raise_NotchParamsChanged( this, EventArgs.Empty );
+				RaiseNotchParamsChanged( this, EventArgs.Empty );
 
 				treeListView1.OpenSubItem( newNotch.SubItems[0], false );
 			}
@@ -696,21 +696,21 @@ namespace C2Controls
 			{
 				for (int j = 1; j <= i; j++)
 				{
-					EvdariaConfigNode temp = (EvdariaConfigNode)treeListView1.Nodes[j];
-					EvdariaConfigNode node2 = (EvdariaConfigNode)treeListView1.Nodes[j-1];
+					EvdariaConfigNode lowerNode = (EvdariaConfigNode)treeListView1.Nodes[j];
+					EvdariaConfigNode higherNode = (EvdariaConfigNode)treeListView1.Nodes[j-1];
 
-					bool check = temp.Checked;
-					bool check2 = node2.Checked;
+					bool lcheck = lowerNode.Checked;
+					bool hcheck = higherNode.Checked;
 
-					if (node2.CompareTo(temp) > 0)
+					if (higherNode.CompareTo(lowerNode) > 0)
 					{
 						treeListView1.Nodes.RemoveAt(j);
 						treeListView1.Nodes.RemoveAt(j-1);
-						treeListView1.Nodes.Insert(j-1, temp);
-						treeListView1.Nodes.Insert(j, node2);
+						treeListView1.Nodes.Insert(j-1, lowerNode);
+						treeListView1.Nodes.Insert(j, higherNode);
 
-						temp.Checked = check;
-						node2.Checked = check2;
+						lowerNode.Checked = lcheck;
+						higherNode.Checked = hcheck;
 					}
 				}
 			}

@@ -566,7 +566,7 @@ namespace C2Controls
             PreventRecursion = true;
             rbPrbs.Checked = true;
             EnableControls(true, false, false, false, false, false, false);
-            cbTsMode.SelectedIndex = 0;
+            cbTsMode.SelectedIndex = TsMode_FullTs;
             PreventRecursion = false;
 
             m_SvcIds = new System.Collections.ArrayList();
@@ -606,7 +606,7 @@ namespace C2Controls
                     FileBitrate = ((C2Config.TPlpInFile)plpSource).TsFileRate;
                     PlpBitrate = ((C2Config.TPlpInFile)plpSource).PlpTsRate;
                     ts = true;
-                    cbTsMode.SelectedIndex = 0;
+                    cbTsMode.SelectedIndex = TsMode_FullTs;
                 }
                 else
                     if (plpSource.GetType() == typeof(C2Config.TPlpPsInFile))
@@ -944,7 +944,7 @@ namespace C2Controls
 
         private void OkButton_Click(object sender, EventArgs e)
         {
-            int r;
+            int pid;
             errorProvider1.Clear();
             Boolean ok = true;
 
@@ -956,7 +956,7 @@ namespace C2Controls
             {
                 int tsFileBitrate;
 
-                if (Int32.TryParse(tbTsFileRate.Text, System.Globalization.NumberStyles.Any, provider, out tsFileBitrate) == true)
+                if (Int32.TryParse(tbTsFileRate.Text, System.Globalization.NumberStyles.Any, provider, out tsFileBitrate))
                 {
                     if (tsFileBitrate < 0)
                     {
@@ -982,7 +982,7 @@ namespace C2Controls
             {
                 int outPlpTsRate;
 
-                if (Int32.TryParse(tbPlpTsRate.Text, System.Globalization.NumberStyles.Any, provider, out outPlpTsRate) == true)
+                if (Int32.TryParse(tbPlpTsRate.Text, System.Globalization.NumberStyles.Any, provider, out outPlpTsRate))
                 {
                     if (outPlpTsRate < 0)
                     {
@@ -1004,25 +1004,25 @@ namespace C2Controls
             }
 
             // services
-            if (ok == true)
+            if (ok)
             {
                 if (rbFile.Checked && tbFilename.Text == "")
                     errorProvider1.SetError(btBrowse, "No file selected");
                 else
-                    if ((rbFile.Checked == true) && (cbTsMode.SelectedIndex == 1) && (SvcId < 0))
+                    if (rbFile.Checked && (cbTsMode.SelectedIndex == TsMode_DataPsTs) && (SvcId < 0))
                         errorProvider1.SetError(cbSvcSelPsd, "No service selected");
                     else
-                        if ((rbFile.Checked == true) && (cbTsMode.SelectedIndex == 1) && ((NewTsId < 0) || (NewTsId > 65535)))
+                        if (rbFile.Checked && (cbTsMode.SelectedIndex == TsMode_DataPsTs) && ((NewTsId < 0) || (NewTsId > 65535)))
                             errorProvider1.SetError(tbNewTsIdPsd, "Valid TS ID range: 0..65535");
                         else
                         {
-                            if (rbPrbs.Checked == true)
+                            if (rbPrbs.Checked)
                             {
                                 
                                 // parse dialog box input with respect to the culture
-                                if (Int32.TryParse(tbPid.Text, System.Globalization.NumberStyles.Any, provider, out r))
+                                if (Int32.TryParse(tbPid.Text, System.Globalization.NumberStyles.Any, provider, out pid))
                                 {
-                                    if ((r < 0) || (r > 8191))
+                                    if ((pid < 0) || (pid > 8191))
                                     {
                                         ok = false;
                                         errorProvider1.SetError(tbPid, "Valid range: 0..8191");
@@ -1065,9 +1065,9 @@ namespace C2Controls
                                 }
                             }
 
-                            if (ok == true)
+                            if (ok)
                             {
-                                if (rbGseRamp.Checked == true)
+                                if (rbGseRamp.Checked)
                                 {
                                     int pduSize;
                                     if (Int32.TryParse(tbPduSize.Text, System.Globalization.NumberStyles.Any, provider, out pduSize))
@@ -1085,7 +1085,7 @@ namespace C2Controls
                                     }
                                 }
 
-                                if (ok == true)
+                                if (ok)
                                 {
                                     this.Hide();
                                     this.DialogResult = DialogResult.OK;
