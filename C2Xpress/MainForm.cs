@@ -1774,29 +1774,23 @@ namespace C2Xpress
 		public C2Config.TDvbC2Params GetDvbC2Settings()
 		{
 			C2Config.TDvbC2Params dvbC2Params = new C2Config.TDvbC2Params();
-			object bw = null;
-			decimal numericTmp = 0M;
+			object sel = null;
 			// The same object variable is reused for every combo box; each GetSelection overwrites
 			// it before it is cast.
-			cbBandwidth.GetSelection(ref bw);
-			dvbC2Params.Bandwidth = ((C2Config.tBandwidth)bw);
-			cbC2Version.GetSelection(ref bw);
-			dvbC2Params.C2Version = ((C2Config.tC2Version)bw);
-			numericTmp = nudC2Bandwidth.GetValue();
-			dvbC2Params.C2Bandwidth = decimal.ToInt32(numericTmp);
-			cbGuardItv.GetSelection(ref bw);
-			dvbC2Params.GuardItv = ((C2Config.tGuardItv)bw);
-			numericTmp = nudStartFreq.GetValue();
-			dvbC2Params.StartFreq = decimal.ToInt32(numericTmp);
-			numericTmp = nudL1P2ChangeCtr.GetValue();
-			dvbC2Params.L1P2ChangeCtr = decimal.ToInt32(numericTmp);
-			cbL1TiMode.GetSelection(ref bw);
-			dvbC2Params.L1TiMode = ((C2Config.tL1TiMode)bw);
+			cbBandwidth.GetSelection(ref sel);
+			dvbC2Params.Bandwidth = (C2Config.tBandwidth)sel;
+			cbC2Version.GetSelection(ref sel);
+			dvbC2Params.C2Version = (C2Config.tC2Version)sel;
+			dvbC2Params.C2Bandwidth = decimal.ToInt32(nudC2Bandwidth.GetValue());
+			cbGuardItv.GetSelection(ref sel);
+			dvbC2Params.GuardItv = (C2Config.tGuardItv)sel;
+			dvbC2Params.StartFreq = decimal.ToInt32(nudStartFreq.GetValue());
+			dvbC2Params.L1P2ChangeCtr = decimal.ToInt32(nudL1P2ChangeCtr.GetValue());
+			cbL1TiMode.GetSelection(ref sel);
+			dvbC2Params.L1TiMode = (C2Config.tL1TiMode)sel;
 			int parseInt = 0;
-			numericTmp = nudOutpFreqOffset.GetValue();
-			dvbC2Params.OutpFreqOffset = decimal.ToInt32(numericTmp);
-			numericTmp = nudOutpBandwidth.GetValue();
-			dvbC2Params.OutpBandwidth = decimal.ToInt32(numericTmp);
+			dvbC2Params.OutpFreqOffset = decimal.ToInt32(nudOutpFreqOffset.GetValue());
+			dvbC2Params.OutpBandwidth = decimal.ToInt32(nudOutpBandwidth.GetValue());
 			// parseInt is shared; if TextToInt fails on the C2 ID text, the value parsed from the
 			// network ID may carry over.
 			C2Controls.Helper.TextToInt(tbNwId.GetText(), ref parseInt);
@@ -1806,8 +1800,7 @@ namespace C2Xpress
 			dvbC2Params.ResvdTone = chbResvdTone.Checked;
 			dvbC2Params.Ews = chbEws.Checked;
 			dvbC2Params.NotchTestEnable = chbNotchTestEnable.Checked;
-			numericTmp = nudOutFilter.GetValue();
-			dvbC2Params.TimeWindowLength = decimal.ToInt32(numericTmp);
+			dvbC2Params.TimeWindowLength = decimal.ToInt32(nudOutFilter.GetValue());
 			dvbC2Params.PaprConfig = paprControl1.GetPaprSettings();
 			return dvbC2Params;
 		}
@@ -1825,47 +1818,26 @@ namespace C2Xpress
 
 			cbBandwidth.SetSelection(c2Params.Bandwidth);
 			cbC2Version.SetSelection(c2Params.C2Version);
-			decimal incr5 = (decimal)c2Params.C2Bandwidth;
-			nudC2Bandwidth.SetValue(incr5);
+			nudC2Bandwidth.SetValue(c2Params.C2Bandwidth);
 			cbGuardItv.SetSelection(c2Params.GuardItv);
 			// Start frequency, output offset and output bandwidth are snapped down to a multiple
 			// of Dx for the current guard interval. For example, with Dx = 24, a start of 100
 			// becomes 96.
-			int Dx = C2Utils.C2Calcs.GetDx(c2Params.GuardItv);
-			decimal incr9 = (decimal)(c2Params.StartFreq / Dx * Dx);
-			decimal val0 = (decimal)MAXFREQ;
-			decimal val1 = (decimal)MINFREQ;
-			decimal val2 = (decimal)Dx;
-			decimal incr6 = (decimal)Dx;
+			int dx = C2Utils.C2Calcs.GetDx(c2Params.GuardItv);
 			// The step and increment are both Dx, so the spinner only offers values that stay on
 			// the Dx grid.
-			nudStartFreq.SetParams(incr6, val2, false, val1, val0, incr9, 1);
-			decimal incr23 = (decimal)c2Params.L1P2ChangeCtr;
-			nudL1P2ChangeCtr.SetValue(incr23);
+			nudStartFreq.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2Params.StartFreq / dx * dx, 1);
+			nudL1P2ChangeCtr.SetValue(c2Params.L1P2ChangeCtr);
 			// The L1 part2 change counter can only be edited when there are no L1 parameter
 			// updates.
 			lblL1P2ChangeCtr.Enabled = (c2Params.L1ParUpdates.Count == 0);
 			nudL1P2ChangeCtr.Enabled = (c2Params.L1ParUpdates.Count == 0);
-			decimal incr18 = (decimal)c2Params.L1ParUpdates.Count;
-			nudNumL1ParUpdates.SetValue(incr18);
+			nudNumL1ParUpdates.SetValue(c2Params.L1ParUpdates.Count);
 			cbL1TiMode.SetSelection(c2Params.L1TiMode);
-			decimal incr10 = (decimal)(c2Params.OutpFreqOffset / Dx * Dx);
-			decimal val3 = (decimal)MAXFREQ;
-			decimal val4 = (decimal)MINFREQ;
-			decimal val5 = (decimal)Dx;
-			decimal incr11 = (decimal)Dx;
-			nudOutpFreqOffset.SetParams(incr11, val5, false, val4, val3, incr10, 1);
-			decimal incr15 = (decimal)(c2Params.OutpBandwidth / Dx * Dx);
-			decimal val6 = (decimal)MAXFREQ;
-			decimal val7 = (decimal)MINFREQ;
-			decimal val8 = (decimal)Dx;
-			decimal incr16 = (decimal)Dx;
-			nudOutpBandwidth.SetParams(incr16, val8, false, val7, val6, incr15, 1);
-			int parseInt;
-			parseInt = c2Params.NwId;
-			tbNwId.SetText(((int)parseInt).ToString());
-			parseInt = c2Params.C2SystemId;
-			tbC2Id.SetText(((int)parseInt).ToString());
+			nudOutpFreqOffset.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2Params.OutpFreqOffset / dx * dx, 1);
+			nudOutpBandwidth.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2Params.OutpBandwidth / dx * dx, 1);
+			tbNwId.SetText(c2Params.NwId.ToString());
+			tbC2Id.SetText(c2Params.C2SystemId.ToString());
 			chbResvdTone.Checked = c2Params.ResvdTone;
 			chbEws.Checked = c2Params.Ews;
 			// EWS can only be edited when there are no L1 updates and the version is 1.3.1. The
@@ -1880,11 +1852,7 @@ namespace C2Xpress
 				guardMax = 64;
 			else
 				guardMax = 32;
-			decimal incr13 = (decimal)Math.Min(guardMax, c2Params.TimeWindowLength);
-			decimal val9 = (decimal)guardMax;
-			decimal val10 = (decimal)IQRATE;
-			decimal val11 = (decimal)IQRATE;
-			nudOutFilter.SetParams(val11, val10, false, (decimal)MINFREQ, val9, incr13, 1);
+			nudOutFilter.SetParams(IQRATE, IQRATE, false, MINFREQ, guardMax, Math.Min(guardMax, c2Params.TimeWindowLength), 1);
 			paprControl1.SetPaprSettings(c2Params.PaprConfig);
 
 			C2Config.TIqOutput iqOutputSettings = GetIqOutputSettings();
@@ -1903,11 +1871,11 @@ namespace C2Xpress
 		/// </summary>
 		private bool CloseFile(bool confirmation)
 		{
-			if(confirmation == true)
+			if(confirmation)
 			{
 				// This is a loop because a save can fail or the Save As dialog can be dismissed.
 				// In that case the config still differs and the question is asked again.
-				while(this.ConfigHasChanged() == true)
+				while(this.ConfigHasChanged())
 				{
 					string curCfgFile;
 					curCfgFile = "new";
@@ -1981,9 +1949,9 @@ namespace C2Xpress
 
 		private void ShowCmTabs(bool enable)
 		{
-			if(enable == false)
+			if(!enable)
 			{
-				if(tabControl1.Controls.Contains(tabPageChan1Fading) == true)
+				if(tabControl1.Controls.Contains(tabPageChan1Fading))
 				{
 					tabControl1.Controls.Remove(tabPageChan1Fading);
 				}
@@ -1991,7 +1959,7 @@ namespace C2Xpress
 			else
 			{
 				tabPageChan1Fading.Text = "Channel Fading";
-				if(tabControl1.Controls.Contains(tabPageChan1Fading) == false)
+				if(!tabControl1.Controls.Contains(tabPageChan1Fading))
 				{
 					tabControl1.Controls.Add(tabPageChan1Fading);
 				}
@@ -2005,7 +1973,7 @@ namespace C2Xpress
 		private void SaveFile(bool saveAs)
 		{
 			string newFile;
-			if((saveAs == false) && (m_CurrentFile != ""))
+			if(!saveAs && (m_CurrentFile != ""))
 				newFile = m_CurrentFile;
 			else
 				newFile = m_ConfigFileDialog.Browse("C2 Configuration Files (*.xc2;*.xml) |*.xc2;*.xml" + "|All Types (*.*)|*.*", false);
@@ -2050,7 +2018,7 @@ namespace C2Xpress
 		{
 			// The user is asked to save only when there are unsaved changes; cancelling that
 			// question aborts the open.
-			if(CloseFile(ConfigHasChanged()) == true)
+			if(CloseFile(ConfigHasChanged()))
 			{
 				string filename = m_ConfigFileDialog.Browse("C2Xpress Configuration Files (*.xc2;*.xml) |*.xc2;*.xml" + "|All Types (*.*)|*.*", true);
 				if(filename != "")
@@ -2255,13 +2223,13 @@ namespace C2Xpress
 		private System.Collections.ArrayList GetL1ParUpdates()
 		{
 			int i;
-			System.Collections.ArrayList dsliceParamDeltas = new System.Collections.ArrayList(CurNumUpdatePages);
+			System.Collections.ArrayList l1Updates = new System.Collections.ArrayList(CurNumUpdatePages);
 			for(i=0;i<CurNumUpdatePages;i++)
 			{
 				C2Config.TC2L1Update l1Update = L1UpdateParamsControl[i].GetL1Updates();
-				dsliceParamDeltas.Add(l1Update);
+				l1Updates.Add(l1Update);
 			}
-			return dsliceParamDeltas;
+			return l1Updates;
 		}
 
 		/// <summary>
@@ -2368,7 +2336,7 @@ namespace C2Xpress
 			decimal val;
 			C2Config.TDvbC2Params c2 = GetCurrentC2Settings();
 			val = (decimal)e.Value;
-			if(((val >= (decimal)minC2Bandwidth) && (val <= (decimal)maxC2Bandwidth)) == true)
+			if((val >= (decimal)minC2Bandwidth) && (val <= (decimal)maxC2Bandwidth))
 			{
 				c2.C2Bandwidth = decimal.ToInt32(val);
 				this.ValidateSettings(c2, this.GetIqOutputSettings());
@@ -2394,38 +2362,19 @@ namespace C2Xpress
 			c2.GuardItv = (C2Config.tGuardItv)e.Value;
 			int dx = C2Utils.C2Calcs.GetDx(c2.GuardItv);
 			c2.StartFreq = c2.StartFreq / dx * dx;
-			decimal incr7 = (decimal)c2.StartFreq;
-			decimal val0 = (decimal)MAXFREQ;
-			decimal val1 = (decimal)MINFREQ;
-			decimal val2 = (decimal)dx;
-			decimal incr8 = (decimal)dx;
-			nudStartFreq.SetParams(incr8, val2, false, val1, val0, incr7, 1);
+			nudStartFreq.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2.StartFreq, 1);
 			c2.OutpFreqOffset = c2.OutpFreqOffset / dx * dx;
-			decimal incr9 = (decimal)c2.OutpFreqOffset;
-			decimal val3 = (decimal)MAXFREQ;
-			decimal val4 = (decimal)MINFREQ;
-			decimal val5 = (decimal)dx;
-			decimal incr10 = (decimal)dx;
-			nudOutpFreqOffset.SetParams(incr10, val5, false, val4, val3, incr9, 1);
+			nudOutpFreqOffset.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2.OutpFreqOffset, 1);
 			c2.OutpBandwidth = c2.OutpBandwidth / dx * dx;
-			decimal incr12 = (decimal)c2.OutpBandwidth;
-			decimal val6 = (decimal)MAXFREQ;
-			decimal val7 = (decimal)MINFREQ;
-			decimal val8 = (decimal)dx;
-			decimal incr13 = (decimal)dx;
-			nudOutpBandwidth.SetParams(incr13, val8, false, val7, val6, incr12, 1);
+			nudOutpBandwidth.SetParams(dx, dx, false, MINFREQ, MAXFREQ, c2.OutpBandwidth, 1);
 			int guardMax;
 			if(c2.GuardItv == C2Config.tGuardItv.gi_1_64)
 				guardMax = 64;
 			else
 				guardMax = 32;
-			decimal incr15 = (decimal)Math.Min(guardMax, c2.TimeWindowLength);
-			decimal val9 = (decimal)guardMax;
-			decimal val10 = (decimal)IQRATE;
-			decimal val11 = (decimal)IQRATE;
 			// The filter-length limit depends on the guard interval (64 for 1/64, else 32), so its
 			// range is rebuilt here and the current value clamped.
-			nudOutFilter.SetParams(val11, val10, false, (decimal)MINFREQ, val9, incr15, 1);
+			nudOutFilter.SetParams(IQRATE, IQRATE, false, MINFREQ, guardMax, Math.Min(guardMax, c2.TimeWindowLength), 1);
 			this.ValidateSettings(c2, iqOutput);
 			this.dsliceParams1.GuardItv = c2.GuardItv;
 			this.notchParams1.GuardItv = c2.GuardItv;
@@ -2446,7 +2395,7 @@ namespace C2Xpress
 			C2Config.TDvbC2Params c2 = this.GetCurrentC2Settings();
 			decimal val = (decimal)e.Value;
 			int dx = C2Utils.C2Calcs.GetDx(c2.GuardItv);
-			if(((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0)) == true)
+			if((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0))
 			{
 				c2.StartFreq = decimal.ToInt32(val);
 				this.ValidateSettings(c2, this.GetIqOutputSettings());
@@ -2470,7 +2419,7 @@ namespace C2Xpress
 			const int maxL1P2ChangeCtr = 10000000;
 			decimal val;
 			val = (decimal)e.Value;
-			if(((val >= (decimal)minL1P2ChangeCtr) && (val < (decimal)maxL1P2ChangeCtr)) == true)
+			if((val >= (decimal)minL1P2ChangeCtr) && (val < (decimal)maxL1P2ChangeCtr))
 			{
 				e.Accepted = true;
 			}
@@ -2549,7 +2498,7 @@ namespace C2Xpress
 			const int maxNwId = 0xffff;
 			int nwId;
 			e.Accepted = false;
-			if(int.TryParse((string)e.Value, out nwId) == true && ((uint)nwId) <= maxNwId)
+			if(int.TryParse((string)e.Value, out nwId) && ((uint)nwId) <= maxNwId)
 			{
 				C2Config.TDvbC2Params c2 = GetCurrentC2Settings();
 				c2.NwId = nwId;
@@ -2561,12 +2510,12 @@ namespace C2Xpress
 		private void OnC2IdChanged(object sender, C2Controls.ValueChangedEventArgs e)
 		{
 			const int maxC2Id = 0xffff;
-			int C2Id;
+			int c2Id;
 			e.Accepted = false;
-			if(int.TryParse((string)e.Value, out C2Id) == true && ((uint)C2Id) <= maxC2Id)
+			if(int.TryParse((string)e.Value, out c2Id) && ((uint)c2Id) <= maxC2Id)
 			{
 				C2Config.TDvbC2Params c2 = GetCurrentC2Settings();
-				c2.C2SystemId = C2Id;
+				c2.C2SystemId = c2Id;
 				this.ValidateSettings(c2, this.GetIqOutputSettings());
 				e.Accepted = true;
 			}
@@ -2610,7 +2559,7 @@ namespace C2Xpress
 				guardMax = 64;
 			else
 				guardMax = 32;
-			if(((val >= (decimal)minOutTimeWindow) && (val <= (decimal)guardMax)) == true)
+			if((val >= (decimal)minOutTimeWindow) && (val <= (decimal)guardMax))
 			{
 				e.Accepted = true;
 			}
@@ -2628,7 +2577,7 @@ namespace C2Xpress
 		private void OnDSliceParamsChanged(object sender, System.EventArgs e)
 		{
 			int i;
-			if(this.m_PreventRecursion == false)
+			if(!this.m_PreventRecursion)
 			{
 				C2Config.TDvbC2Params c2 = this.GetCurrentC2Settings();
 				C2Config.TIqOutput outputParams = this.GetIqOutputSettings();
@@ -2661,7 +2610,7 @@ namespace C2Xpress
 		/// </summary>
 		private void OnL1ParamUpdatesChanged(object sender, System.EventArgs e)
 		{
-			if(this.m_PreventRecursion == false)
+			if(!this.m_PreventRecursion)
 			{
 				C2Config.TDvbC2Params c2 = this.GetCurrentC2Settings();
 				C2Config.TIqOutput outputParams = this.GetIqOutputSettings();
@@ -2671,7 +2620,7 @@ namespace C2Xpress
 
 		private void OnNewFileClick(object sender, System.EventArgs e)
 		{
-			if(CloseFile(ConfigHasChanged()) == true)
+			if(CloseFile(ConfigHasChanged()))
 			{
 				this.LoadDefaults();
 				m_CurrentFile = "";
@@ -2685,7 +2634,7 @@ namespace C2Xpress
 		/// </summary>
 		private void OnClearFileClick(object sender, System.EventArgs e)
 		{
-			if(ConfigHasChanged() == true)
+			if(ConfigHasChanged())
 			{
 				DialogResult res;
 				res = MessageBox.Show("Are you sure you want to clear current configuration?", "Confirm Clear", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
@@ -2717,7 +2666,7 @@ namespace C2Xpress
 
 		private void OnCloseFileClick(object sender, System.EventArgs e)
 		{
-			if(CloseFile(ConfigHasChanged()) == true)
+			if(CloseFile(ConfigHasChanged()))
 			{
 				this.LoadDefaults();
 				m_CurrentFile = "";
@@ -2839,7 +2788,7 @@ namespace C2Xpress
 		/// </summary>
 		private void OnBasenameChanged(object sender, System.EventArgs e)
 		{
-			if(m_PreventRecursion == false)
+			if(!m_PreventRecursion)
 			{
 				m_PreventRecursion = true;
 				string newText = tbBasename.Text;
@@ -2879,7 +2828,7 @@ namespace C2Xpress
 
 		private void OnTestPointsChanged(object sender, System.EventArgs e)
 		{
-			if(m_PreventRecursion == false)
+			if(!m_PreventRecursion)
 			{
 				C2Config.TIqOutput outputParams;
 				m_PreventRecursion = true;
@@ -2904,7 +2853,7 @@ namespace C2Xpress
 			const int maxNumFrames = 1000000;
 			decimal val;
 			val = (decimal)e.Value;
-			if(((val >= (decimal)minNumFrames) && (val <= (decimal)maxNumFrames)) == true)
+			if((val >= (decimal)minNumFrames) && (val <= (decimal)maxNumFrames))
 			{
 				C2Config.TIqOutput outputParams;
 				outputParams = GetIqOutputSettings();
@@ -2925,7 +2874,7 @@ namespace C2Xpress
 			const int maxRmsSamples = 0xffff;
 			decimal val;
 			val = (decimal)e.Value;
-			if(((val >= (decimal)minRmsSamples) && (val <= (decimal)maxRmsSamples)) == true)
+			if((val >= (decimal)minRmsSamples) && (val <= (decimal)maxRmsSamples))
 			{
 				e.Accepted = true;
 			}
@@ -2966,7 +2915,7 @@ namespace C2Xpress
 			bool hexValue = false;
 			nudOutpRfChannel.GetParams(ref incrVal, ref stepVal, ref hexValue, ref minVal, ref maxVal, ref curVal, ref decPlaces);
 			val = (decimal)e.Value;
-			if(((val >= minVal) && (val <= maxVal)) == true)
+			if((val >= minVal) && (val <= maxVal))
 			{
 				e.Accepted = true;
 				UpdateStatus();
@@ -2989,7 +2938,7 @@ namespace C2Xpress
 			C2Config.TIqOutput outputParams = GetIqOutputSettings();
 			val = (decimal)e.Value;
 			int dx = C2Utils.C2Calcs.GetDx(c2.GuardItv);
-			if(((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0)) == true)
+			if((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0))
 			{
 				c2.OutpFreqOffset = decimal.ToInt32(val);
 				ValidateSettings(c2, outputParams);
@@ -3010,7 +2959,7 @@ namespace C2Xpress
 			C2Config.TIqOutput outputParams = GetIqOutputSettings();
 			val = (decimal)e.Value;
 			int dx = C2Utils.C2Calcs.GetDx(c2.GuardItv);
-			if(((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0)) == true)
+			if((val >= minFreq) && (val <= maxFreq) && (decimal.ToInt32(val) % dx == 0))
 			{
 				c2.OutpBandwidth = decimal.ToInt32(val);
 				ValidateSettings(c2, outputParams);
@@ -3031,7 +2980,7 @@ namespace C2Xpress
 		private void btParams2Freq_Click(object sender, System.EventArgs e)
 		{
 			int freqOffset;
-			decimal numericTmp;
+			decimal val;
 			decimal incrVal = 0, stepVal = 0, minVal = 0, maxVal = 0, curVal = 0;
 			int decPlaces = 0;
 			bool hexValue = false;
@@ -3042,19 +2991,19 @@ namespace C2Xpress
 			freqOffset = c2.StartFreq + c2.OutpFreqOffset;
 			if(c2.OutpBandwidth == 0)
 			{
-				freqOffset = (int)((c2.C2Bandwidth * dx) / 2) + freqOffset;
+				freqOffset = (c2.C2Bandwidth * dx) / 2 + freqOffset;
 			}
 			else
 			{
 				freqOffset = c2.OutpBandwidth / 2 + freqOffset;
 			}
-			double tmp1 = C2Utils.C2Calcs.NumCarriers2FreqMHz(c2.Bandwidth, freqOffset);
+			double freqMHz = C2Utils.C2Calcs.NumCarriers2FreqMHz(c2.Bandwidth, freqOffset);
 			nudOutpRfChannel.GetParams(ref incrVal, ref stepVal, ref hexValue, ref minVal, ref maxVal, ref curVal, ref decPlaces);
-			numericTmp = (decimal)tmp1;
+			val = (decimal)freqMHz;
 			// An out-of-range result is only reported. The spinner value is left unchanged.
-			if(((numericTmp >= minVal) && (numericTmp <= maxVal)) == true)
+			if((val >= minVal) && (val <= maxVal))
 			{
-				nudOutpRfChannel.SetValue(numericTmp);
+				nudOutpRfChannel.SetValue(val);
 				UpdateStatus();
 			}
 			else
@@ -3071,7 +3020,7 @@ namespace C2Xpress
 			bool hexValue = false;
 			val = (decimal)e.Value;
 			nudOutpRfLevel.GetParams(ref incrVal, ref stepVal, ref hexValue, ref minVal, ref maxVal, ref curVal, ref decPlaces);
-			if(((val >= minVal) && (val <= maxVal)) == true)
+			if((val >= minVal) && (val <= maxVal))
 			{
 				e.Accepted = true;
 				UpdateStatus();
@@ -3222,7 +3171,7 @@ namespace C2Xpress
 				tokens[i] = tokens[i].Trim();
 				if((tokens[i] != "") && (tokens[i] != ","))
 				{
-					if(ParseRange(tokens[i], ref min, ref max) != true)
+					if(!ParseRange(tokens[i], ref min, ref max))
 					{
 						System.Array.Resize(ref seq, iLast);
 						return false;
@@ -3272,9 +3221,7 @@ namespace C2Xpress
 			}
 			if(maxStr == null)
 				maxStr = minStr;
-			if(((int.TryParse(minStr, out min) == false) || (int.TryParse(maxStr, out max) == false)) == true)
-				return false;
-			return true;
+			return int.TryParse(minStr, out min) && int.TryParse(maxStr, out max);
 		}
 
 		/// <summary>
@@ -3285,7 +3232,7 @@ namespace C2Xpress
 		private void UpdateOutputSize(C2Config.TIqOutput iqOut)
 		{
 			string s;
-			int bByteSample;
+			int bytesPerSample;
 			// If either frame figure is still unknown (0), the label is cleared instead of showing
 			// a size of zero.
 			if((UsPerFrame != 0) && (SamplesPerFrame != 0))
@@ -3313,10 +3260,10 @@ namespace C2Xpress
 				s = s + "\n";
 				if(iqOut.IqFormat != C2Config.tIqFormat.rf)
 				{
-					bByteSample = GetBytesPerSample(iqOut.IqFormat);
+					bytesPerSample = GetBytesPerSample(iqOut.IqFormat);
 					// The +0.5 rounds to the nearest KByte when formatted. A negative result, from
 					// a -1 byte count, marks the size as unknown.
-					dOutSize = ((double)SamplesPerFrame) * iqOut.NumFrames * bByteSample / 1024 + 0.5;
+					dOutSize = ((double)SamplesPerFrame) * iqOut.NumFrames * bytesPerSample / 1024 + 0.5;
 					sizeKnown = !(dOutSize < 0);
 				}
 				if(!sizeKnown)
@@ -3364,14 +3311,14 @@ namespace C2Xpress
 		/// </summary>
 		private void OnFormClosing(object sender, FormClosingEventArgs e)
 		{
-			if(m_BackgroundThreadRunning == true)
+			if(m_BackgroundThreadRunning)
 			{
 				backgroundWorker1.WorkerReportsProgress = false;
 				backgroundWorker1.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(this.backgroundWorker1_RunWorkerCompleted);
 				backgroundWorker1.ProgressChanged -= new ProgressChangedEventHandler(this.backgroundWorker1_ProgressChanged);
 				backgroundWorker1.CancelAsync();
 				int cnt = 0;
-				while(m_BackgroundThreadRunning == true)
+				while(m_BackgroundThreadRunning)
 				{
 					System.Threading.Thread.Sleep(10);
 					cnt = cnt + 1;
@@ -3382,7 +3329,7 @@ namespace C2Xpress
 			}
 			// In command-line mode the save prompt is skipped so an unattended run can close.
 			// Cancelling the prompt keeps the form open.
-			if(CloseFile(ConfigHasChanged() && !m_CmdLineMode) == true)
+			if(CloseFile(ConfigHasChanged() && !m_CmdLineMode))
 			{
 				m_CurrentFile = "";
 				UpdateTitle("");
@@ -3415,15 +3362,15 @@ namespace C2Xpress
 		/// </summary>
 		private void ClarifyError(C2Config.TDvbC2Params c2, ref string errorStr)
 		{
-			C2Config.TC2DSlice dsliceTmp;
+			C2Config.TC2DSlice dsliceUpd;
 			C2Config.TC2DSlice dsliceCfg;
 			C2Config.TC2PlpParams plp;
 			C2Config.TC2PlpParams plpCfg;
-			bool tmp;
+			bool allNoData;
 			for(int i = 0; i < c2.L1ParUpdates.Count; i++)
 			{
-				C2Config.TC2L1Update L1Update = (C2Config.TC2L1Update)c2.L1ParUpdates[i];
-				if(L1Update.DSliceUpdates.Count != c2.DSlices.Count)
+				C2Config.TC2L1Update l1Update = (C2Config.TC2L1Update)c2.L1ParUpdates[i];
+				if(l1Update.DSliceUpdates.Count != c2.DSlices.Count)
 				{
 					errorStr = "Invalid #DSlices in L1 Params Update[" + i + "]";
 					return;
@@ -3431,8 +3378,8 @@ namespace C2Xpress
 				for(int j = 0; j < c2.DSlices.Count; j++)
 				{
 					dsliceCfg = (C2Config.TC2DSlice)c2.DSlices[j];
-					dsliceTmp = (C2Config.TC2DSlice)L1Update.DSliceUpdates[j];
-					if(dsliceCfg.Plps.Count != dsliceTmp.Plps.Count)
+					dsliceUpd = (C2Config.TC2DSlice)l1Update.DSliceUpdates[j];
+					if(dsliceCfg.Plps.Count != dsliceUpd.Plps.Count)
 					{
 						errorStr = "Invalid #PLPs in L1 Params Update[" + i + "]";
 						return;
@@ -3440,25 +3387,25 @@ namespace C2Xpress
 					for(int k = 0; k < dsliceCfg.Plps.Count; k++)
 					{
 						plpCfg = (C2Config.TC2PlpParams)dsliceCfg.Plps[k];
-						plp = (C2Config.TC2PlpParams)dsliceTmp.Plps[k];
+						plp = (C2Config.TC2PlpParams)dsliceUpd.Plps[k];
 						if(!plp.Enabled && plpCfg.PlpSource.GetType() != (typeof(C2Config.TPlpNoData)))
 						{
 							errorStr = "Cannot disable PLP ID: " + plpCfg.PlpId + " in L1 Params Update[" + i +"]";
 							return;
 						}
 					}
-					if(!dsliceTmp.Enabled)
+					if(!dsliceUpd.Enabled)
 					{
 						if(dsliceCfg.OffsetLeft != dsliceCfg.OffsetRight)
 						{
-							tmp = true;
+							allNoData = true;
 							for(int k = 0; k < dsliceCfg.Plps.Count; k++)
 							{
-								tmp = ((((C2Config.TC2PlpParams)dsliceCfg.Plps[k]).PlpSource).GetType()
+								allNoData = ((((C2Config.TC2PlpParams)dsliceCfg.Plps[k]).PlpSource).GetType()
 									== (typeof(C2Config.TPlpNoData)))
-									&& tmp;
+									&& allNoData;
 							}
-							if(!tmp)
+							if(!allNoData)
 							{
 								errorStr = "Cannot disable DSlice ID: " + dsliceCfg.DSliceId + " in L1 Params Update[" + i + "]";
 								return;
@@ -3736,9 +3683,9 @@ namespace C2Xpress
 				for(int j = 0; j < dsl.Plps.Count; j++)
 				{
 					C2Config.TC2PlpParams plp = (C2Config.TC2PlpParams)dsl.Plps[j];
-					if(plp.Issy == C2Config.tIssy.none && ((dsl.Type != C2Config.tDSliceType.type1) || (dsl.Plps.Count != 1) || (plp.Ccm == false) || (plp.Npd == true)))
+					if(plp.Issy == C2Config.tIssy.none && ((dsl.Type != C2Config.tDSliceType.type1) || (dsl.Plps.Count != 1) || !plp.Ccm || plp.Npd))
 					{
-						errStr = string.Format("Warning: Spec violation PLP ID: {0} - use ISSY", ((C2Config.TC2PlpParams)dsl.Plps[j]).PlpId);
+						errStr = string.Format("Warning: Spec violation PLP ID: {0} - use ISSY", plp.PlpId);
 						return false;
 					}
 				}
@@ -3760,7 +3707,7 @@ namespace C2Xpress
 					C2Config.TC2PlpParams plp = (C2Config.TC2PlpParams)dsl.Plps[j];
 					if((plp.CodeRate == C2Config.tPlpCodeRate.cr_1_2 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_2_3 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_2_3 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qpsk) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_3_4 && plp.Modulation == C2Config.tPlpModulation.qam1024 && c2.C2Version == C2Config.tC2Version.v1_3_1) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_4_5 && plp.Modulation == C2Config.tPlpModulation.qam1024) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qpsk) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam16) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam64) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam256) || (plp.CodeRate == C2Config.tPlpCodeRate.cr_5_6 && plp.Modulation == C2Config.tPlpModulation.qam1024))
 					{
-						errStr = string.Format("Warning: Spec violation PLP ID: {0} - Code Rate Modulation format combination", ((C2Config.TC2PlpParams)dsl.Plps[j]).PlpId);
+						errStr = string.Format("Warning: Spec violation PLP ID: {0} - Code Rate Modulation format combination", plp.PlpId);
 						return false;
 					}
 				}
@@ -3895,7 +3842,7 @@ namespace C2Xpress
 			{
 				LoadFile(filename);
 				// LoadFile takes the file as the current one only when it loaded.
-				if((m_CurrentFile == filename) && (tsButtonGenerate.Enabled == true))
+				if((m_CurrentFile == filename) && tsButtonGenerate.Enabled)
 				{
 					C2Config.TIqOutput iqOutputSettings = GetIqOutputSettings();
 					switch(iqOutputSettings.IqFormat)
@@ -3969,7 +3916,7 @@ namespace C2Xpress
 				seconds = ts.Seconds;
 				minutes = ts.Minutes;
 				hrs = Math.Floor(ts.TotalHours);
-				tbTotTime.Text = ((int)hrs).ToString("00") + ":" + ((int)minutes).ToString("00") + ":" + ((int)seconds).ToString("00");
+				tbTotTime.Text = ((int)hrs).ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00");
 				m_LastTime = ts;
 			}
 		}
