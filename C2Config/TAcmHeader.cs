@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// One ACM header of a PLP: the FEC settings used for XFecCount successive XFEC frames.
@@ -46,7 +45,6 @@ namespace C2Config {
 			m_XFecCount = 1;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TAcmHeader op_Assign(TAcmHeader hdr) {
 			if (this == hdr) {
 				return this;
@@ -59,7 +57,6 @@ namespace C2Config {
 			return this;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TAcmHeader config) {
 			return (m_FecType == config.m_FecType && m_Modulation == config.m_Modulation
 					&& m_CodeRate == config.m_CodeRate && m_HdrCntr == config.m_HdrCntr

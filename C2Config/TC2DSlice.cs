@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 using System.Collections;
 using C2Serializer;
@@ -28,9 +27,7 @@ namespace C2Config
 
         public bool Enabled
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.enabled; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.enabled = value; }
         }
 
@@ -78,17 +75,13 @@ namespace C2Config
 
         public bool ConstConf
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.constConf; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.constConf = value; }
         }
 
         public bool LeftNotch
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.leftNotch; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.leftNotch = value; }
         }
 
@@ -102,7 +95,6 @@ namespace C2Config
         /// Pipes are compared pairwise in list order after the counts match. A null config or null
         /// pipe list throws NullReferenceException.
         /// </summary>
-        [return: MarshalAsAttribute(UnmanagedType.U1)]
         public bool Equals(TC2DSlice config)
         {
             if (this.enabled != config.enabled)

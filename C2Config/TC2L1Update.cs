@@ -20,10 +20,7 @@ namespace C2Config
 
 		private bool fEws;
 		public bool Ews {
-			// Marshalled as a one-byte value so interop callers see a single-byte bool.
-			[return : System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 			get { return fEws; }
-			[param : System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 			set { fEws = value; }
 		}
 
@@ -34,7 +31,6 @@ namespace C2Config
 			set { fDSliceUpdates = value; }
 		}
 
-		[return : System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public bool Equals(				
 			TC2L1Update config)
 		{
@@ -62,7 +58,7 @@ namespace C2Config
 		}
 
 		
-		public TC2L1Update(ArrayList dsliceUpdates, int numFrames, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool ews)
+		public TC2L1Update(ArrayList dsliceUpdates, int numFrames, bool ews)
 		{
 			this.NumFrames = numFrames;
 			this.Ews = ews;
@@ -98,10 +94,7 @@ namespace C2Config
 				for (int i = 0; i < @params.DSliceUpdates.Count; ++i) 
 				{
 					TC2DSlice dsliceUpdate = new TC2DSlice(0);
-					unchecked 
-					{
-						dsliceUpdate.op_Assign((TC2DSlice)@params.DSliceUpdates[i]);
-					}
+					dsliceUpdate.op_Assign((TC2DSlice)@params.DSliceUpdates[i]);
 
 					this.DSliceUpdates.Add(dsliceUpdate);
 				}

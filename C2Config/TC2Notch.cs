@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	public class TC2Notch {
 		private int m_Start;
@@ -14,7 +13,6 @@ namespace C2Config {
 			set { m_Width = value; }
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TC2Notch config) {
 			// Start and width are compared as plain integers; both must match.
 			if (m_Start != config.m_Start) {
@@ -28,7 +26,6 @@ namespace C2Config {
 			m_Width = 0;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TC2Notch op_Assign(TC2Notch notch) {
 			// Self-assignment returns at once; a null notch passes this check and fails on the
 			// field read.

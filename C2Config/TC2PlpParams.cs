@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 using C2Serializer;
 
@@ -35,19 +34,13 @@ namespace C2Config
 
         public bool Enabled
         {
-            // U1 marshals the bool as a single byte across the interop boundary; the other bool
-            // properties do the same.
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.enabled; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.enabled = value; }
         }
 
         public bool Hem
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.hem; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.hem = value; }
         }
 
@@ -71,9 +64,7 @@ namespace C2Config
 
         public bool Npd
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.npd; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.npd = value; }
         }
 
@@ -85,9 +76,7 @@ namespace C2Config
 
         public bool Bundled
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.bundled; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.bundled = value; }
         }
 
@@ -123,9 +112,7 @@ namespace C2Config
 
         public bool PsiReproc
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.psiReproc; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.psiReproc = value; }
         }
 
@@ -149,9 +136,7 @@ namespace C2Config
 
         public bool Ccm
         {
-            [return: MarshalAsAttribute(UnmanagedType.U1)]
             get { return this.ccm; }
-            [param: MarshalAsAttribute(UnmanagedType.U1)]
             set { this.ccm = value; }
         }
 
@@ -172,7 +157,6 @@ namespace C2Config
         /// order are unequal. A null config, or a null header list on either side, throws
         /// NullReferenceException.
         /// </summary>
-        [return: MarshalAsAttribute(UnmanagedType.U1)]
         public bool Equals(TC2PlpParams config)
         {
             if (this.enabled != config.enabled)

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// One transmit path of the channel model: its fading type, delay, attenuation and Doppler
@@ -44,7 +43,6 @@ namespace C2Config {
 			m_Doppler = 0.0;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TChModPathParams op_Assign(TChModPathParams path) {
 			if (this == path) {
 				return this;
@@ -56,7 +54,6 @@ namespace C2Config {
 			return this;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TChModPathParams config) {
 			return (m_Type == config.m_Type && m_Delay == config.m_Delay
 					&& m_Attenuation == config.m_Attenuation && m_Doppler == config.m_Doppler);

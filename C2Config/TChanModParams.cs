@@ -1,7 +1,6 @@
 namespace C2Config {
 	using System;
 	using System.Collections;
-	using System.Runtime.InteropServices;
 
 	public class TChanModParams {
 		private bool m_Enabled;
@@ -11,9 +10,7 @@ namespace C2Config {
 		private System.Collections.ArrayList m_TxmitPaths;
 
 		public bool Enabled {
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_Enabled; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_Enabled = value; }
 		}
 		public double SnrDb {
@@ -21,15 +18,11 @@ namespace C2Config {
 			set { m_SnrDb = value; }
 		}
 		public bool SnrDbEnabled {
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_SnrDbEnabled; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_SnrDbEnabled = value; }
 		}
 		public bool PathsEnabled {
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_PathsEnabled; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_PathsEnabled = value; }
 		}
 		public System.Collections.ArrayList TxmitPaths {
@@ -37,7 +30,6 @@ namespace C2Config {
 			set { m_TxmitPaths = value; }
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TChanModParams config) {
 			if (m_Enabled != config.m_Enabled) {
 				return false;
@@ -76,7 +68,6 @@ namespace C2Config {
 			m_TxmitPaths = new System.Collections.ArrayList();
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TChanModParams op_Assign(TChanModParams chMod) {
 			if (this == chMod) {
 				return this;

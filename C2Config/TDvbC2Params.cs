@@ -1,8 +1,6 @@
 namespace C2Config {
     using System;
     using System.Collections;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.InteropServices;
 
     /// <summary>
     /// DVB-C2 modulation parameters.
@@ -49,18 +47,12 @@ namespace C2Config {
         }
 
         public bool ResvdTone {
-            // Marshalled as a one-byte boolean instead of the default four-byte Win32 BOOL, so the
-            // value matches a single-byte field across the interop boundary.
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return resvdTone; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { resvdTone = value; }
         }
 
         public bool NotchTestEnable {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return notchTestEnable; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { notchTestEnable = value; }
         }
 
@@ -90,9 +82,7 @@ namespace C2Config {
         }
 
         public bool Ews {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return ews; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { ews = value; }
         }
 
@@ -125,7 +115,6 @@ namespace C2Config {
         /// are rebuilt as new objects through their own op_Assign, so editing the copy's lists
         /// leaves the source's lists untouched.
         /// </summary>
-        [SpecialName]
         public TDvbC2Params op_Assign(TDvbC2Params @params) {
             // Guards self-assignment: without it the lists below would be replaced by new empty
             // ones before being read, and the object would lose its notches, slices and updates.
@@ -182,7 +171,6 @@ namespace C2Config {
         /// </summary>
         /// <param name="config">TDvbC2Params parameters to compare against.</param>
         /// <returns>Flag indicating that the global modulation params are equal.</returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool Equals(TDvbC2Params config) {
             bool result;
             if (bandwidth != config.bandwidth) {
@@ -303,17 +291,15 @@ namespace C2Config {
         /// equals OffsetRight counts as empty and adds nothing. Example: slices with 2, 0 and 3
         /// PLPs give 5.
         /// </summary>
-        public int GetNumPlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+        public int GetNumPlps(bool skipEmptyDSlices) {
             int numPlps = 0;
             int i = 0;
             while (i < dSlices.Count) {
                 var aC2DSlice = (TC2DSlice) dSlices[i];
                 if (!skipEmptyDSlices || aC2DSlice.OffsetLeft != aC2DSlice.OffsetRight) {
-                    numPlps = unchecked(aC2DSlice.Plps.Count + numPlps);
+                    numPlps = aC2DSlice.Plps.Count + numPlps;
                 }
-                unchecked {
-                    i++;
-                }
+                i++;
             }
             return numPlps;
         }
@@ -331,7 +317,7 @@ namespace C2Config {
         /// </summary>
         /// <param name="i">Index to TC2PlpParams on single (virtual list)</param>
         /// <returns>A reference to the PLP params. Null if there is no such index in the list</returns>
-        public TC2PlpParams GetPlp(int i, [MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+        public TC2PlpParams GetPlp(int i, bool skipEmptyDSlices) {
             // Treats the PLPs of all slices as one flat list in slice order. Example: slices with
             // 2 and 3 PLPs, i = 3: the first slice is passed and i drops to 1, giving the second
             // PLP of the second slice. An index past the end returns null. i must not be negative.
@@ -347,13 +333,9 @@ namespace C2Config {
                         result = (TC2PlpParams) aC2DSlice.Plps[i];
                         break;
                     }
-                    unchecked {
-                        i -= aC2DSlice.Plps.Count;
-                    }
+                    i -= aC2DSlice.Plps.Count;
                 }
-                unchecked {
-                    sliceIndex++;
-                }
+                sliceIndex++;
             }
             return result;
         }
@@ -378,9 +360,7 @@ namespace C2Config {
             var i = 0;
             while (i < numPlps) {
                 plps[i] = GetPlp(i, false);
-                unchecked {
-                    i++;
-                }
+                i++;
             }
             return plps;
         }
@@ -393,7 +373,7 @@ namespace C2Config {
         /// of TC2PlpParams. However, it give you a list of unique TC2PlpParams only.
         /// </summary>
         /// <returns>A list of TC2PlpParams all of which have unique PlpID elements</returns>
-        public TC2PlpParams[] GetUniquePlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+        public TC2PlpParams[] GetUniquePlps(bool skipEmptyDSlices) {
             // The array is sized for the largest possible result and trimmed at the end. Because
             // the count uses the same flag as GetPlp, every index below numPlps returns a PLP,
             // never null.
@@ -416,20 +396,14 @@ namespace C2Config {
                             duplicate = true;
                             break;
                         }
-                        unchecked {
-                            j++;
-                        }
+                        j++;
                     }
                     if (!duplicate) {
                         uniquePlps[numUnique] = plp;
-                        unchecked {
-                            numUnique++;
-                        }
+                        numUnique++;
                     }
                 }
-                unchecked {
-                    i++;
-                }
+                i++;
             }
             // Shrinks the array to the number kept; with no qualifying PLPs the result is an empty
             // array.
@@ -446,7 +420,7 @@ namespace C2Config {
         /// </summary>
         /// <param name="skipEmptyDSlices">Whether data slices with equal left and right offsets are ignored</param>
         /// <returns>A count of the number of PLPs</returns>
-        public int GetNumUniquePlps([MarshalAs(UnmanagedType.U1)] bool skipEmptyDSlices) {
+        public int GetNumUniquePlps(bool skipEmptyDSlices) {
             // Repeats the filtering of GetUniquePlps and returns only the count. The two must
             // change together or the count will not match that array's length.
             var numPlps = GetNumPlps(skipEmptyDSlices);
@@ -463,20 +437,14 @@ namespace C2Config {
                             duplicate = true;
                             break;
                         }
-                        unchecked {
-                            j++;
-                        }
+                        j++;
                     }
                     if (!duplicate) {
                         uniquePlps[numUnique] = plp;
-                        unchecked {
-                            numUnique++;
-                        }
+                        numUnique++;
                     }
                 }
-                unchecked {
-                    i++;
-                }
+                i++;
             }
             return numUnique;
         }
@@ -495,67 +463,63 @@ namespace C2Config {
             nwId = extParams.General.nw_id;
             c2SystemId = extParams.General.c2_system_id;
             startFreq = extParams.General.start_frequency;
-            // The unchecked block only turns off overflow checking for the index increments inside
-            // it.
-            unchecked {
-                if (extParams.General.l1_part2_change_counterSpecified) {
-                    l1P2ChangeCtr = extParams.General.l1_part2_change_counter;
-                }
-                c2Bandwidth = extParams.General.c2_bandwidth;
-                guardItv = extParams.General.guard_interval;
-                resvdTone = extParams.General.reserved_tone;
-                if (extParams.General.notch_test_enableSpecified) {
-                    notchTestEnable = extParams.General.notch_test_enable;
-                }
-                if (extParams.General.time_window_lengthSpecified) {
-                    timeWindowLength = extParams.General.time_window_length;
-                }
-                l1TiMode = extParams.General.l1_ti_mode;
-                if (extParams.General.outp_freq_offsetSpecified) {
-                    outpFreqOffset = extParams.General.outp_freq_offset;
-                }
-                if (extParams.General.outp_bandwidthSpecified) {
-                    outpBandwidth = extParams.General.outp_bandwidth;
-                }
-                if (extParams.General.c2_versionSpecified) {
-                    c2Version = extParams.General.c2_version;
-                }
-                if (extParams.General.early_warning_systemSpecified) {
-                    ews = extParams.General.early_warning_system;
-                }
-                // Notches, data slices and L1 updates are fully replaced, in the order they appear
-                // in the input; entries already held are discarded.
-                notches = new ArrayList();
-                var notchIndex = 0;
-                while (notchIndex < extParams.Notch.Count) {
-                    TC2Notch notch = new TC2Notch();
-                    notch.FromXmlParams(extParams.Notch[notchIndex]);
-                    notches.Add(notch);
-                    notchIndex++;
-                }
-                dSlices = new ArrayList();
-                var sliceIndex = 0;
-                while (sliceIndex < extParams.DSlice.Count) {
-                    TC2DSlice dslice = new TC2DSlice(0);
-                    dslice.FromXmlParams(extParams.DSlice[sliceIndex]);
-                    dSlices.Add(dslice);
-                    ++sliceIndex;
-                }
-                l1ParUpdates = new ArrayList();
-                var updateIndex = 0;
-                while (updateIndex < extParams.L1ParUpdates.Count) {
-                    TC2L1Update update = new TC2L1Update();
-                    update.FromXmlParams(extParams.L1ParUpdates[updateIndex]);
-                    l1ParUpdates.Add(update);
-                    ++updateIndex;
-                }
-                // The new PAPR object is assigned before it is filled, so if its FromXmlParams
-                // throws, this object keeps a partly loaded PAPR configuration along with the
-                // fields already copied above.
-                var papr = new TPaprParams();
-                paprConfig = papr;
-                papr.FromXmlParams(extParams._Papr);
+            if (extParams.General.l1_part2_change_counterSpecified) {
+                l1P2ChangeCtr = extParams.General.l1_part2_change_counter;
             }
+            c2Bandwidth = extParams.General.c2_bandwidth;
+            guardItv = extParams.General.guard_interval;
+            resvdTone = extParams.General.reserved_tone;
+            if (extParams.General.notch_test_enableSpecified) {
+                notchTestEnable = extParams.General.notch_test_enable;
+            }
+            if (extParams.General.time_window_lengthSpecified) {
+                timeWindowLength = extParams.General.time_window_length;
+            }
+            l1TiMode = extParams.General.l1_ti_mode;
+            if (extParams.General.outp_freq_offsetSpecified) {
+                outpFreqOffset = extParams.General.outp_freq_offset;
+            }
+            if (extParams.General.outp_bandwidthSpecified) {
+                outpBandwidth = extParams.General.outp_bandwidth;
+            }
+            if (extParams.General.c2_versionSpecified) {
+                c2Version = extParams.General.c2_version;
+            }
+            if (extParams.General.early_warning_systemSpecified) {
+                ews = extParams.General.early_warning_system;
+            }
+            // Notches, data slices and L1 updates are fully replaced, in the order they appear
+            // in the input; entries already held are discarded.
+            notches = new ArrayList();
+            var notchIndex = 0;
+            while (notchIndex < extParams.Notch.Count) {
+                TC2Notch notch = new TC2Notch();
+                notch.FromXmlParams(extParams.Notch[notchIndex]);
+                notches.Add(notch);
+                notchIndex++;
+            }
+            dSlices = new ArrayList();
+            var sliceIndex = 0;
+            while (sliceIndex < extParams.DSlice.Count) {
+                TC2DSlice dslice = new TC2DSlice(0);
+                dslice.FromXmlParams(extParams.DSlice[sliceIndex]);
+                dSlices.Add(dslice);
+                ++sliceIndex;
+            }
+            l1ParUpdates = new ArrayList();
+            var updateIndex = 0;
+            while (updateIndex < extParams.L1ParUpdates.Count) {
+                TC2L1Update update = new TC2L1Update();
+                update.FromXmlParams(extParams.L1ParUpdates[updateIndex]);
+                l1ParUpdates.Add(update);
+                ++updateIndex;
+            }
+            // The new PAPR object is assigned before it is filled, so if its FromXmlParams
+            // throws, this object keeps a partly loaded PAPR configuration along with the
+            // fields already copied above.
+            var papr = new TPaprParams();
+            paprConfig = papr;
+            papr.FromXmlParams(extParams._Papr);
         }
 
         /// <summary>

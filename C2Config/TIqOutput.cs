@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	public class TIqOutput {
 		private string m_Basename;
@@ -19,9 +18,7 @@ namespace C2Config {
 			set { m_Basename = value; }
 		}
 		public bool AppendFiles {
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_AppendFiles; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_AppendFiles = value; }
 		}
 		public int NumFrames {
@@ -57,7 +54,6 @@ namespace C2Config {
 			set { m_OutpRfLevel = value; }
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TIqOutput config) {
 			int j, numTestPoints;
 			int[] testPoints, testPointsConf;
@@ -125,7 +121,6 @@ namespace C2Config {
 			m_OutpRfLevel = -27.0;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TIqOutput op_Assign(TIqOutput iqOut) {
 			if (this == iqOut) {
 				return this;

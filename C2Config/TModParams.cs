@@ -56,7 +56,6 @@ namespace C2Config
 		}
 
 
-		[return:System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		public bool Equals( TModParams config)
 		{
 			// Same reference, including both null, counts as equal; a single null is unequal.

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// PAPR reduction settings: tone reservation on/off, its iteration limit and clipping threshold.
@@ -10,9 +9,7 @@ namespace C2Config {
 		private double m_TrVclip;
 
 		public bool TrEnable {
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_TrEnable; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_TrEnable = value; }
 		}
 		public int TrMaxIter {
@@ -36,7 +33,6 @@ namespace C2Config {
 			m_TrVclip = 1.0;
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TPaprParams op_Assign(TPaprParams papr) {
 			if (this == papr) {
 				return this;
@@ -47,7 +43,6 @@ namespace C2Config {
 			return this;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Equals(TPaprParams config) {
 			return (m_TrEnable == config.m_TrEnable && m_TrMaxIter == config.m_TrMaxIter
 					&& m_TrVclip == config.m_TrVclip);

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// A PLP fed with a whole TS file played at TsFileRate.
@@ -32,7 +31,6 @@ namespace C2Config {
 			return new TPlpInFile(m_TsFile, m_TsFileRate, m_PlpTsRate);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			// Exact type only, so a full file and a partial stream of the same file are unequal;
 			// TPlpPsInFile compares its own fields after this.

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	public class TPlpInGseFile : TPlpSource {
 		private string m_GseFile;
@@ -23,7 +22,6 @@ namespace C2Config {
 			return new TPlpInGseFile(this.m_GseFile, this.PlpTsRate);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			// Exact type match only, so a different source kind, or a subclass, is never equal.
 			if (config.GetType() != typeof(TPlpInGseFile)) {
@@ -38,7 +36,6 @@ namespace C2Config {
 			return (this.PlpTsRate == inGseFile.PlpTsRate);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TPlpInGseFile op_Assign(TPlpInGseFile gseFile) {
 			// Guards self-assignment by reference; a null gseFile is not handled here.
 			if (this == gseFile) {

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	public class TPlpInGseRamp : TPlpSource {
 		private int m_PduSize;
@@ -27,7 +26,6 @@ namespace C2Config {
 			return new TPlpInGseRamp(this.m_PduSize, this.PlpTsRate);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			// Exact type match only; any other source type compares unequal.
 			if (config.GetType() != typeof(TPlpInGseRamp)) {
@@ -40,7 +38,6 @@ namespace C2Config {
 			return (this.PlpTsRate == inGseRamp.PlpTsRate);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TPlpInGseRamp op_Assign(TPlpInGseRamp gseRamp) {
 			// Returns at once on self-assignment; otherwise both fields are copied by value.
 			if (this == gseRamp) {

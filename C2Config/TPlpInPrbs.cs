@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	public class TPlpInPrbs : TPlpSource {
 		private int m_Pid;
@@ -38,7 +37,6 @@ namespace C2Config {
 			return new TPlpInPrbs(m_Pid, m_P, m_Q, this.PlpTsRate);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			// Only an exact TPlpInPrbs matches; a subclass instance compares unequal even with the
 			// same field values.
@@ -58,7 +56,6 @@ namespace C2Config {
 			return (this.PlpTsRate == inPrbs.PlpTsRate);
 		}
 
-		[System.Runtime.CompilerServices.SpecialName]
 		public TPlpInPrbs op_Assign(TPlpInPrbs prbs) {
 			// Reference comparison, so self-assignment returns at once; a null prbs passes this
 			// check and fails on the first field read.

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// A PLP that carries no data.
@@ -20,7 +19,6 @@ namespace C2Config {
 			return new TPlpNoData(m_PlpTsRate);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			if (config.GetType() != typeof(TPlpNoData)) {
 				return false;

@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// A PLP fed with a partial stream extracted from a TS file. SvcId and NewTsId both -1 mean
@@ -28,7 +27,6 @@ namespace C2Config {
 			return new TPlpPsInFile(TsFile, TsFileRate, PlpTsRate, m_SvcId, m_NewTsId);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Equals(TPlpSource config) {
 			if (!base.Equals(config)) {
 				return false;

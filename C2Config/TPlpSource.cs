@@ -1,5 +1,4 @@
 namespace C2Config {
-	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// Where a PLP takes its data from. Subclasses compare equal only to the exact same type.
@@ -15,7 +14,6 @@ namespace C2Config {
 
 		public abstract TPlpSource MyClone();
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public abstract bool Equals(TPlpSource config);
 	}
 }

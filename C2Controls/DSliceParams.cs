@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 using LidorSystems.IntegralUI.Lists;
 using LidorSystems.IntegralUI.Lists.Style;
@@ -554,10 +553,6 @@ namespace C2Controls
             }
         }
 
-        /// <summary>
-        /// The bool result is marshalled as a single byte.
-        /// </summary>
-        [return: MarshalAs(UnmanagedType.U1)]
         protected override bool HandleKeyDown(EvdariaConfigNode node, Keys key)
         {
             bool processed = false;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 using LidorSystems.IntegralUI.Collections;
 using LidorSystems.IntegralUI.Lists;
 using LidorSystems.IntegralUI.Lists.TreeListView;
@@ -236,7 +235,7 @@ namespace C2Controls
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
@@ -345,7 +344,6 @@ namespace C2Controls
 			return index;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		private bool AllocDSliceId(int id)
 		{
 			// Marks the ID even if it was already taken; the result tells whether it was free.
@@ -593,7 +591,6 @@ namespace C2Controls
 			RaiseDSliceParamsChanged(this, e);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		private bool DecToText(decimal dec, ref string txt)
 		{
 			// e.g. 16383 gives "16,383" with the current culture's group separator.
@@ -622,7 +619,6 @@ namespace C2Controls
 			RaiseDSliceParamsChanged(this, EventArgs.Empty);
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public override bool Toggle(int column)
 		{
 			if (column == 1)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 
 using LidorSystems.IntegralUI;
 using LidorSystems.IntegralUI.Lists;
@@ -314,7 +313,7 @@ namespace C2Controls
 		/// Throws once fifteen rows exist, so callers must check the count first. A negative idx
 		/// appends; otherwise the row is inserted before idx.
 		/// </summary>
-		public EvdariaNotchNode AddNotch( int idx, [MarshalAs (UnmanagedType.U1)] bool suspend )
+		public EvdariaNotchNode AddNotch( int idx, bool suspend )
 		{
 			// refuse to exceed the maximum number of notches
 			if (treeListView1.Nodes.Count >= MaxNumNotches)
@@ -416,7 +415,7 @@ namespace C2Controls
 			}
 		}
 
-		[return: MarshalAs (UnmanagedType.U1)] protected override bool HandleKeyDown( EvdariaConfigNode node, Keys key )
+		protected override bool HandleKeyDown( EvdariaConfigNode node, Keys key )
 		{
 			if (key == Keys.Insert)
 			{
